@@ -1,0 +1,39 @@
+using UnityEngine;
+
+/// <summary>
+/// Drops scrap each time HP falls another HpDifferencePerDrop below max. With MaxHP 100 and a step
+/// of 25, drops happen at 75, 50, 25 and 0.
+/// </summary>
+public class LootDropHpThreshold : MonoBehaviour
+{
+    public float HpDifferencePerDrop;
+    public int scrapPerDrop;
+
+    public Actor actor;
+
+    private float nextHpThreshold;
+
+    private void Start()
+    {
+        if(actor == null)
+        {
+            actor = GetComponent<Actor>();
+        }
+
+        nextHpThreshold = actor.MaxHP - HpDifferencePerDrop;
+    }
+
+    private void Update()
+    {
+        /*
+        if we have reached next HP drop
+        AND we don't have less than zero HP yet
+        */
+        if (actor.HP <= nextHpThreshold && actor.HP >= 0)
+        {
+            //set threshold again and drop loot
+            nextHpThreshold = nextHpThreshold - HpDifferencePerDrop;
+            LootController.instance.DropScrap(scrapPerDrop, transform.position);
+        }
+    }
+}

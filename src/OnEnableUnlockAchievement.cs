@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class OnEnableUnlockAchievement : MonoBehaviour
+{
+    public string achievementId;
+
+    private void OnEnable()
+    {
+        if (AchievementsDatabase.instance != null)
+        {
+            AchievementsDatabase.instance.UnlockAchievement(achievementId);
+        }
+    }
+}

@@ -1,0 +1,190 @@
+using UnityEngine;
+
+/// <summary>
+/// Adds a flat amount to every basic attack and reports active briefly after each one.
+/// </summary>
+public class Passive_MiscAttackDamage : MonoBehaviour, IDogPassive
+{
+    public float extraAttackDamage;
+    /// <summary>
+    /// Active stays true for 0.1 seconds after the last basic attack, so chained attacks keep it
+    /// on.
+    /// </summary>
+    float deactivateTime = 0.1f;
+
+    Actor actor;
+    ActorCharacterBehaviour characterBehaviour;
+    DogPassiveHandler dph;
+
+    bool active;
+    float deactivateTimeCounter;
+
+    void OnEnable()
+    {
+        dph = GetComponentInParent<DogPassiveHandler>();
+    }
+
+    public void Construct(Actor actor, ActorCharacterBehaviour characterBehaviour)
+    {
+        this.actor = actor;
+        this.characterBehaviour = characterBehaviour;
+    }
+
+    public void OneTimePassive()
+    {
+
+    }
+
+    public void ConditionalPassive()
+    {
+
+    }
+
+    public void ConstantPassive()
+    {
+
+    }
+
+    public void PostConstantPassive(float deltaTime)
+    {
+        if (deactivateTimeCounter > 0f)
+        {
+            deactivateTimeCounter -= deltaTime;
+
+            if (deactivateTimeCounter <= 0f)
+            {
+                active = false;
+            }
+        }
+    }
+
+    public void ConstantFixedPassive()
+    {
+
+    }
+
+    public void PostConstantFixedPassive()
+    {
+
+    }
+
+    public void ConstantLatePassive()
+    {
+
+    }
+
+    public void PostConstantLatePassive()
+    {
+
+    }
+
+    public void AtBuild(TowerDefTowerDatabase.Towers towerId)
+    {
+
+    }
+
+    public void EnterRow()
+    {
+
+    }
+
+    public void ExitRow()
+    {
+
+    }
+
+    public void AtHP5()
+    {
+
+    }
+
+    public void AtSP1()
+    {
+
+    }
+
+    public void AtTakeDamage(float dmg, AttackProperties attackProperties)
+    {
+
+    }
+
+    public void PreModifySkill_1(Attack attack)
+    {
+
+    }
+
+    public void PreModifySkill_2(Attack attack)
+    {
+
+    }
+
+    public void PreModifySkill_3(Attack attack)
+    {
+
+    }
+
+    public void PreModifySkill_4(Attack attack)
+    {
+
+    }
+
+    public void PreModifySkill_4Stance(Counter counter)
+    {
+
+    }
+
+    public void ModifySkill_1(Attack attack)
+    {
+
+    }
+
+    public void ModifySkill_2(Attack attack)
+    {
+
+    }
+
+    public void ModifySkill_3(Attack attack)
+    {
+
+    }
+
+    public void ModifySkill_4(Attack attack)
+    {
+
+    }
+
+    public void ModifySkill_4Stance(Counter counter)
+    {
+
+    }
+
+    public void ModifyBasicAttack(Attack attack)
+    {
+        // Added on every call; if a single attack is modified twice, the bonus applies twice.
+        attack.AddToDamage(extraAttackDamage);
+
+        active = true;
+
+        deactivateTimeCounter = deactivateTime;
+    }
+
+    public void ModifyBlock()
+    {
+
+    }
+
+    public void ModifyThrow()
+    {
+
+    }
+
+    public bool IsActive()
+    {
+        return active;
+    }
+
+    public void ClearPassive()
+    {
+
+    }
+}
