@@ -1,7 +1,5 @@
 using UnityEngine;
 
-public enum SetCollisionDirection { up, down, left, right }
-
 /// <summary>
 /// One probe on one side of a fighter. While it touches a solid collider, or a building or shield
 /// trigger of another faction, it blocks movement that way; the down probe also marks the fighter

@@ -1,7 +1,5 @@
 using UnityEngine;
 
-public enum PossibleInputs { neutral, moveLeft, moveRight, shiftLaneUp, shiftLaneDown, shiftLaneLeftUp, shiftLaneRightUp, shiftLaneLeftDown, shiftLaneRightDown, basicAttack, tilt_LeftAttack, tilt_RightAttack, strongAttack, tilt_LeftStrong, tilt_RightStrong, special1, special1_left, special1_right, special2, special2_left, special2_right, special3, special3_left, special3_right, grab, grab_left, grab_right, block,  towerDef, special4, super, vanSuper, shortcut_1, shortcut_2, shortcut_3, shortcut_4 }
-
 /// <summary>
 /// Turns one player's input buffer into a single PossibleInputs value each frame. Checks later in
 /// GetInputs override earlier ones, so the order of the checks sets priority.

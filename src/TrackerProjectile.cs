@@ -2,14 +2,12 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Calls UpdateMe on every active projectile each frame. Projectiles that are disabled or destroyed
-/// drop out, and pooled ones register again in OnEnable. There is no duplicate check, so this
-/// relies on each projectile being removed before it is enabled again.
+/// Drives UpdateMe on every registered projectile from one Update and drops entries that were
+/// destroyed or went inactive.
 /// </summary>
 public class TrackerProjectile : MonoBehaviour
 {
     public static TrackerProjectile instance;
-
     public List<Projectile> projectiles;
 
     private void Awake()
@@ -20,11 +18,17 @@ public class TrackerProjectile : MonoBehaviour
 
     public void AddProjectile(Projectile projectile)
     {
-        projectiles.Add(projectile);
+        // Registration is idempotent, so a pooled projectile re-added on each reuse is only
+        // updated once per frame.
+        if (!projectiles.Contains(projectile))
+        {
+            projectiles.Add(projectile);
+        }
     }
 
     private void Update()
     {
+        // Iterating backwards lets RemoveAt run inside the loop without skipping the next entry.
         for (int i = projectiles.Count - 1; i >= 0; i--)
         {
             if (projectiles[i] != null)
@@ -32,7 +36,6 @@ public class TrackerProjectile : MonoBehaviour
                 if (projectiles[i].gameObject.activeInHierarchy)
                 {
                     projectiles[i].UpdateMe();
-
                 }
                 else
                 {

@@ -1,0 +1,8 @@
+// Stand-in for Rewired's ModifierKey (the Rewired input system is not available here).
+namespace Rewired
+{
+    public enum ModifierKey
+    {
+        None,
+    }
+}

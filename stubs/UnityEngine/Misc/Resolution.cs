@@ -1,0 +1,14 @@
+// Stand-in for UnityEngine's Resolution (the Unity engine is not available here).
+namespace UnityEngine
+{
+    public struct Resolution
+    {
+        public int width { get; set; }
+
+        public int height { get; set; }
+
+        public int refreshRate { get; set; }
+
+        public override string ToString() => width + " x " + height + " @ " + refreshRate + "Hz";
+    }
+}
