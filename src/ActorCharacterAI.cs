@@ -604,7 +604,7 @@ public class ActorCharacterAI : MonoBehaviour
                 {
                     // NONE on either side counts as hostile, so a factionless actor is hostile to
                     // everyone.
-                    if (act.faction != actor.faction || act.faction == Faction.NONE || actor.faction == Faction.NONE)
+                    if (act.faction != actor.faction || act.faction == Global.Factions.NONE || actor.faction == Global.Factions.NONE)
                     {
                         targetActor = act;
 
@@ -676,7 +676,7 @@ public class ActorCharacterAI : MonoBehaviour
 
                 if (act != null)
                 {
-                    if (act.faction != actor.faction || act.faction == Faction.NONE || actor.faction == Faction.NONE)
+                    if (act.faction != actor.faction || act.faction == Global.Factions.NONE || actor.faction == Global.Factions.NONE)
                     {
                         targetActor = act;
 
@@ -747,7 +747,7 @@ public class ActorCharacterAI : MonoBehaviour
 
             if (act != null)
             {
-                if (act.faction != actor.faction || act.faction == Faction.NONE || actor.faction == Faction.NONE)
+                if (act.faction != actor.faction || act.faction == Global.Factions.NONE || actor.faction == Global.Factions.NONE)
                 {
                     check = true;
 
@@ -960,7 +960,7 @@ public class ActorCharacterAI : MonoBehaviour
 
             if(actCh != null)
             {
-                if(actCh.actor.faction != actor.faction || actor.faction == Faction.NONE || actCh.actor.faction == Faction.NONE)
+                if(actCh.actor.faction != actor.faction || actor.faction == Global.Factions.NONE || actCh.actor.faction == Global.Factions.NONE)
                 {
                     if(hits[i].distance < minDistanceCheck)
                     {
@@ -981,7 +981,7 @@ public class ActorCharacterAI : MonoBehaviour
 
             if (actCh != null)
             {
-                if (actCh.actor.faction != actor.faction || actor.faction == Faction.NONE || actCh.actor.faction == Faction.NONE)
+                if (actCh.actor.faction != actor.faction || actor.faction == Global.Factions.NONE || actCh.actor.faction == Global.Factions.NONE)
                 {
                     if (hits[i].distance < minDistanceCheck)
                     {
@@ -1005,7 +1005,7 @@ public class ActorCharacterAI : MonoBehaviour
 
                 if (actCh != null)
                 {
-                    if (actCh.actor.faction != actor.faction || actor.faction == Faction.NONE || actCh.actor.faction == Faction.NONE)
+                    if (actCh.actor.faction != actor.faction || actor.faction == Global.Factions.NONE || actCh.actor.faction == Global.Factions.NONE)
                     {
                         if (hits[i].distance < minDistanceCheck)
                         {
@@ -1026,7 +1026,7 @@ public class ActorCharacterAI : MonoBehaviour
 
                 if (actCh != null)
                 {
-                    if (actCh.actor.faction != actor.faction || actor.faction == Faction.NONE || actCh.actor.faction == Faction.NONE)
+                    if (actCh.actor.faction != actor.faction || actor.faction == Global.Factions.NONE || actCh.actor.faction == Global.Factions.NONE)
                     {
                         if (hits[i].distance < minDistanceCheck)
                         {
@@ -1119,7 +1119,7 @@ public class ActorCharacterAI : MonoBehaviour
 
             if (act != null)
             {
-                if (act.faction != actor.faction || act.faction == Faction.NONE || actor.faction == Faction.NONE)
+                if (act.faction != actor.faction || act.faction == Global.Factions.NONE || actor.faction == Global.Factions.NONE)
                 {
                     if(hit.distance < minHitDist)
                     {
@@ -1138,7 +1138,7 @@ public class ActorCharacterAI : MonoBehaviour
 
             if (act != null)
             {
-                if (act.faction != actor.faction || act.faction == Faction.NONE || actor.faction == Faction.NONE)
+                if (act.faction != actor.faction || act.faction == Global.Factions.NONE || actor.faction == Global.Factions.NONE)
                 {
                     if (hit.distance < minHitDist)
                     {

@@ -470,7 +470,7 @@ public class ActorTowerBehaviour : MonoBehaviour {
 			TerrainStateManager terrainChecker = hit.transform.gameObject.GetComponent<TerrainStateManager>();
 
 			if(tower != null) {
-				if(tower.faction == actor.faction && tower.faction != Global.IFF_types.IFF_neutral && actor.faction != Global.IFF_types.IFF_neutral
+				if(tower.faction == actor.faction && tower.faction != Global.Factions.neutral && actor.faction != Global.Factions.neutral
 					&& !(damageType == Global.DamageType.water && (tower.status_burning || tower.status_poison))
 					|| tower.intangible || tower.cannotBeAimedAt) {
 					continue;

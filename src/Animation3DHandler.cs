@@ -148,7 +148,7 @@ public class Animation3DHandler : MonoBehaviour
                         frameCount = -1;
                         CheckCurrentTotalFrames();
                     }
-                    else if (currentAnimation.returnToState != ActorState.none)
+                    else if (currentAnimation.returnToState != Global.ActorStates.state_none)
                     {
                         actor.TrySetState(currentAnimation.returnToState);
                     }

@@ -704,8 +704,8 @@ public class CharacterAIState_Attack : MonoBehaviour, ICharacterAiState
 				else
 				{
 					if (a.faction != manager.actor.faction ||
-						a.faction == Actor.factions.NONE ||
-						manager.actor.faction == Actor.factions.NONE)
+						a.faction == Global.Factions.NONE ||
+						manager.actor.faction == Global.Factions.NONE)
 					{
 						canAttack = true;
 						break;

@@ -1,4 +1,3 @@
-using Rewired.Utils.Classes.Data;
 using System.Linq;
 using UnityEngine;
 
@@ -525,7 +524,7 @@ public class CharacterAiStateManager : MonoBehaviour
                     {
                         if (!tempActor.intangible)
                         {
-                            if (tempActor.faction != actor.faction || tempActor.faction == Factions.Neutral || actor.faction == Factions.Neutral)
+                            if (tempActor.faction != actor.faction || tempActor.faction == Global.Factions.Neutral || actor.faction == Global.Factions.Neutral)
                             {
                                 targetActor = tempActor;
 
@@ -599,7 +598,7 @@ public class CharacterAiStateManager : MonoBehaviour
                     {
                         if (!tempActor.intangible)
                         {
-                            if (tempActor.faction != actor.faction || tempActor.faction == Factions.Neutral || actor.faction == Factions.Neutral)
+                            if (tempActor.faction != actor.faction || tempActor.faction == Global.Factions.Neutral || actor.faction == Global.Factions.Neutral)
                             {
                                 targetActor = tempActor;
 
@@ -700,7 +699,7 @@ public class CharacterAiStateManager : MonoBehaviour
                 {
                     if (!tempActor.intangible)
                     {
-                        if (tempActor.faction != actor.faction || tempActor.faction == Factions.Neutral || actor.faction == Factions.Neutral)
+                        if (tempActor.faction != actor.faction || tempActor.faction == Global.Factions.Neutral || actor.faction == Global.Factions.Neutral)
                         {
                             if (tempActor.building)
                             {
@@ -740,7 +739,7 @@ public class CharacterAiStateManager : MonoBehaviour
                 {
                     if (!tempActor.intangible)
                     {
-                        if (tempActor.faction != actor.faction || tempActor.faction == Factions.Neutral || actor.faction == Factions.Neutral)
+                        if (tempActor.faction != actor.faction || tempActor.faction == Global.Factions.Neutral || actor.faction == Global.Factions.Neutral)
                         {
                             if (tempActor.building)
                             {
@@ -931,7 +930,7 @@ public class CharacterAiStateManager : MonoBehaviour
                 {
                     if (!aTemp.intangible)
                     {
-                        if (aTemp.faction != actor.faction || aTemp.faction == Factions.Neutral || actor.faction == Factions.Neutral)
+                        if (aTemp.faction != actor.faction || aTemp.faction == Global.Factions.Neutral || actor.faction == Global.Factions.Neutral)
                         {
                             if (hit.distance < distanceTemp)
                             {
@@ -955,7 +954,7 @@ public class CharacterAiStateManager : MonoBehaviour
                 {
                     if (!aTemp.intangible)
                     {
-                        if (aTemp.faction != actor.faction || aTemp.faction == Factions.Neutral || actor.faction == Factions.Neutral)
+                        if (aTemp.faction != actor.faction || aTemp.faction == Global.Factions.Neutral || actor.faction == Global.Factions.Neutral)
                         {
                             if (hit.distance < distanceTemp)
                             {

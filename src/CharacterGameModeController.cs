@@ -105,7 +105,7 @@ public class CharacterGameModeController : MonoBehaviour
             {
                 if (MultiplayerHandler.instance != null)
                 {
-                    if (MultiplayerHandler.instance.playMode == Mode.Soloplay)
+                    if (MultiplayerHandler.instance.playMode == playModes.singlePlayer)
                     {
                         Time.timeScale = slowdownScale;
                     }

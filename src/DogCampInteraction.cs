@@ -75,7 +75,7 @@ public class DogCampInteraction : MonoBehaviour
 		// PositionInteraction computes the offset later in that case.
 		if (doggo != null)
 		{
-			if (record.size == DogRaceSize.Small)
+			if (record.size == DogSize.small)
 			{
 				posInteraction = doggo.transform.position + Vector3.up * 2 + Vector3.back * 0.05f;
 			}
@@ -213,7 +213,7 @@ public class DogCampInteraction : MonoBehaviour
 					FaceDog();
 					player.GetComponent<SpriteLayerOrder>().sortingLayer = 0;
 
-					if (record.size == DogRaceSize.Small)
+					if (record.size == DogSize.small)
 					{
 						player.characterBehaviour.ExecuteCelebrate();
 					}
@@ -261,7 +261,7 @@ public class DogCampInteraction : MonoBehaviour
 		}
 
 		// Small dogs use the big points and larger dogs use the small points.
-		if (record.size == DogRaceSize.Small)
+		if (record.size == DogSize.small)
 		{
 			if (leftBigInteractionPoint != null && rightBigInteractionPoint != null)
 			{
@@ -399,7 +399,7 @@ public class DogCampInteraction : MonoBehaviour
 		// 1.5, each nudged 0.05 toward the camera.
 		if (posInteraction == Vector3.zero)
 		{
-			if (record.size == DogRaceSize.Small)
+			if (record.size == DogSize.small)
 			{
 				posInteraction = doggo.transform.position + Vector3.up * 2 + Vector3.back * 0.05f;
 			}

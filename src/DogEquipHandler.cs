@@ -82,7 +82,7 @@ public class DogEquipHandler : MonoBehaviour
         if (passive == DogRace.none && passives[index] != DogRace.none)
         {
             DogRecord rec = DogListPassive.instance.GetDog(passives[index]);
-            if (rec.towerUnlock != PlayerUnlock.none)
+            if (rec.towerUnlock != TowerDefTowerDatabase.Towers.none)
             {
                 TowerDefRadialOrder.instance.RemoveTower(rec.towerUnlock);
             }
@@ -90,7 +90,7 @@ public class DogEquipHandler : MonoBehaviour
         if (passive != DogRace.none)
         {
             DogRecord rec = DogListPassive.instance.GetDog(passive);
-            if (rec.towerUnlock != PlayerUnlock.none)
+            if (rec.towerUnlock != TowerDefTowerDatabase.Towers.none)
             {
                 TowerDefRadialOrder.instance.AddTower(rec.towerUnlock, passive);
             }

@@ -79,6 +79,7 @@ public enum DogRace
     Barbet,
     Xoloitzcuintle,
     Mutt,
+    None = none,
 }
 /// <summary>
 /// Only two sizes exist; default value is big because it sits at index 0.

@@ -44,7 +44,7 @@ public class EffectFrozen : MonoBehaviour
 		iceBlock.gameObject.SetActive(true);
 		parentActor.visualObject.SetActive(false);
 		// Hides the actor's visuals while the block stands in for them.
-		parentActor.TakeDamage(1, 10, 0, 0, 3, 90, new List<Global.StatusEffects>() { }, Global.DamageType.ice);
+		parentActor.TakeDamage(1, 10, 0, 0, 3, 90, new List<Global.StatusEffects>() { }, Global.DamageType.ice, new AttackProperties());
 	}
 
 	IEnumerator WaitOneFrame()

@@ -10,4 +10,5 @@ public enum ExtraSkillId
     scavenge,
     summonTurret,
     overcharge,
+    None = none,
 }

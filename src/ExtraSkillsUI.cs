@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using Extensions;
 using UnityEngine.EventSystems;
 using UnityEngine.Events;
 using System;

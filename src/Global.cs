@@ -16,7 +16,8 @@ public static class Global
         ice,
         poison,
         siege,
-        dark
+        dark,
+        neutral = normal
     }
 
     [System.Serializable]
@@ -68,7 +69,12 @@ public static class Global
         Red,
         Mechanics,
         Coorporation,
-        playerCollision
+        playerCollision,
+        // The neutral faction under the other names the callers use: it hits and is hit by all.
+        neutral = Factionless,
+        Neutral = Factionless,
+        NONE = Factionless,
+        FFA = Factionless
     }
 
     [System.Serializable]

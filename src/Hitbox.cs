@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.Serialization;
 
 /// <summary>
 /// Attack zone that applies damage, healing, clashes, shield and terrain hits on trigger entry,

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.Serialization;
 
 /// <summary>
 /// Body zone that passes incoming hits to its Actor, using armor to absorb stun and knockback.

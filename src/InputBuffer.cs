@@ -45,8 +45,8 @@ public class InputBuffer : MonoBehaviour
 
     //Rewired
     [HideInInspector]
-    public Player rewiredInput;
-    public List<Player> playerInput;
+    public Rewired.Player rewiredInput;
+    public List<Rewired.Player> playerInput;
 
     public List<CommandInput> currentInputs;
     /// <summary>
@@ -93,7 +93,7 @@ public class InputBuffer : MonoBehaviour
         // or checks numPlayers first.
         if (numPlayers > 1)
         {
-            playerInput = new List<Player>();
+            playerInput = new List<Rewired.Player>();
             currentInputs = new List<CommandInput>();
             buffers = new List<CommandInput[]>();
             rawBuffers = new List<CommandInput[]>();

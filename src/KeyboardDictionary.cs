@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Video;
 using Rewired;
-using Rewired.Data.Mapping;
 
 /// <summary>
 /// Fallback key prompt: a generic key cap with the key name drawn as text.

@@ -10,6 +10,11 @@ public enum GameWorlds
     world3,
     world4,
     world5,
+    /// <summary>
+    /// The tutorial, before the first world.
+    /// </summary>
+    chapter0,
+    FirstUplink = world1,
 }
 /// <summary>
 /// Regular, boss, extra, npc and exit levels share one enum, so the ordinal alone does not tell the
@@ -65,7 +70,7 @@ public enum StarRank
 }
 public enum levelType
 {
-    defense, assault, pacifist
+    defense, assault, pacifist, attack = assault
 }
 public enum playModes
 {

@@ -1,8 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using StateMachine;
-using DORMERIA;
 using FMODUnity;
 using UnityEngine.SceneManagement;
 

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using DORMERIA;
 
 /// <summary>
 /// Scene singleton that maps levels to key road segments and indexes all segments.

@@ -182,7 +182,7 @@ public class Projectile : MonoBehaviour
     /// overwriting it. zPosOffset makes the shot slide sideways into another lane as it flies.
     /// </summary>
     public void SetValues(Global.Factions faction, float dmg, Global.DamageType dmgType, float range, float speed,
-        Actor possibleTarget, float zPosOffset = 0f)
+        Actor possibleTarget = null, float zPosOffset = 0f)
     {
         // SetValues can run before Awake on a freshly instantiated copy, as happens with the side
         // projectiles below, so the hitbox setup is repeated here.

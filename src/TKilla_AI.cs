@@ -209,7 +209,7 @@ public class TKilla_AI : MonoBehaviour
                 if (!enemyActor.intangible)
                 {
                     //found engageable
-                    if (enemyActor.faction != actor.faction || enemyActor.faction == ActorFaction.PLayers || actor.faction == ActorFaction.PLayers)
+                    if (enemyActor.faction != actor.faction || enemyActor.faction == Global.Factions.Alpha || actor.faction == Global.Factions.Alpha)
                     {
                         foundEnemy = true;
                         break;

@@ -46,7 +46,8 @@ public class TKilla_Turret_Controller : MonoBehaviour {
         turret_granade_mode,
         turret_rocket_mode,
         turret_speaker_mode,
-        turret_laser_mode
+        turret_laser_mode,
+        turret_idle = none
     }
 
     void Awake() {

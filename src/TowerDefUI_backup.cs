@@ -7,8 +7,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 
-using Valvozo.Utilities.Easing;
-
 public class TowerDefUI_backup : MonoBehaviour
 {
     public ConstructionGridUI       constructionGrid;

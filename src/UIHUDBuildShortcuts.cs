@@ -22,25 +22,25 @@ public class UIHUDBuildShortcuts : MonoBehaviour
 
         // A shortcut shows only if set and not restricted; shortcuts 1 to 4 map to up, right,
         // down, left.
-        if ((TowerDefShortcuts.instance.shortcut1 != DogRace.none) && !TowerDefRestrictions.instance.CheckTowerRestriction(TowerDefShortcuts.instance.shortcut1))
+        if ((TowerDefShortcuts.instance.shortcut1 != TowerDefTowerDatabase.Towers.none) && !TowerDefRestrictions.instance.CheckTowerRestriction(TowerDefShortcuts.instance.shortcut1))
         {
             activate = true;
             img_up.sprite = TowerDefTowerDatabase.instance.GetTowerIcon(TowerDefShortcuts.instance.shortcut1);
         }
 
-        if ((TowerDefShortcuts.instance.shortcut2 != DogRace.none) && !TowerDefRestrictions.instance.CheckTowerRestriction(TowerDefShortcuts.instance.shortcut2))
+        if ((TowerDefShortcuts.instance.shortcut2 != TowerDefTowerDatabase.Towers.none) && !TowerDefRestrictions.instance.CheckTowerRestriction(TowerDefShortcuts.instance.shortcut2))
         {
             activate = true;
             img_right.sprite = TowerDefTowerDatabase.instance.GetTowerIcon(TowerDefShortcuts.instance.shortcut2);
         }
 
-        if ((TowerDefShortcuts.instance.shortcut3 != DogRace.none) && !TowerDefRestrictions.instance.CheckTowerRestriction(TowerDefShortcuts.instance.shortcut3))
+        if ((TowerDefShortcuts.instance.shortcut3 != TowerDefTowerDatabase.Towers.none) && !TowerDefRestrictions.instance.CheckTowerRestriction(TowerDefShortcuts.instance.shortcut3))
         {
             activate = true;
             img_down.sprite = TowerDefTowerDatabase.instance.GetTowerIcon(TowerDefShortcuts.instance.shortcut3);
         }
 
-        if ((TowerDefShortcuts.instance.shortcut4 != DogRace.none) && !TowerDefRestrictions.instance.CheckTowerRestriction(TowerDefShortcuts.instance.shortcut4))
+        if ((TowerDefShortcuts.instance.shortcut4 != TowerDefTowerDatabase.Towers.none) && !TowerDefRestrictions.instance.CheckTowerRestriction(TowerDefShortcuts.instance.shortcut4))
         {
             activate = true;
             img_left.sprite = TowerDefTowerDatabase.instance.GetTowerIcon(TowerDefShortcuts.instance.shortcut4);

@@ -130,7 +130,7 @@ public class UIIngameButtons : MonoBehaviour
         fmodInstance.clearHandle();
     }
 
-    public void SetEnabled(bool enabled)
+    public void SetEnabled(bool enabled = true)
     {
         if (enabled)
         {

@@ -115,11 +115,11 @@ public class UIOverworldOverlay : MonoBehaviour
             {
                 questArea.SetActive(true);
                 btn_quest.SetActive(true);
-                // Slots whose condition is DogId.NONE keep whatever sprite they had before. The
+                // Slots whose condition is DogRace.none keep whatever sprite they had before. The
                 // img_dogs array must be at least as long as qr.conditions.
                 for(int i = 0; i < qr.conditions.Length; i++)
                 {
-                    if(qr.conditions[i] != DogId.NONE)
+                    if(qr.conditions[i] != DogRace.none)
                     {
                         img_dogs[i].sprite = DogListPassive.instance.GetDog(qr.conditions[i]).img_dogIcon;
                     }

@@ -72,8 +72,8 @@ public class UI_OverworldLevelPreview_dogInfoPreview : MonoBehaviour
         }
         
 
-        // Only active dogs have a tower with a scrap price.
-        if(dog.category == DogCategories.active)
+        // Only turret dogs have a tower with a scrap price.
+        if(dog.category == DogCategory.turret)
         {
             priceContainer.SetActive(true);
             TowerData towerData = TowerDefTowerDatabase.instance.GetTowerData(dog.towerUnlock);
@@ -87,7 +87,7 @@ public class UI_OverworldLevelPreview_dogInfoPreview : MonoBehaviour
         txt_skillName.text = TextDatabase.GetText(skill.skillName);
         txt_skillDesc.text = TextDatabase.GetText(skill.skillGeneralDescription);
 
-        barsInfo.SetInfo(dog, skill);
+        barsInfo.SetInfo(dog, skill, dogData.dogLevel - 1, true);
         img_preview.sprite = dog.img_skill_preview[0];
 
         for(int i = 0; i < img_levelsPreviews.Length; i++)

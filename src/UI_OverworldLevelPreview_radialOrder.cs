@@ -279,7 +279,7 @@ public class UI_OverworldLevelPreview_radialOrder : MonoBehaviour
     /// </summary>
     public void AssignDogSlot(int index)
     {
-        if(TowerDefRadialOrder.instance.towerOrder[index] != DogRace.none)
+        if(TowerDefRadialOrder.instance.towerOrder[index] != TowerDefTowerDatabase.Towers.none)
         {
             bottomPreview.dogButton.SetAssignedDog(dogSlots[index].dogButton.assignedDogRace);
             bottomPreview.transform.position = dogSlots[index].transform.position;
@@ -452,7 +452,7 @@ public class UI_OverworldLevelPreview_radialOrder : MonoBehaviour
     /// </summary>
     public void DropDogSlot(int index)
     {
-        if (TowerDefRadialOrder.instance.towerOrder[index] != DogRace.none)
+        if (TowerDefRadialOrder.instance.towerOrder[index] != TowerDefTowerDatabase.Towers.none)
         {
             bottomPreview.dogButton.SetAssignedDog(dogSlots[index].dogButton.assignedDogRace);
             bottomPreview.transform.position = dogSlots[index].transform.position;

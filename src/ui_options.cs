@@ -5,7 +5,6 @@ using UnityEngine.UI;
 using FMODUnity;
 using FMOD;
 using FMOD.Studio;
-using FMODUnityResonance;
 
 /// <summary>
 /// Options screen controller; the last instance to wake becomes the static instance used by the
