@@ -80,6 +80,9 @@ namespace UnityEngine
                 Coroutines.RunAfterUpdate();
                 Invokes.Run();
                 SendToAll("LateUpdate");
+                // Unity destroys what Destroy queued after the update loop, before the frame is
+                // rendered; end-of-frame waits resume after rendering.
+                ProcessDestroyQueue();
                 Coroutines.RunEndOfFrame();
                 ProcessDestroyQueue();
                 if (QuitRequested && !quitSent) SendQuit();
