@@ -181,14 +181,14 @@ public class UI_VanUpgradesLevels : MonoBehaviour
         // Without a save controller the cost check is skipped and the upgrade is free.
         if (GameSaveDataController.instance != null && GameSaveDataController.instance.GetAvailableStars() < VanUpgradeController.instance.upgrade_cost[level])
         {
-            LupeReactsTo.instance.ShowCantLevelReaction();
+            TJuanReactsTo.instance.ShowCantLevelReaction();
             return;
         }
 
         if (locks[level] == true)
         {
             SoundEffectsHandler.instance.Play2DSfx(sfx_notEnoughStars);
-            LupeReactsTo.instance.ShowCantLevelReaction();
+            TJuanReactsTo.instance.ShowCantLevelReaction();
             return;
         }
 
@@ -233,7 +233,7 @@ public class UI_VanUpgradesLevels : MonoBehaviour
         // treats each costs 70.
         if (GameSaveDataController.instance != null && GameSaveDataController.instance.GetTreats() < VanUpgradeController.instance.TotalLevels() * Global.treat_costPerUpgrade)
         {
-            LupeReactsTo.instance.ShowCantLevelReaction();
+            TJuanReactsTo.instance.ShowCantLevelReaction();
             return;
         }
 

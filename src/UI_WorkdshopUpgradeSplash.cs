@@ -149,7 +149,7 @@ public class UI_WorkdshopUpgradeSplash : MonoBehaviour
             img_bgBlack.transform.localScale = Vector3.one;
 
             UI_VanUpgradesLevels.instance.BackToReality(selectedIndex);
-            LupeReactsTo.instance.ShowLevelUpReaction();
+            TJuanReactsTo.instance.ShowLevelUpReaction();
             // Deactivating here lets OnEnable reset the visuals the next time the splash opens.
             gameObject.SetActive(false);
         }

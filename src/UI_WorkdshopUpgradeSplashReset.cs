@@ -75,7 +75,7 @@ public class UI_WorkdshopUpgradeSplashReset : MonoBehaviour
         img_bgBlack.transform.localScale = Vector3.one;
 
         UI_VanUpgradesLevels.instance.BackToReality(selectedIndex);
-        LupeReactsTo.instance.ShowLevelUpReaction();
+        TJuanReactsTo.instance.ShowLevelUpReaction();
         gameObject.SetActive(false);
     }
 

@@ -1,0 +1,63 @@
+using UnityEngine;
+
+/// <summary>
+/// Keeps the play mode (solo or co-op) chosen in the camp across scenes, and applies it to each
+/// level.
+/// </summary>
+public class MultiplayerHandler : MonoBehaviour
+{
+    public static MultiplayerHandler instance;
+
+    public playModes playMode;
+
+    private void Awake()
+    {
+        // The first instance survives scene loads; later copies destroy their own object.
+        if (instance == null)
+        {
+            instance = this;
+            DontDestroyOnLoad(gameObject);
+        }
+        else
+        {
+            Destroy(gameObject);
+        }
+    }
+
+    public void SetCoopPlayerMode()
+    {
+        playMode = playModes.coopPlayer;
+    }
+
+    public void SetSinglePlayerMode()
+    {
+        playMode = playModes.singlePlayer;
+    }
+
+    /// <summary>
+    /// Called by the level once its objects are set up. In single-player mode only the first
+    /// player stays: the others are put away and leave the level's player list. In co-op the
+    /// level keeps its players as placed.
+    /// </summary>
+    public void CheckMultplayerState()
+    {
+        if (MultiplayerController.instance == null || playMode == playModes.coopPlayer)
+        {
+            return;
+        }
+
+        for (int i = MultiplayerController.instance.players.Count - 1; i >= 0; i--)
+        {
+            Player player = MultiplayerController.instance.players[i];
+            if (player == null)
+            {
+                MultiplayerController.instance.players.RemoveAt(i);
+            }
+            else if (player.playerInput != null && player.playerInput.playerId > 0)
+            {
+                player.gameObject.SetActive(false);
+                MultiplayerController.instance.players.RemoveAt(i);
+            }
+        }
+    }
+}
