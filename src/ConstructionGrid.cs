@@ -283,6 +283,10 @@ public class ConstructionGrid : MonoBehaviour
         {
             GameController.instance.UseScrap(price);
         }
+        if (ObjectiveSystem.instance != null)
+        {
+            ObjectiveSystem.instance.AddConstructedTower(towerId);
+        }
 
         ActorTowerBehaviour tower = towerObject.GetComponent<ActorTowerBehaviour>();
         Register(space, coords, towerId, towerObject, tower, towerObject.GetComponent<ActorTrapBehaviour>(), tower != null && tower.energyGiven > 0, price);

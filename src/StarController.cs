@@ -44,6 +44,8 @@ public class StarController : MonoBehaviour
         }
         if(objectsToDestroy.Length > 0)
         {
+            // Alone, this condition is met once every object is gone.
+            if (actorsToEvaluate.Length == 0 && timeToFinish <= 0) result = true;
             for(int i = 0;i< objectsToDestroy.Length; i++)
             {
                 if (objectsToDestroy[i] != null)
