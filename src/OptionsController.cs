@@ -82,8 +82,7 @@ public class OptionsController : MonoBehaviour
 
     #region Loading and Saving Options
     /// <summary>
-    /// Applies a save record and pushes both volumes to FMOD straight away; the skip-cutscenes flag
-    /// is not read from the record.
+    /// Applies a save record and pushes both volumes to FMOD straight away.
     /// </summary>
     public void LoadOptions(optionsSaveData osd)
     {
@@ -96,6 +95,7 @@ public class OptionsController : MonoBehaviour
         sfxVolume = osd.sfxv;
         musicVolume = osd.bgmv;
         hapticFeedback = osd.vibration;
+        skipSeenCutscenes = osd.skipSeenCutscenes;
 
         sfxVCA.setVolume(sfxVolume);
         musicVCA.setVolume(musicVolume);
@@ -205,7 +205,8 @@ public class OptionsController : MonoBehaviour
         return hapticFeedback;
     }
     /// <summary>
-    /// Only works when a save controller exists; vibration is also mirrored to PlayerPrefs.
+    /// Only works when a save controller exists; the options are also kept in PlayerPrefs, where
+    /// LoadDefaultOptions reads them at the next start.
     /// </summary>
     public void SaveOptions()
     {
@@ -223,7 +224,7 @@ public class OptionsController : MonoBehaviour
             osd.vibration = hapticFeedback;
             GameSaveDataController.instance.SaveOptionsData(osd);
 
-            PlayerPrefs.SetInt("options_vibration", hapticFeedback ? 1 : 0);
+            SaveDefaultOptions();
         }
     }
 
