@@ -112,17 +112,18 @@ public class DogRescueOnInteract : MonoBehaviour
                     }
                 }
 
-                if (deactivateTriggerOnInteract)
-                {
-                    GetComponent<BoxCollider>().enabled = false;
-                    enabled = false;
-                }
-
                 dogContainer.invulnerable = false;
                 // The dog's movement and attacks are driven by the player who freed it.
                 moveActorController.characterBehaviour = player.characterBehaviour;
                 moveActorController.gameObject.SetActive(true);
                 callCharacterAttack.characterBehaviour = player.characterBehaviour;
+
+                // Last, because disabling runs OnDisable at once, which drops player.
+                if (deactivateTriggerOnInteract)
+                {
+                    GetComponent<BoxCollider>().enabled = false;
+                    enabled = false;
+                }
             }
 
             interactCooldown = interactCooldownCount;
