@@ -57,7 +57,7 @@ namespace UnityEngine
             {
                 if (type.GetArrayRank() != 1) return value;
                 Type element = type.GetElementType();
-                if (value == null) return Array.CreateInstance(element, 0);
+                if (value == null) return IsSerializedElement(element) ? Array.CreateInstance(element, 0) : null;
                 if (IsFillable(element) && depth < MaxDepth)
                 {
                     Array array = (Array)value;
@@ -67,8 +67,8 @@ namespace UnityEngine
             }
             if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
             {
-                if (value == null) return Activator.CreateInstance(type);
                 Type element = type.GetGenericArguments()[0];
+                if (value == null) return IsSerializedElement(element) ? Activator.CreateInstance(type) : null;
                 if (IsFillable(element) && depth < MaxDepth)
                 {
                     IList list = (IList)value;
@@ -88,6 +88,19 @@ namespace UnityEngine
                 return value;
             }
             return value;
+        }
+
+        /// <summary>
+        /// Unity serializes an array or List only of primitives, enums, strings, its own types and
+        /// objects, or [Serializable] classes; not of other classes, nor nested arrays or lists,
+        /// which then stay null.
+        /// </summary>
+        static bool IsSerializedElement(Type type)
+        {
+            if (type.IsArray || (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))) return false;
+            if (type.IsPrimitive || type.IsEnum || type == typeof(string) || typeof(Object).IsAssignableFrom(type)) return true;
+            string ns = type.Namespace ?? "";
+            return ns == "UnityEngine" || ns.StartsWith("UnityEngine.") || IsPlainSerializable(type);
         }
 
         static bool IsFillable(Type type)

@@ -1,0 +1,177 @@
+using System.Collections.Generic;
+using Rewired;
+using UnityEngine;
+using UnityEngine.AddressableAssets;
+using Xunit;
+
+// Dog companion skills in battle: the character's DogPassiveHandler loads each equipped dog's skill
+// (DogEquipHandler -> DogListPassive/DogListSuper record -> SkillDatabase perk -> the addressable
+// DogModifier -> the object for the dog's level in DogDataSave) onto the character, runs the
+// passives' hooks, and runs the super when the player fires it with both stick clicks.
+public class DogSkillsTests : EngineTest
+{
+    const int FloorLayer = 8;
+
+    Transform prefabs;
+
+    static Transform Hidden(string name)
+    {
+        GameObject holder = new GameObject(name);
+        holder.SetActive(false);
+        return holder.transform;
+    }
+
+    // A prefab: active itself, kept under an inactive holder so it does not run in the scene.
+    T Prefab<T>(string name) where T : Component
+    {
+        GameObject go = new GameObject(name);
+        go.transform.SetParent(prefabs, false);
+        return go.AddComponent<T>();
+    }
+
+    // The addressable DogModifier for a perk, with one skill object per level.
+    SkillRecord Skill(Perk perk, params GameObject[] levels)
+    {
+        DogModifier modifier = Prefab<DogModifier>(perk + " modifier");
+        modifier.skillLevel1 = levels[0];
+        modifier.skillLevel2 = levels.Length > 1 ? levels[1] : null;
+        return new SkillRecord { perk = perk, skillModifier = new AssetReference(modifier.gameObject) };
+    }
+
+    static DogRecord Dog(DogRace race, Perk perk) => new DogRecord { dogRace = race, perk = perk };
+
+    // The persistent equip and dog data, the databases, and the level's character with its
+    // DogPassiveHandler.
+    Actor BuildLevel(DogRace passive, DogRace super, List<SkillRecord> skills, List<DogRecord> passiveDogs, List<DogRecord> superDogs)
+    {
+        Scenes.Make<GeneralGameController>("GeneralGameController");
+        Scenes.Make<OptionsController>("OptionsController");
+        Scenes.Make<InputBuffer>("InputBuffer");
+        Scenes.Make<TrackerActor>("TrackerActor");
+        Scenes.Make<TrackerCharacterBehaviour>("TrackerCharacterBehaviour");
+        Scenes.Make<EffectsPool>("EffectsPool");
+        Scenes.Make<GeneralUI>("GeneralUI");
+        Scenes.Make<DogEquipHandler>("DogEquipHandler", e =>
+        {
+            e.passives = new List<DogRace> { passive, DogRace.none };
+            e.hiddenPassives = new List<DogRace>();
+            e.super = super;
+        });
+        Scenes.Make<DogDataSave>("DogDataSave", d => d.dogs = new List<DogData> { new DogData { race = DogRace.GoldenRetriever, dogLevel = 2 } });
+        Scenes.Make<DogListPassive>("DogListPassive", l => l.passiveDogs = passiveDogs);
+        Scenes.Make<DogListSuper>("DogListSuper", l => l.superDogs = superDogs);
+        Scenes.Make<SkillDatabase>("SkillDatabase", d => d.skills = skills);
+        Scenes.Make<BoxCollider>("Floor", f =>
+        {
+            f.gameObject.layer = FloorLayer;
+            f.transform.position = new Vector3(0f, -0.5f, 0f);
+            f.size = new Vector3(200f, 1f, 200f);
+        });
+
+        GameObject body = new GameObject("Alpha");
+        body.SetActive(false);
+        body.transform.position = new Vector3(0f, 0.5f, 0f);
+        body.AddComponent<Rigidbody>();
+        body.AddComponent<BoxCollider>();
+        Actor actor = body.AddComponent<Actor>();
+        actor.faction = Global.Factions.Alpha;
+        actor.MaxHP = 100f;
+        actor.MaxSTA = 100f;
+        actor.MaxSuper = 100f;
+        body.AddComponent<ActorCharacterBehaviour>().noKnockbackHitbox = true;
+        body.AddComponent<ActorCharacterStateManager>().playerCharacter = true;
+        body.AddComponent<PlayerInput>();
+        body.AddComponent<global::Player>();
+        body.AddComponent<DogPassiveHandler>();
+        GameObject hurtbox = new GameObject("Hurtbox");
+        hurtbox.transform.SetParent(body.transform, false);
+        hurtbox.AddComponent<Hurtbox>();
+        GameObject feet = new GameObject("FloorCheck");
+        feet.SetActive(false);
+        feet.transform.SetParent(body.transform, false);
+        FloorCheck floorCheck = feet.AddComponent<FloorCheck>();
+        floorCheck.actorHeight = 0.6f;
+        floorCheck.mask = 1 << FloorLayer;
+        feet.SetActive(true);
+        body.SetActive(true);
+        return actor;
+    }
+
+    [Fact]
+    public void AnEquippedDogsPassiveAtItsLevelRaisesTheCharactersHealth()
+    {
+        prefabs = Hidden("Prefabs");
+        Passive_HpIncrease level1 = Prefab<Passive_HpIncrease>("HpIncrease 1");
+        level1.HpIncrease = 10f;
+        Passive_HpIncrease level2 = Prefab<Passive_HpIncrease>("HpIncrease 2");
+        level2.HpIncrease = 25f;
+
+        Actor actor = BuildLevel(DogRace.GoldenRetriever, DogRace.none,
+            new List<SkillRecord> { Skill(Perk.HpIncrease, level1.gameObject, level2.gameObject) },
+            new List<DogRecord> { Dog(DogRace.GoldenRetriever, Perk.HpIncrease) },
+            new List<DogRecord>());
+        Engine.Run(10);
+
+        // The Golden Retriever is at level 2 in the save: its skill gives 25 more HP, filled.
+        Assert.Equal(125f, actor.MaxHP);
+        Assert.Equal(125f, actor.HP);
+        DogPassiveHandler handler = actor.GetComponent<DogPassiveHandler>();
+        Assert.IsType<Passive_HpIncrease>(Assert.Single(handler.passives));
+        Assert.Same(actor.transform, ((Component)handler.passives[0]).transform.parent);
+        Assert.Null(handler.super);
+    }
+
+    [Fact]
+    public void BothStickClicksWithAFullMeterFireTheSuperDogsSkillUntilItsTimeIsOver()
+    {
+        prefabs = Hidden("Prefabs");
+        Super_Berserker berserker = Prefab<Super_Berserker>("Berserker");
+        berserker.duration = 1f;
+        GameObject pose = new GameObject("Super pose");
+        pose.transform.SetParent(prefabs, false);
+        berserker.activationAnim = new[] { pose };
+        GameObject aura = new GameObject("Aura");
+        aura.AddComponent<SpriteRenderer>();
+        aura.SetActive(false);
+        aura.transform.SetParent(berserker.transform, false);
+        berserker.effectDuringSuper = aura;
+
+        Actor actor = BuildLevel(DogRace.none, DogRace.Boxer,
+            new List<SkillRecord> { Skill(Perk.Super2, berserker.gameObject) },
+            new List<DogRecord>(),
+            new List<DogRecord> { Dog(DogRace.Boxer, Perk.Super2) });
+        Engine.Run(10);
+        DogPassiveHandler handler = actor.GetComponent<DogPassiveHandler>();
+        Assert.NotNull(handler.super);
+        Assert.False(handler.super.IsActive());
+
+        // Without a full meter the clicks do nothing.
+        Rewired.Player pad = ReInput.players.GetPlayer(0);
+        pad.Press("Super Confirm 1");
+        pad.Press("Super Confirm 2");
+        Engine.Run(5);
+        Assert.False(handler.super.IsActive());
+        pad.Release("Super Confirm 1");
+        pad.Release("Super Confirm 2");
+        Engine.Run(5);
+
+        actor.AddSuper(100f);
+        actor.STA = 10f;
+        pad.Press("Super Confirm 1");
+        pad.Press("Super Confirm 2");
+        Engine.Run(5);
+        pad.Release("Super Confirm 1");
+        pad.Release("Super Confirm 2");
+        Assert.True(handler.super.IsActive());
+        Assert.True(actor.inSuper);
+        Assert.Equal(0f, actor.SuperBuildup);
+        Assert.Equal(100f, actor.STA);
+        GameObject shownAura = actor.GetComponentInChildren<Super_Berserker>().effectDuringSuper;
+        Assert.True(shownAura.activeInHierarchy);
+
+        Engine.Run(60);
+        Assert.False(handler.super.IsActive());
+        Assert.False(actor.inSuper);
+        Assert.False(shownAura.activeSelf);
+    }
+}

@@ -1,0 +1,162 @@
+using System.Collections.Generic;
+using Rewired;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+// Multiplayer join / co-op: the camp's join and exit buttons set the persistent play mode, and the
+// level then keeps its second player (driven by the second pad) in co-op, or puts it away in solo.
+public class MultiplayerTests : EngineTest
+{
+    const int FloorLayer = 8;
+
+    GameObject joinButton, exitButton, soloFigure, coopFigures, joinBlink;
+
+    // The camp's join menu: the persistent MultiplayerHandler, and MultiplayerJoinNew with its two
+    // buttons wired to SetToCoopMode / SetToSingleMode as the scene wires them.
+    MultiplayerJoinNew BuildCamp()
+    {
+        SceneManager.LoadScene("Camp");
+        Scenes.Make<RewiredStandaloneInputModule>("EventSystem", m => m.gameObject.AddComponent<EventSystem>());
+        Scenes.Make<MultiplayerHandler>("MultiplayerHandler");
+        joinButton = Scenes.Make<Button>("btn_join").gameObject;
+        exitButton = Scenes.Make<Button>("btn_exit").gameObject;
+        soloFigure = new GameObject("Alpha solo");
+        coopFigures = new GameObject("Alpha and TJuan");
+        joinBlink = new GameObject("Blink to co-op");
+        joinBlink.SetActive(false);
+        MultiplayerJoinNew join = Scenes.Make<MultiplayerJoinNew>("MultiplayerJoin", j =>
+        {
+            j.btn_join = joinButton;
+            j.btn_exit = exitButton;
+            j.activateIfCoop = new[] { coopFigures };
+            j.deactivateIfCoop = new[] { soloFigure };
+            j.activateOnJoin = new[] { joinBlink };
+            j.deactivateOnJoin = new[] { soloFigure };
+            j.activateOnExit = new GameObject[0];
+            j.deactivateOnExit = new[] { coopFigures };
+        });
+        joinButton.GetComponent<Button>().onClick.AddListener(join.SetToCoopMode);
+        exitButton.GetComponent<Button>().onClick.AddListener(join.SetToSingleMode);
+        return join;
+    }
+
+    static global::Player MakeCharacter(string name, int playerId, float x)
+    {
+        GameObject body = new GameObject(name);
+        body.SetActive(false);
+        body.transform.position = new Vector3(x, 0.5f, 0f);
+        body.AddComponent<Rigidbody>();
+        body.AddComponent<BoxCollider>();
+        Actor actor = body.AddComponent<Actor>();
+        actor.faction = Global.Factions.Alpha;
+        actor.MaxHP = 100f;
+        actor.MaxSTA = 100f;
+        ActorCharacterBehaviour behaviour = body.AddComponent<ActorCharacterBehaviour>();
+        behaviour.noKnockbackHitbox = true;
+        behaviour.runSpeed = 6f;
+        body.AddComponent<ActorCharacterStateManager>().playerCharacter = true;
+        body.AddComponent<PlayerInput>().playerId = playerId;
+        global::Player player = body.AddComponent<global::Player>();
+        GameObject hurtbox = new GameObject("Hurtbox");
+        hurtbox.transform.SetParent(body.transform, false);
+        hurtbox.AddComponent<Hurtbox>();
+        GameObject feet = new GameObject("FloorCheck");
+        feet.SetActive(false);
+        feet.transform.SetParent(body.transform, false);
+        FloorCheck floorCheck = feet.AddComponent<FloorCheck>();
+        floorCheck.actorHeight = 0.6f;
+        floorCheck.mask = 1 << FloorLayer;
+        feet.SetActive(true);
+        body.SetActive(true);
+        return player;
+    }
+
+    // A level with two player characters in its MultiplayerController, and a GameController that
+    // applies the play mode once the level is set up.
+    static (global::Player alpha, global::Player tjuan) BuildLevel()
+    {
+        SceneManager.LoadScene("Level");
+        Scenes.Make<GeneralGameController>("GeneralGameController");
+        Scenes.Make<OptionsController>("OptionsController");
+        Scenes.Make<InputBuffer>("InputBuffer", b => b.numPlayers = 2);
+        Scenes.Make<TrackerActor>("TrackerActor");
+        Scenes.Make<TrackerCharacterBehaviour>("TrackerCharacterBehaviour");
+        Scenes.Make<EffectsPool>("EffectsPool");
+        Scenes.Make<GeneralUI>("GeneralUI");
+        Scenes.Make<BoxCollider>("Floor", f =>
+        {
+            f.gameObject.layer = FloorLayer;
+            f.transform.position = new Vector3(0f, -0.5f, 0f);
+            f.size = new Vector3(200f, 1f, 200f);
+        });
+        global::Player alpha = MakeCharacter("Alpha", 0, 0f);
+        global::Player tjuan = MakeCharacter("TJuan", 1, -3f);
+        Scenes.Make<MultiplayerController>("MultiplayerController", m => m.players = new List<global::Player> { alpha, tjuan });
+        Scenes.Make<GameController>("GameController");
+        Engine.Run(20);
+        return (alpha, tjuan);
+    }
+
+    [Fact]
+    public void JoiningInTheCampBringsTheSecondPadsCharacterIntoTheLevel()
+    {
+        BuildCamp();
+        Engine.Step();
+        Assert.True(joinButton.activeSelf);
+        Assert.False(exitButton.activeSelf);
+        Assert.True(soloFigure.activeSelf);
+        Assert.False(coopFigures.activeSelf);
+
+        // The player picks "join" with the pad.
+        EventSystem.current.SetSelectedGameObject(joinButton);
+        ReInput.players.GetPlayer(0).Tap("UISubmit");
+        Engine.Step();
+        Assert.Equal(playModes.coopPlayer, MultiplayerHandler.instance.playMode);
+        Assert.False(joinButton.activeSelf);
+        Assert.True(exitButton.activeSelf);
+        Assert.True(joinBlink.activeSelf);
+        Assert.False(soloFigure.activeSelf);
+
+        var (alpha, tjuan) = BuildLevel();
+        Assert.True(tjuan.gameObject.activeSelf);
+        Assert.Equal(2, MultiplayerController.instance.players.Count);
+        Assert.Same(alpha, global::Player.instance);
+
+        // The second pad runs the second character only.
+        float alphaX = alpha.transform.position.x, tjuanX = tjuan.transform.position.x;
+        ReInput.players.GetPlayer(1).SetAxis("Horizontal", 1f);
+        Engine.Run(20);
+        Assert.True(tjuan.transform.position.x > tjuanX + 0.5f);
+        Assert.Equal(alphaX, alpha.transform.position.x, 2);
+    }
+
+    [Fact]
+    public void LeavingCoopInTheCampPutsTheSecondCharacterAwayInTheLevel()
+    {
+        MultiplayerJoinNew join = BuildCamp();
+        MultiplayerHandler.instance.SetCoopPlayerMode();
+        Engine.Step();
+        // The camp opened in co-op shows the co-op figures and the exit button.
+        Assert.True(coopFigures.activeSelf);
+        Assert.False(soloFigure.activeSelf);
+        Assert.True(exitButton.activeSelf);
+
+        EventSystem.current.PointerClick(exitButton);
+        Assert.Equal(playModes.singlePlayer, MultiplayerHandler.instance.playMode);
+        Assert.False(coopFigures.activeSelf);
+        Assert.True(joinButton.activeSelf);
+
+        var (alpha, tjuan) = BuildLevel();
+        Assert.False(tjuan.gameObject.activeSelf);
+        Assert.Equal(new[] { alpha }, MultiplayerController.instance.players);
+
+        // The first pad still runs the first character.
+        float x = alpha.transform.position.x;
+        ReInput.players.GetPlayer(0).SetAxis("Horizontal", 1f);
+        Engine.Run(20);
+        Assert.True(alpha.transform.position.x > x + 0.5f);
+    }
+}
