@@ -120,10 +120,11 @@ public class UI_OverworldLevelPreview_QuestPreview : MonoBehaviour
             DogEquipHandler.instance.SetPassive(DogRace.none, i);
         }
 
-        // Uses conditions even when the displayed list came from randomizedConditions.
-        for(int i = 0; i < currentRecord.conditions.Length; i++)
+        // The same list the screen showed: randomizedConditions in a game with randomized rescues.
+        DogRace[] conditions = DogOrder.instance.randomized ? currentRecord.randomizedConditions : currentRecord.conditions;
+        for(int i = 0; i < conditions.Length; i++)
         {
-            DogEquipHandler.instance.SetPassive(currentRecord.conditions[i], i);
+            DogEquipHandler.instance.SetPassive(conditions[i], i);
         }
 
         DogEquipHandler.instance.SaveDogData();

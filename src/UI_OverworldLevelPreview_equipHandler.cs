@@ -715,11 +715,11 @@ public class UI_OverworldLevelPreview_equipHandler : MonoBehaviour
 			SetAnimation(dogSlots[race].dogButton.draggableContainer, equippedSuperSlot, null, dogSlots[race].dogButton);
 		}
 
-		// When the super is toggled off, DogEquipHandler is not updated, and the super slot keeps
-		// its assigned race.
+		// When the super is toggled off, the super slot keeps its assigned race.
 		if (race == equippedSuper)
         {
 			equippedSuper = DogRace.none;
+			if (DogEquipHandler.instance != null) DogEquipHandler.instance.SetSuper(DogRace.none);
 			return;
 		}
 

@@ -252,8 +252,7 @@ public class UI_quickTravelController : MonoBehaviour
                 btnList[i].me.navigation = nav;
             }
 
-            // selectedIndex here is an index into btnList, unlike the record index stored by
-            // SetInfo.
+            // Selects the first button: no record has been chosen yet.
             StartCoroutine(waitOneFrame());
         }
 
@@ -335,8 +334,8 @@ public class UI_quickTravelController : MonoBehaviour
         EventSystem.current.SetSelectedGameObject(null);
         yield return new WaitForEndOfFrame();
 		yield return new WaitForEndOfFrame();
-		// Throws if selectedIndex is outside btnList.
-		btnList[selectedIndex].me.Select();
+		// selectedIndex is the record index SetInfo stored; before any selection, the first button.
+		(btnList.Find(b => b.index == selectedIndex) ?? btnList[0]).me.Select();
     }
 
     // Update is called once per frame

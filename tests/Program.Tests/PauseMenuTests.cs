@@ -1,0 +1,180 @@
+using System.Collections.Generic;
+using Rewired;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+// The pause menu in a level: the Start button (GlobalEvents, as the scene wires it) pauses through
+// GeneralGameController, the menu's buttons resume, restart or leave for the map.
+public class PauseMenuTests : EngineTest
+{
+    static T Child<T>(GameObject parent, string name) where T : Component
+    {
+        GameObject go = new GameObject(name);
+        go.transform.SetParent(parent.transform);
+        return go.AddComponent<T>();
+    }
+
+    static ModalWindow ModalPrefab()
+    {
+        GameObject root = new GameObject("ModalWindow");
+        root.SetActive(false);
+        root.AddComponent<RectTransform>();
+        ModalWindow window = root.AddComponent<ModalWindow>();
+        window.img_bg = Child<Image>(root, "bg");
+        window.container_modal = new GameObject("container");
+        window.container_modal.transform.SetParent(root.transform);
+        window.txt_title = Child<Text>(window.container_modal, "title");
+        window.txt_secondTitle = Child<Text>(window.container_modal, "secondTitle");
+        window.modalMsg = Child<Text>(window.container_modal, "message");
+        window.img_modal = Child<Image>(window.container_modal, "picture");
+        window.btn1 = Child<Button>(window.container_modal, "btn1");
+        window.txt_btn1 = Child<Text>(window.btn1.gameObject, "label");
+        window.btn2 = Child<Button>(window.container_modal, "btn2");
+        window.txt_btn2 = Child<Text>(window.btn2.gameObject, "label");
+        root.AddComponent<OnEnableSetSelected>().objectToSelect = window.btn1.gameObject;
+        return window;
+    }
+
+    static WorldRecord World1()
+    {
+        return new WorldRecord
+        {
+            worldID = GameWorlds.world1,
+            worldName = "World 1",
+            overworld = new List<OverworldMaps>
+            {
+                new OverworldMaps { sceneName = "World1Map", levelsContained = new List<GameLevels> { GameLevels.level1 } },
+            },
+            levels = new List<LevelRecord> { new LevelRecord { levelID = GameLevels.level1, levelName = "Farm", levelScene = "Farm" } },
+            quests = new List<QuestRecord>(),
+        };
+    }
+
+    // The persistent objects, and a level scene "Farm" (the current level of world 1) holding its
+    // GameController, the pause menu with a Resume button, and GlobalEvents whose Start event
+    // calls TryPause.
+    static UIPauseMenu Level(out Button resume)
+    {
+        Scenes.Make<GeneralGameController>("GeneralGameController");
+        Scenes.Make<InputBuffer>("InputBuffer");
+        WorldDatabase worlds = Scenes.Make<WorldDatabase>("WorldDatabase", w => w.worlds = new List<WorldRecord> { World1() });
+        worlds.SetCurrentLevel(GameWorlds.world1, GameLevels.level1, false);
+
+        SceneManager.LoadScene("Farm");
+        ModalWindow prefab = ModalPrefab();
+        Scenes.Make<ButtonGraphicDatabase>("ButtonGraphicDatabase");
+        Scenes.Make<ModalHandler>("ModalHandler", m => { m.modalPrefab = prefab; m.tutorialPrefab = prefab; });
+        Scenes.Make<EventSystem>("EventSystem").gameObject.AddComponent<RewiredStandaloneInputModule>();
+        Scenes.Make<GameController>("GameController", g => g.rescuedDogsInLevel = new DogData[0]);
+
+        GameObject canvas = new GameObject("PauseCanvas");
+        Button btn = Child<Button>(canvas, "btn_resume");
+        btn.targetGraphic = Child<Image>(btn.gameObject, "graphic");
+        canvas.SetActive(false);
+        UIPauseMenu pause = Scenes.Make<UIPauseMenu>("UIPauseMenu", p =>
+        {
+            p.PauseCanvas = canvas;
+            p.img_bg = Child<Image>(canvas, "bg");
+            p.container_menu = canvas;
+            p.buttons = new[] { btn };
+        });
+        btn.onClick.AddListener(pause.Resume);
+        GlobalEvents events = Scenes.Make<GlobalEvents>("GlobalEvents");
+        events.StartButtonEvent = new UnityEngine.Events.UnityEvent();
+        events.StartButtonEvent.AddListener(GeneralGameController.instance.TryPause);
+        resume = btn;
+        return pause;
+    }
+
+    static ModalWindow OpenWindow()
+    {
+        foreach (ModalWindow w in Object.FindObjectsOfType<ModalWindow>())
+            if (w.gameObject.activeInHierarchy) return w;
+        return null;
+    }
+
+    [Fact]
+    public void StartPausesTheLevelAndResumeReturnsToPlay()
+    {
+        UIPauseMenu pause = Level(out Button resume);
+        Rewired.Player player = ReInput.players.GetPlayer(0);
+        Engine.Run(70);
+        Assert.True(GameController.instance.gameStarted);
+
+        player.Tap("Start");
+        Engine.Step();
+        Assert.True(pause.PauseCanvas.activeSelf);
+        Assert.Equal(0f, Time.timeScale);
+
+        Engine.Run(3);
+        Assert.Same(resume.gameObject, EventSystem.current.currentSelectedGameObject);
+        player.Tap("UISubmit");
+        Engine.Run(30);
+
+        Assert.False(pause.PauseCanvas.activeSelf);
+        Assert.Equal(1f, Time.timeScale);
+        Assert.False(GeneralGameController.instance.IsPaused());
+        Assert.True(GameController.instance.gameTimer > 0f);
+    }
+
+    [Fact]
+    public void StartDoesNotPauseBeforeTheLevelBeginsNorOnceItIsLost()
+    {
+        UIPauseMenu pause = Level(out _);
+        Rewired.Player player = ReInput.players.GetPlayer(0);
+
+        // The level starts play after one second.
+        player.Tap("Start");
+        Engine.Step();
+        Assert.False(pause.PauseCanvas.activeSelf);
+
+        Engine.Run(70);
+        GeneralGameController.instance.gameOver = true;
+        player.Tap("Start");
+        Engine.Step();
+        Assert.False(pause.PauseCanvas.activeSelf);
+        Assert.Equal(1f, Time.timeScale);
+    }
+
+    [Fact]
+    public void RestartConfirmedReloadsTheCurrentLevelUnpaused()
+    {
+        UIPauseMenu pause = Level(out _);
+        Engine.Run(70);
+        ReInput.players.GetPlayer(0).Tap("Start");
+        Engine.Run(4);
+
+        output.GetStringBuilder().Clear();
+        pause.Restart(0);
+        Engine.Step();
+        Assert.Equal("Are you sure you want to restart?", OpenWindow().modalMsg.text);
+        EventSystem.current.Submit();
+        Engine.Run(5);
+
+        Assert.Contains("scene loaded: Farm", output.ToString());
+        Assert.Equal(1f, Time.timeScale);
+        Assert.False(GeneralGameController.instance.IsPaused());
+        Assert.False(GeneralGameController.instance.restarting);
+    }
+
+    [Fact]
+    public void ExitToMapConfirmedOpensTheWorldMapOfTheLevel()
+    {
+        UIPauseMenu pause = Level(out _);
+        Engine.Run(70);
+        ReInput.players.GetPlayer(0).Tap("Start");
+        Engine.Run(4);
+
+        pause.ExitMap(0);
+        Engine.Step();
+        Assert.Equal("Are you sure you want to exit to map?", OpenWindow().modalMsg.text);
+        EventSystem.current.Submit();
+        Engine.Run(5);
+
+        Assert.Equal("World1Map", SceneManager.GetActiveScene().name);
+        Assert.Equal(1f, Time.timeScale);
+    }
+}
