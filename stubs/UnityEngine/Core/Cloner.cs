@@ -137,7 +137,7 @@ namespace UnityEngine
                         && !ft.IsInterface && ft != typeof(object) && !typeof(Delegate).IsAssignableFrom(ft)
                         && (!ft.IsGenericType || ft.GetGenericTypeDefinition() == typeof(List<>));
                     if (serialized) continue;
-                    fresh ??= Activator.CreateInstance(type, true);
+                    fresh ??= GameObject.NewComponent(type);
                     f.SetValue(copy, f.GetValue(fresh));
                 }
         }

@@ -95,7 +95,7 @@ namespace UnityEngine
                 foreach (Type needed in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
                     if (needed != null && GetComponent(needed) == null) AddComponent(needed);
 
-            Component c = (Component)Activator.CreateInstance(componentType, true);
+            Component c = (Component)NewComponent(componentType);
             c.gameObjectField = this;
             SerializedDefaults.Fill(c);
             components.Add(c);
@@ -104,6 +104,22 @@ namespace UnityEngine
                 Engine.Register(mb);
                 Engine.UpdateState(mb);
             }
+            return c;
+        }
+
+        /// <summary>
+        /// A new component of the type. A script class with no parameterless constructor (such as
+        /// the AI states) is made as Unity makes it: none of its own constructors runs, only those
+        /// of the engine's base classes.
+        /// </summary>
+        internal static object NewComponent(Type type)
+        {
+            if (type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null)
+                return Activator.CreateInstance(type, true);
+            object c = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
+            Type t = type.BaseType;
+            while (t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) == null) t = t.BaseType;
+            t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null).Invoke(c, null);
             return c;
         }
 

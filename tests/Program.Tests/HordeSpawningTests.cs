@@ -1,0 +1,200 @@
+using System.Collections.Generic;
+using Rewired;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+// A horde level: HordeSpawner with its ordered waves of enemy prefabs at spawn points, the HUD's
+// wave, enemy and next-wave texts (GeneralUI), GameController with the level's scrap, and the
+// player's character (as in CharacterStatesTests) whose LB ("Start Wave") calls the next wave
+// early through GeneralUI.ActivateNextWave. Enemies die through Actor damage and are removed by
+// the frame loop.
+public class HordeSpawningTests : EngineTest
+{
+    const int FloorLayer = 8;
+
+    Text txtWave;
+    Text txtEnemies;
+    Text txtNextWaveScrap;
+    GameObject nextWaveButton;
+    GameObject exit;
+    HordeSpawner horde;
+
+    Rewired.Player Pad => ReInput.players.GetPlayer(0);
+
+    static T UI<T>(string name) where T : Component
+    {
+        GameObject go = new GameObject(name);
+        go.AddComponent<RectTransform>();
+        return go.AddComponent<T>();
+    }
+
+    static ActorCharacterBehaviour EnemyPrefab()
+    {
+        GameObject go = new GameObject("Grunt");
+        go.SetActive(false);
+        go.AddComponent<Rigidbody>().useGravity = false;
+        Actor actor = go.AddComponent<Actor>();
+        actor.faction = Global.Factions.StPetrol;
+        actor.MaxHP = 20f;
+        actor.disapearOnDeath = true;
+        return go.AddComponent<ActorCharacterBehaviour>();
+    }
+
+    static EnemyWave Wave(float initialTime, float preTime, Transform point, ActorCharacterBehaviour enemy, params float[] spawnTimes)
+    {
+        return new EnemyWave
+        {
+            waveInitialTime = initialTime,
+            nextWavePreTime = preTime,
+            scrapAtNextWavePreTime = 50,
+            enemiesSpawns = new[] { new EnemySpawn { character = enemy, spawnPoint = point, spawnTime = spawnTimes } },
+            objectsToActivateAtPreWait = new List<GameObject>(),
+            objectsToActivateAtWaveStart = new List<GameObject>(),
+            objectsToActivateAtWaveEnd = new List<GameObject>(),
+            objectsToActivateOnWaveKilled = new List<GameObject>(),
+        };
+    }
+
+    void BuildPlayer()
+    {
+        Scenes.Make<BoxCollider>("Floor", f =>
+        {
+            f.gameObject.layer = FloorLayer;
+            f.transform.position = new Vector3(0f, -0.5f, 0f);
+            f.size = new Vector3(200f, 1f, 200f);
+        });
+
+        GameObject body = new GameObject("Alpha");
+        body.SetActive(false);
+        body.transform.position = new Vector3(0f, 0.5f, 0f);
+        body.AddComponent<Rigidbody>();
+        body.AddComponent<BoxCollider>();
+        Actor actor = body.AddComponent<Actor>();
+        actor.faction = Global.Factions.Alpha;
+        actor.MaxHP = 100f;
+        actor.MaxSTA = 100f;
+        body.AddComponent<ActorCharacterBehaviour>().noKnockbackHitbox = true;
+        body.AddComponent<ActorCharacterStateManager>().playerCharacter = true;
+        body.AddComponent<PlayerInput>();
+        body.AddComponent<global::Player>();
+
+        GameObject feet = new GameObject("FloorCheck");
+        feet.SetActive(false);
+        feet.transform.SetParent(body.transform, false);
+        FloorCheck floorCheck = feet.AddComponent<FloorCheck>();
+        floorCheck.actorHeight = 0.6f;
+        floorCheck.mask = 1 << FloorLayer;
+        feet.SetActive(true);
+        body.SetActive(true);
+    }
+
+    void BuildLevel(bool nextWaveAvailable)
+    {
+        Scenes.Make<GeneralGameController>("GeneralGameController");
+        Scenes.Make<OptionsController>("OptionsController");
+        Scenes.Make<InputBuffer>("InputBuffer");
+        Scenes.Make<TrackerActor>("TrackerActor");
+        Scenes.Make<TrackerCharacterBehaviour>("TrackerCharacterBehaviour");
+        Scenes.Make<EffectsPool>("EffectsPool");
+
+        txtWave = UI<Text>("Wave");
+        txtEnemies = UI<Text>("Enemies");
+        txtNextWaveScrap = UI<Text>("NextWaveScrap");
+        nextWaveButton = new GameObject("NextWaveButton");
+        Text hudScrap = UI<Text>("Scrap");
+        Scenes.Make<GeneralUI>("GeneralUI", u =>
+        {
+            u.txt_wave = txtWave;
+            u.txt_enemies = txtEnemies;
+            u.txt_nextWaveScrap = txtNextWaveScrap;
+            u.nextWaveButton = nextWaveButton;
+            u.txt_scrap = hudScrap;
+        });
+        Scenes.Make<GameController>("GameController", g => g.initialScrap = 100);
+
+        Transform point = new GameObject("SpawnPoint").transform;
+        point.position = new Vector3(8f, 0.5f, 0f);
+        ActorCharacterBehaviour grunt = EnemyPrefab();
+        exit = new GameObject("Exit");
+        exit.SetActive(false);
+
+        horde = Scenes.Make<HordeSpawner>("HordeSpawner", h =>
+        {
+            h.nextWaveAvailable = nextWaveAvailable;
+            h.waves = new[]
+            {
+                Wave(3f, 3f, point, grunt, 0f, 1f),
+                Wave(10f, 4f, point, grunt, 0f),
+            };
+            h.activateOnAllEnemiesKilled = new List<GameObject> { exit };
+        });
+
+        BuildPlayer();
+        Engine.Run(5);
+    }
+
+    static List<Actor> Grunts()
+    {
+        List<Actor> grunts = new List<Actor>();
+        foreach (Actor a in Object.FindObjectsOfType<Actor>())
+        {
+            if (a.faction == Global.Factions.StPetrol && a.HP > 0) grunts.Add(a);
+        }
+        return grunts;
+    }
+
+    static void KillAll()
+    {
+        foreach (Actor a in Grunts())
+        {
+            a.TakeDamage(100f, 0, 0f, 0f, 0f, 0f, null, Global.DamageType.neutral, new AttackProperties { ignoreInvulnerable = true });
+        }
+    }
+
+    [Fact]
+    public void LBCallsTheWavesEarlyTheHudCountsTheirEnemiesAndTheLastKilledOpensTheExit()
+    {
+        BuildLevel(nextWaveAvailable: true);
+        Assert.Equal("0 / 2", txtWave.text);
+        Assert.Empty(Grunts());
+
+        Pad.Tap("Start Wave");
+        Engine.Run(3);
+
+        Assert.Equal("1 / 2", txtWave.text);
+        Assert.Equal("2 / 2", txtEnemies.text);
+        Assert.Single(Grunts());
+        Assert.Equal(new Vector3(8f, 0.5f, 0f), Grunts()[0].transform.position);
+        Assert.False(nextWaveButton.activeSelf);
+
+        // The second enemy of the wave comes a second later; killing both counts them down.
+        Engine.Run(60);
+        Assert.Equal(2, Grunts().Count);
+        KillAll();
+        Engine.Run(10);
+        Assert.Empty(Grunts());
+        Assert.Equal("0 / 2", txtEnemies.text);
+        Assert.False(exit.activeSelf);
+
+        // In the four seconds before the second wave is due (at 10 s), its button shows what an
+        // early call pays, less as the time runs out.
+        Engine.Run(60 * 5 + 30);
+        Assert.True(nextWaveButton.activeSelf);
+        Assert.True(horde.nextWaveAvailable);
+        int pay = int.Parse(txtNextWaveScrap.text.TrimStart('+'));
+        Assert.InRange(pay, 5, 50);
+        Assert.Equal(0, pay % 5);
+
+        Pad.Tap("Start Wave");
+        Engine.Run(3);
+        Assert.Equal(100 + pay, GameController.instance.GetScrap());
+        Assert.Equal("2 / 2", txtWave.text);
+        Assert.Single(Grunts());
+
+        // The last wave killed opens the level's exit.
+        KillAll();
+        Engine.Run(10);
+        Assert.True(exit.activeSelf);
+    }
+}
