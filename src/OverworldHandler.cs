@@ -3,7 +3,8 @@ using UnityEngine.SceneManagement;
 
 /// <summary>
 /// Scene singleton of an overworld map: it knows which world and map the scene shows, keeps the
-/// level stop the van stands on, and enters that level through the level's loading scene.
+/// level stop the van stands on, opens that level's preview on Confirm, and enters that level
+/// through the level's loading scene.
 /// </summary>
 public class OverworldHandler : MonoBehaviour
 {
@@ -34,6 +35,36 @@ public class OverworldHandler : MonoBehaviour
     public void SetSelectedLevel(LevelRecord level)
     {
         selectedLevel = level;
+        if (selectedLevel != null && UIOverworld.instance != null)
+        {
+            UIOverworld.instance.enterPrompt.SetActive(true);
+        }
+    }
+
+    /// <summary>
+    /// A tap of Confirm at a level stop opens the level's preview, unless something else holds the
+    /// map: the same screens that stop the van, or the preview already open.
+    /// </summary>
+    private void Update()
+    {
+        if (selectedLevel == null || enteringLevel || OverworldInteraction.instance.interacting || UIOverworldMessagesHandler.instance.readingMessage || OverworldElementHandler.instance.showingUnlocks || UIOverworld.instance.showingLevelInfo)
+        {
+            return;
+        }
+        if (InputBuffer.instance.rewiredInput.GetButtonDown("Confirm"))
+        {
+            // A level marked so in the inspector is entered without its preview.
+            if (selectedLevel.ignoreInfoScreen)
+            {
+                EnterLevel();
+                return;
+            }
+            UIOverworld.instance.showingLevelInfo = true;
+            UIOverworld.instance.DisableEnter();
+            UIOverworld.instance.HideLegend();
+            UI_OverworldLevelPreview.instance.SetLevel(currentWorld, selectedLevel.levelID);
+            UI_OverworldLevelPreview.instance.ShowInfo();
+        }
     }
 
     /// <summary>

@@ -152,6 +152,9 @@ public class ModalAndOverworldTests : EngineTest
             levelName = "Farm",
             loadingScene = "FarmLoading",
             levelScene = "Farm",
+            enemiesPreviewAdress = new UnityEngine.AddressableAssets.AssetReference(),
+            newEnemiesPreviewAdress = new UnityEngine.AddressableAssets.AssetReference(),
+            starsDescription = new string[0],
         };
         return new WorldRecord
         {
@@ -171,6 +174,21 @@ public class ModalAndOverworldTests : EngineTest
         GameObject go = new GameObject(name);
         go.SetActive(false);
         return go;
+    }
+
+    static GameObject Obj(GameObject parent, string name) => Child<RectTransform>(parent, name).gameObject;
+
+    // The level info in the preview's panel, as LevelPreviewTests builds it.
+    static UI_OverworldLevelPreview_levelInfo LevelInfo(GameObject panel)
+    {
+        UI_OverworldLevelPreview_levelInfo info = Child<UI_OverworldLevelPreview_levelInfo>(panel, "LevelInfo");
+        foreach (string f in new[] { "loading_preview", "loading_fade", "defenseMissionPreview", "attackMissionPreview", "firewall_vital",
+                     "objectives_container", "stars_container", "levelUp_container", "dogTrapped_container", "dogRescued_container", "questContainer" })
+            typeof(UI_OverworldLevelPreview_levelInfo).GetField(f).SetValue(info, Obj(panel, f));
+        info.txt_levelName = Child<Text>(panel, "levelName");
+        info.txt_levelDescription = Child<Text>(panel, "levelDescription");
+        info.txt_extraDescription = Child<Text>(panel, "extraDescription");
+        return info;
     }
 
     [Fact]
@@ -196,6 +214,7 @@ public class ModalAndOverworldTests : EngineTest
         {
             SceneManager.LoadScene("World1Map");
             Scenes.Make<EventSystem>("EventSystem");
+            Scenes.Make<SoundEffectsHandler>("SoundEffectsHandler");
 
             // The overworld map: the van on the stop of level 1, where the level's marker stands.
             Scenes.Make<OverworldHandler>("OverworldHandler", h =>
@@ -251,15 +270,28 @@ public class ModalAndOverworldTests : EngineTest
 
             GameObject panel = new GameObject("InfoPanel");
             panel.SetActive(false);
-            UI_OverworldLevelPreview preview = Scenes.Make<UI_OverworldLevelPreview>("LevelPreview", p => p.infoPanel = panel.transform);
+            // The equip lists (LevelPreviewTests) stay closed here.
+            UI_OverworldLevelPreview_equipHandler equip = Prompt("EquipLists").AddComponent<UI_OverworldLevelPreview_equipHandler>();
+            UI_OverworldLevelPreview preview = Scenes.Make<UI_OverworldLevelPreview>("LevelPreview", p =>
+            {
+                p.infoPanel = panel.transform;
+                p.levelInfo = LevelInfo(panel);
+                p.equipHandler = equip;
+            });
             Button start = Child<Button>(panel, "btn_start");
             start.onClick.AddListener(preview.ConfirmEntry);
 
             // The van's trigger wakes after a second and selects the stop it stands on.
             Engine.Run(75);
             Assert.True(ui.campPrompt.activeSelf);
+            Assert.True(ui.enterPrompt.activeSelf);
 
-            preview.ShowInfo();
+            // Confirm at the stop opens the level's preview.
+            Rewired.ReInput.players.GetPlayer(0).Tap("Confirm");
+            Engine.Step();
+            Assert.True(panel.activeSelf);
+            Assert.Equal("Farm", preview.levelInfo.txt_levelName.text);
+            Assert.False(ui.enterPrompt.activeSelf);
             Assert.True(OverworldInteraction.instance.interacting);
             EventSystem.current.PointerClick(start.gameObject);
 
