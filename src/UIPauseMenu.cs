@@ -177,8 +177,8 @@ public class UIPauseMenu : MonoBehaviour
         {
             RestartConfirm();
         });
-        // The later SetButton2Action call is assumed to replace this one, so Show may never run.
-        // Buttons can then stay in the modal state until another path clears inModal.
+        // Both SetButton2Action calls add to button 2: No shows the menu again and closes the
+        // window.
         ModalHandler.instance.SetButton2Action(() =>
         {
             Show();
