@@ -247,9 +247,7 @@ public class DogEquipSuperUI : MonoBehaviour
         // this is set so the button is actually selected
         yield return new WaitForEndOfFrame();
 
-        // Looks the race up in DogListPassive, so the index is passive-list based while it indexes
-        // the super buttons.
-        int i = DogListPassive.instance.GetDogIndex(assignedRace);
+        int i = DogListSuper.instance.GetDogIndex(assignedRace);
         if (i != -1)
         {
             EventSystem.current.SetSelectedGameObject(available[i].btn_skill.gameObject);
