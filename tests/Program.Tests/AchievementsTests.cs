@@ -2,19 +2,13 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Scenes;
 
 // Achievements: scene triggers (OnEnableUnlockAchievement, OnEnableAddToAchievement) reach the
 // AchievementsDatabase, which pays treats into the save slot, queues the slide-in notice and tells
 // SteamAchievements (Steam is never initialized here, so nothing reaches SteamUserStats).
 public class AchievementsTests : EngineTest
 {
-    static T Child<T>(GameObject parent, string name) where T : Component
-    {
-        GameObject go = new GameObject(name);
-        go.transform.SetParent(parent.transform);
-        return go.AddComponent<T>();
-    }
-
     static AchievementUINotification Notification()
     {
         return Scenes.Make<AchievementUINotification>("AchievementNotification", n =>

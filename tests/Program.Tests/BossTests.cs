@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Scenes;
 
 // A boss fight's HUD: BossUI with its bar prefab (BossUIContainer: name, life bar, trailing bar,
 // flash) under the HUD's container. An Actor marked boss registers its bar when it comes into
@@ -8,14 +9,6 @@ using Xunit;
 public class BossTests : EngineTest
 {
     GameObject container;
-
-    static T UI<T>(string name, Transform parent) where T : Component
-    {
-        GameObject go = new GameObject(name);
-        go.AddComponent<RectTransform>();
-        if (parent != null) go.transform.SetParent(parent, false);
-        return go.AddComponent<T>();
-    }
 
     static BossUIContainer BarPrefab()
     {

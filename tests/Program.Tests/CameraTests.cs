@@ -2,6 +2,8 @@ using System.Collections.Generic;
 using Rewired;
 using UnityEngine;
 using Xunit;
+using static Scenes;
+using static PlayerScene;
 
 // Camera: the level's camera rig (CameraFollow, LimitMovement, CameraShakeEffect on the rig, the
 // Camera as its child) eases after the player's character, zooms when a CameraZoomCall object is
@@ -9,62 +11,18 @@ using Xunit;
 // and frames the group of players in co-op (CameraMorePlayers).
 public class CameraTests : EngineTest
 {
-    const int FloorLayer = 8;
-
     CameraFollow rig;
     Camera cam;
-
-    static global::Player MakeCharacter(string name, int playerId, float x)
-    {
-        GameObject body = new GameObject(name);
-        body.SetActive(false);
-        body.transform.position = new Vector3(x, 0.5f, 0f);
-        body.AddComponent<Rigidbody>();
-        body.AddComponent<BoxCollider>();
-        Actor actor = body.AddComponent<Actor>();
-        actor.faction = Global.Factions.Alpha;
-        actor.MaxHP = 100f;
-        actor.MaxSTA = 100f;
-        ActorCharacterBehaviour behaviour = body.AddComponent<ActorCharacterBehaviour>();
-        behaviour.noKnockbackHitbox = true;
-        behaviour.runSpeed = 6f;
-        body.AddComponent<ActorCharacterStateManager>().playerCharacter = true;
-        body.AddComponent<PlayerInput>().playerId = playerId;
-        global::Player player = body.AddComponent<global::Player>();
-        GameObject hurtbox = new GameObject("Hurtbox");
-        hurtbox.transform.SetParent(body.transform, false);
-        hurtbox.AddComponent<Hurtbox>();
-        GameObject feet = new GameObject("FloorCheck");
-        feet.SetActive(false);
-        feet.transform.SetParent(body.transform, false);
-        FloorCheck floorCheck = feet.AddComponent<FloorCheck>();
-        floorCheck.actorHeight = 0.6f;
-        floorCheck.mask = 1 << FloorLayer;
-        feet.SetActive(true);
-        body.SetActive(true);
-        return player;
-    }
 
     // The level with one character (two in co-op) and the camera rig following the first.
     global::Player BuildLevel(bool coop = false, float xLimit = 0f)
     {
-        Scenes.Make<GeneralGameController>("GeneralGameController");
-        Scenes.Make<OptionsController>("OptionsController");
-        Scenes.Make<InputBuffer>("InputBuffer", b => b.numPlayers = coop ? 2 : 1);
-        Scenes.Make<TrackerActor>("TrackerActor");
-        Scenes.Make<TrackerCharacterBehaviour>("TrackerCharacterBehaviour");
-        Scenes.Make<EffectsPool>("EffectsPool");
-        Scenes.Make<GeneralUI>("GeneralUI");
-        Scenes.Make<BoxCollider>("Floor", f =>
-        {
-            f.gameObject.layer = FloorLayer;
-            f.transform.position = new Vector3(0f, -0.5f, 0f);
-            f.size = new Vector3(200f, 1f, 200f);
-        });
-        global::Player alpha = MakeCharacter("Alpha", 0, 0f);
+        Controllers(coop ? 2 : 1);
+        Floor();
+        global::Player alpha = Character(new Vector3(0f, 0.5f, 0f), "Alpha", 0, 6f);
         if (coop)
         {
-            global::Player tjuan = MakeCharacter("TJuan", 1, -4f);
+            global::Player tjuan = Character(new Vector3(-4f, 0.5f, 0f), "TJuan", 1, 6f);
             Scenes.Make<MultiplayerController>("MultiplayerController", m => m.players = new List<global::Player> { alpha, tjuan });
             Scenes.Make<CameraMorePlayers>("CameraMorePlayers");
         }

@@ -1,39 +1,22 @@
 using System.Collections.Generic;
-using Rewired;
 using UnityEngine;
 using UnityEngine.AddressableAssets;
 using UnityEngine.EventSystems;
 using UnityEngine.ResourceManagement.ResourceLocations;
 using UnityEngine.UI;
 using Xunit;
+using static Scenes;
+using static ModalScene;
+using static PlayerScene;
 
 // The camp: a rescued dog loaded from Addressables waits at its spot; the player walks up, Confirm
 // walks them beside it to pet it for a heart, and Strong (Y) opens the rename after a confirm
 // window. CampStates picks the camp layout from the dogs unlocked.
 public class CampTests : EngineTest
 {
-    const int FloorLayer = 8;
-
-    static Rewired.Player Pad => ReInput.players.GetPlayer(0);
-
     sealed class Location : IResourceLocation
     {
         public string PrimaryKey { get; set; }
-    }
-
-    static T Child<T>(GameObject parent, string name) where T : Component
-    {
-        GameObject go = new GameObject(name);
-        go.transform.SetParent(parent.transform);
-        return go.AddComponent<T>();
-    }
-
-    static GameObject Inactive(string name, Transform parent = null)
-    {
-        GameObject go = new GameObject(name);
-        go.SetActive(false);
-        if (parent != null) go.transform.SetParent(parent);
-        return go;
     }
 
     static Transform Point(string name, float x)
@@ -46,38 +29,8 @@ public class CampTests : EngineTest
     // The player's character on the camp floor.
     static global::Player MakePlayer(Vector3 position)
     {
-        Scenes.Make<BoxCollider>("Floor", f =>
-        {
-            f.gameObject.layer = FloorLayer;
-            f.transform.position = new Vector3(0f, -0.5f, 0f);
-            f.size = new Vector3(200f, 1f, 200f);
-        });
-        GameObject body = Inactive("Alpha");
-        body.transform.position = position;
-        body.AddComponent<Rigidbody>();
-        body.AddComponent<BoxCollider>();
-        Actor actor = body.AddComponent<Actor>();
-        actor.faction = Global.Factions.Alpha;
-        actor.MaxHP = 100f;
-        actor.MaxSTA = 100f;
-        ActorCharacterBehaviour behaviour = body.AddComponent<ActorCharacterBehaviour>();
-        behaviour.noKnockbackHitbox = true;
-        behaviour.runSpeed = 6f;
-        body.AddComponent<ActorCharacterStateManager>().playerCharacter = true;
-        body.AddComponent<PlayerInput>();
-        body.AddComponent<SpriteLayerOrder>();
-        global::Player player = body.AddComponent<global::Player>();
-        GameObject hurtbox = new GameObject("Hurtbox");
-        hurtbox.transform.SetParent(body.transform, false);
-        hurtbox.AddComponent<Hurtbox>();
-        GameObject feet = Inactive("FloorCheck", body.transform);
-        feet.transform.localPosition = Vector3.zero;
-        FloorCheck floorCheck = feet.AddComponent<FloorCheck>();
-        floorCheck.actorHeight = 0.6f;
-        floorCheck.mask = 1 << FloorLayer;
-        feet.SetActive(true);
-        body.SetActive(true);
-        return player;
+        Floor();
+        return Character(position, runSpeed: 6f, more: b => b.AddComponent<SpriteLayerOrder>());
     }
 
     // The dog's actor prefab as Addressables holds it (kept inactive, as an asset).
@@ -93,34 +46,6 @@ public class CampTests : EngineTest
         dog.AddComponent<DogActor>();
         Child<Hurtbox>(dog, "Hurtbox");
         return dog;
-    }
-
-    static void MakeModalHandler()
-    {
-        GameObject root = Inactive("ModalWindow");
-        root.AddComponent<RectTransform>();
-        ModalWindow window = root.AddComponent<ModalWindow>();
-        window.img_bg = Child<Image>(root, "bg");
-        window.container_modal = new GameObject("container");
-        window.container_modal.transform.SetParent(root.transform);
-        window.txt_title = Child<Text>(window.container_modal, "title");
-        window.txt_secondTitle = Child<Text>(window.container_modal, "secondTitle");
-        window.modalMsg = Child<Text>(window.container_modal, "message");
-        window.img_modal = Child<Image>(window.container_modal, "picture");
-        window.btn1 = Child<Button>(window.container_modal, "btn1");
-        window.txt_btn1 = Child<Text>(window.btn1.gameObject, "label");
-        window.btn2 = Child<Button>(window.container_modal, "btn2");
-        window.txt_btn2 = Child<Text>(window.btn2.gameObject, "label");
-        root.AddComponent<OnEnableSetSelected>().objectToSelect = window.btn1.gameObject;
-        Scenes.Make<ButtonGraphicDatabase>("ButtonGraphicDatabase");
-        Scenes.Make<ModalHandler>("ModalHandler", m => { m.modalPrefab = window; m.tutorialPrefab = window; });
-    }
-
-    static ModalWindow OpenWindow()
-    {
-        foreach (ModalWindow w in Object.FindObjectsOfType<ModalWindow>())
-            if (w.gameObject.activeInHierarchy) return w;
-        return null;
     }
 
     static void DialoguePanel(DialogueUI ui, bool left)
@@ -139,13 +64,7 @@ public class CampTests : EngineTest
     // The camp scene with one rescued Corgi, "Biscuit", at x = 4; the player starts at x = 0.
     static DogCampInteraction MakeCamp()
     {
-        Scenes.Make<GeneralGameController>("GeneralGameController");
-        Scenes.Make<OptionsController>("OptionsController");
-        Scenes.Make<InputBuffer>("InputBuffer");
-        Scenes.Make<TrackerActor>("TrackerActor");
-        Scenes.Make<TrackerCharacterBehaviour>("TrackerCharacterBehaviour");
-        Scenes.Make<EffectsPool>("EffectsPool");
-        Scenes.Make<GeneralUI>("GeneralUI");
+        Controllers();
         Scenes.Make<DogDataSave>("DogDataSave").UnlockDog(DogRace.Corgi, "Biscuit");
         Addressables.Register("CorgiActor", DogPrefab("CorgiActor"));
         Scenes.Make<DogListPassive>("DogListPassive", l => l.passiveDogs = new List<DogRecord>

@@ -1,6 +1,7 @@
-using Rewired;
 using UnityEngine;
 using Xunit;
+using static Scenes;
+using static PlayerScene;
 
 // The player's character as a level holds it (Actor, behaviour, state manager, PlayerInput and
 // Player on a body that stands on a floor, with its hurtbox and floor check), driven by the frame
@@ -8,61 +9,20 @@ using Xunit;
 // status that starts it to the return to the normal state.
 public class CharacterStatesTests : EngineTest
 {
-    const int FloorLayer = 8;
-
     ActorCharacterStateManager manager;
     Actor actor;
     ActorCharacterBehaviour behaviour;
 
-    Rewired.Player Pad => ReInput.players.GetPlayer(0);
-
     void BuildLevel()
     {
-        Scenes.Make<GeneralGameController>("GeneralGameController");
-        Scenes.Make<OptionsController>("OptionsController");
-        Scenes.Make<InputBuffer>("InputBuffer");
-        Scenes.Make<TrackerActor>("TrackerActor");
-        Scenes.Make<TrackerCharacterBehaviour>("TrackerCharacterBehaviour");
-        Scenes.Make<EffectsPool>("EffectsPool");
-        Scenes.Make<GeneralUI>("GeneralUI");
+        Controllers();
 
-        BoxCollider floor = Scenes.Make<BoxCollider>("Floor", f =>
-        {
-            f.gameObject.layer = FloorLayer;
-            f.transform.position = new Vector3(0f, -0.5f, 0f);
-            f.size = new Vector3(200f, 1f, 200f);
-        });
+        Floor();
 
-        GameObject body = new GameObject("Alpha");
-        body.SetActive(false);
-        body.transform.position = new Vector3(0f, 0.5f, 0f);
-        body.AddComponent<Rigidbody>();
-        body.AddComponent<BoxCollider>();
-        actor = body.AddComponent<Actor>();
-        actor.faction = Global.Factions.Alpha;
-        actor.MaxHP = 100f;
-        actor.MaxSTA = 100f;
-        behaviour = body.AddComponent<ActorCharacterBehaviour>();
-        behaviour.noKnockbackHitbox = true;
-        behaviour.runSpeed = 6f;
-        manager = body.AddComponent<ActorCharacterStateManager>();
-        manager.playerCharacter = true;
-        body.AddComponent<PlayerInput>();
-        body.AddComponent<global::Player>();
-
-        GameObject hurtbox = new GameObject("Hurtbox");
-        hurtbox.transform.SetParent(body.transform, false);
-        hurtbox.AddComponent<Hurtbox>();
-
-        GameObject feet = new GameObject("FloorCheck");
-        feet.SetActive(false);
-        feet.transform.SetParent(body.transform, false);
-        FloorCheck floorCheck = feet.AddComponent<FloorCheck>();
-        floorCheck.actorHeight = 0.6f;
-        floorCheck.mask = 1 << FloorLayer;
-        feet.SetActive(true);
-
-        body.SetActive(true);
+        GameObject body = Character(new Vector3(0f, 0.5f, 0f), runSpeed: 6f).gameObject;
+        actor = body.GetComponent<Actor>();
+        behaviour = body.GetComponent<ActorCharacterBehaviour>();
+        manager = body.GetComponent<ActorCharacterStateManager>();
 
         Engine.Run(10);
         Assert.Same(manager.state_normal, manager.currentState);

@@ -2,58 +2,24 @@ using System.Collections.Generic;
 using Rewired;
 using UnityEngine;
 using Xunit;
+using static Scenes;
+using static PlayerScene;
 
 // Controller vibration: InputBuffer.Vibrate turns a hit, an effect or the options switch into a
 // rumble of the pads (Rewired joysticks record each SetVibration), at half the intensity asked,
 // no longer than Global.VibrationMaxDUration, and not at all when the options turn it off.
 public class ControllerVibrationTests : EngineTest
 {
-    const int FloorLayer = 8;
-
     static Joystick Pad(int playerId) => ReInput.players.GetPlayer(playerId).controllers.Joysticks[0];
 
     // The level's persistent controllers and the player's character standing on a floor, as
     // CharacterStatesTests builds it.
     static Actor BuildLevel(int numPlayers = 1)
     {
-        Scenes.Make<GeneralGameController>("GeneralGameController");
-        Scenes.Make<OptionsController>("OptionsController");
-        Scenes.Make<InputBuffer>("InputBuffer", b => b.numPlayers = numPlayers);
-        Scenes.Make<TrackerActor>("TrackerActor");
-        Scenes.Make<TrackerCharacterBehaviour>("TrackerCharacterBehaviour");
-        Scenes.Make<EffectsPool>("EffectsPool");
-        Scenes.Make<GeneralUI>("GeneralUI");
-        Scenes.Make<BoxCollider>("Floor", f =>
-        {
-            f.gameObject.layer = FloorLayer;
-            f.transform.position = new Vector3(0f, -0.5f, 0f);
-            f.size = new Vector3(200f, 1f, 200f);
-        });
+        Controllers(numPlayers);
+        Floor();
 
-        GameObject body = new GameObject("Alpha");
-        body.SetActive(false);
-        body.transform.position = new Vector3(0f, 0.5f, 0f);
-        body.AddComponent<Rigidbody>();
-        body.AddComponent<BoxCollider>();
-        Actor actor = body.AddComponent<Actor>();
-        actor.faction = Global.Factions.Alpha;
-        actor.MaxHP = 100f;
-        actor.MaxSTA = 100f;
-        body.AddComponent<ActorCharacterBehaviour>().noKnockbackHitbox = true;
-        body.AddComponent<ActorCharacterStateManager>().playerCharacter = true;
-        body.AddComponent<PlayerInput>();
-        body.AddComponent<global::Player>();
-        GameObject hurtbox = new GameObject("Hurtbox");
-        hurtbox.transform.SetParent(body.transform, false);
-        hurtbox.AddComponent<Hurtbox>();
-        GameObject feet = new GameObject("FloorCheck");
-        feet.SetActive(false);
-        feet.transform.SetParent(body.transform, false);
-        FloorCheck floorCheck = feet.AddComponent<FloorCheck>();
-        floorCheck.actorHeight = 0.6f;
-        floorCheck.mask = 1 << FloorLayer;
-        feet.SetActive(true);
-        body.SetActive(true);
+        Actor actor = Character(new Vector3(0f, 0.5f, 0f)).GetComponent<Actor>();
 
         Engine.Run(10);
         return actor;

@@ -4,19 +4,13 @@ using UnityEngine.AddressableAssets;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
+using static Scenes;
 
 // The developer console of a level: F1 opens it (pausing the game), a typed command is sent by the
 // command field's submit event to CheckCommand (the scene wires it in the inspector, as the
 // test does here), and the answer is printed in the console log.
 public class DebugConsoleTests : EngineTest
 {
-    static T Child<T>(GameObject parent, string name) where T : Component
-    {
-        GameObject go = new GameObject(name);
-        go.transform.SetParent(parent.transform);
-        return go.AddComponent<T>();
-    }
-
     static DebugConsole MakeConsole()
     {
         Scenes.Make<EventSystem>("EventSystem");

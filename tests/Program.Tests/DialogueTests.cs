@@ -1,22 +1,13 @@
 using System.Collections.Generic;
-using Rewired;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Scenes;
 
 // Level dialogue (DialogueUI fed by a DialogueTimedDisplay and a DialogueSequentialDisplay) read
 // with UISubmit, and in-game cutscenes that are skipped once seen.
 public class DialogueTests : EngineTest
 {
-    static Rewired.Player Pad => ReInput.players.GetPlayer(0);
-
-    static T Child<T>(GameObject parent, string name) where T : Component
-    {
-        GameObject go = new GameObject(name);
-        go.transform.SetParent(parent.transform);
-        return go.AddComponent<T>();
-    }
-
     // One side of the dialogue box: box, portrait and text container, hidden until a line shows.
     static void Panel(DialogueUI ui, GameObject root, bool left)
     {
@@ -167,13 +158,6 @@ public class DialogueTests : EngineTest
             c.skipFillTime = 0.05f;
             c.cutsceneTransitionTime = 0.5f;
         });
-    }
-
-    static GameObject Inactive(string name)
-    {
-        GameObject go = new GameObject(name);
-        go.SetActive(false);
-        return go;
     }
 
     static UIInGameCutsceneActivation Activation(int index, bool start, GameObject onSkip = null)

@@ -5,6 +5,8 @@ using UnityEngine.EventSystems;
 using UnityEngine.ResourceManagement.ResourceLocations;
 using UnityEngine.UI;
 using Xunit;
+using static Scenes;
+using static ModalScene;
 
 // Levelling a dog up with treats: the level-up menu lists the dogs, pointing at one shows its
 // skill levels and prices, and the level-up button asks in a confirm window before the dog gains a
@@ -14,65 +16,6 @@ public class DogLevelUpTests : EngineTest
     sealed class Location : IResourceLocation
     {
         public string PrimaryKey { get; set; }
-    }
-
-    static T Child<T>(GameObject parent, string name) where T : Component
-    {
-        GameObject go = new GameObject(name);
-        go.transform.SetParent(parent.transform);
-        return go.AddComponent<T>();
-    }
-
-    static GameObject Inactive(string name, Transform parent = null)
-    {
-        GameObject go = new GameObject(name);
-        go.SetActive(false);
-        if (parent != null) go.transform.SetParent(parent);
-        return go;
-    }
-
-    static T[] Many<T>(GameObject parent, string name, int count) where T : Component
-    {
-        T[] items = new T[count];
-        for (int i = 0; i < count; i++) items[i] = Child<T>(parent, name + i);
-        return items;
-    }
-
-    static void MakeModalHandler()
-    {
-        GameObject root = Inactive("ModalWindow");
-        root.AddComponent<RectTransform>();
-        ModalWindow window = root.AddComponent<ModalWindow>();
-        window.img_bg = Child<Image>(root, "bg");
-        window.container_modal = new GameObject("container");
-        window.container_modal.transform.SetParent(root.transform);
-        window.txt_title = Child<Text>(window.container_modal, "title");
-        window.txt_secondTitle = Child<Text>(window.container_modal, "secondTitle");
-        window.modalMsg = Child<Text>(window.container_modal, "message");
-        window.img_modal = Child<Image>(window.container_modal, "picture");
-        window.btn1 = Child<Button>(window.container_modal, "btn1");
-        window.txt_btn1 = Child<Text>(window.btn1.gameObject, "label");
-        window.btn2 = Child<Button>(window.container_modal, "btn2");
-        window.txt_btn2 = Child<Text>(window.btn2.gameObject, "label");
-        root.AddComponent<OnEnableSetSelected>().objectToSelect = window.btn1.gameObject;
-        Scenes.Make<ButtonGraphicDatabase>("ButtonGraphicDatabase");
-        Scenes.Make<ModalHandler>("ModalHandler", m => { m.modalPrefab = window; m.tutorialPrefab = window; });
-    }
-
-    static ModalWindow OpenWindow()
-    {
-        foreach (ModalWindow w in Object.FindObjectsOfType<ModalWindow>())
-            if (w.gameObject.activeInHierarchy) return w;
-        return null;
-    }
-
-    static UIIngameButtons HoldButton(GameObject parent, string name)
-    {
-        UIIngameButtons b = Child<UIIngameButtons>(parent, name);
-        b.button = b.gameObject.AddComponent<Button>();
-        b.fill_bg = Child<Image>(b.gameObject, "fill");
-        b.disableInputOnDisable = false;
-        return b;
     }
 
     static UIDogListRecord RecordPrefab()

@@ -1,67 +1,21 @@
 using System.Collections.Generic;
-using Rewired;
 using UnityEngine;
 using Xunit;
+using static Scenes;
+using static PlayerScene;
 
 // Rescuing a dog in a level: the player walks into the dog's cage trigger, a Confirm tap frees the
 // dog (DogRescueOnInteract) and the player's character walks to the exit point. Then the rules
 // behind the rescue: DogSpawn's one-time unlock and the shuffled rescue order of DogOrder.
 public class DogRescueTests : EngineTest
 {
-    const int FloorLayer = 8;
-
-    static Rewired.Player Pad => ReInput.players.GetPlayer(0);
-
-    static GameObject Inactive(string name, Transform parent = null)
-    {
-        GameObject go = new GameObject(name);
-        go.SetActive(false);
-        if (parent != null) go.transform.SetParent(parent);
-        return go;
-    }
-
     // The player's character on a floor, as a level holds it.
     static global::Player MakePlayer(Vector3 position)
     {
-        Scenes.Make<GeneralGameController>("GeneralGameController");
-        Scenes.Make<OptionsController>("OptionsController");
-        Scenes.Make<InputBuffer>("InputBuffer");
-        Scenes.Make<TrackerActor>("TrackerActor");
-        Scenes.Make<TrackerCharacterBehaviour>("TrackerCharacterBehaviour");
-        Scenes.Make<EffectsPool>("EffectsPool");
-        Scenes.Make<GeneralUI>("GeneralUI");
-        Scenes.Make<BoxCollider>("Floor", f =>
-        {
-            f.gameObject.layer = FloorLayer;
-            f.transform.position = new Vector3(0f, -0.5f, 0f);
-            f.size = new Vector3(200f, 1f, 200f);
-        });
+        Controllers();
+        Floor();
 
-        GameObject body = Inactive("Alpha");
-        body.transform.position = position;
-        body.AddComponent<Rigidbody>();
-        body.AddComponent<BoxCollider>();
-        Actor actor = body.AddComponent<Actor>();
-        actor.faction = Global.Factions.Alpha;
-        actor.MaxHP = 100f;
-        actor.MaxSTA = 100f;
-        ActorCharacterBehaviour behaviour = body.AddComponent<ActorCharacterBehaviour>();
-        behaviour.noKnockbackHitbox = true;
-        behaviour.runSpeed = 6f;
-        body.AddComponent<ActorCharacterStateManager>().playerCharacter = true;
-        body.AddComponent<PlayerInput>();
-        global::Player player = body.AddComponent<global::Player>();
-        GameObject hurtbox = new GameObject("Hurtbox");
-        hurtbox.transform.SetParent(body.transform, false);
-        hurtbox.AddComponent<Hurtbox>();
-        GameObject feet = Inactive("FloorCheck", body.transform);
-        feet.transform.localPosition = Vector3.zero;
-        FloorCheck floorCheck = feet.AddComponent<FloorCheck>();
-        floorCheck.actorHeight = 0.6f;
-        floorCheck.mask = 1 << FloorLayer;
-        feet.SetActive(true);
-        body.SetActive(true);
-        return player;
+        return Character(position, runSpeed: 6f);
     }
 
     [Fact]

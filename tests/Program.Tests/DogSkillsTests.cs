@@ -3,6 +3,8 @@ using Rewired;
 using UnityEngine;
 using UnityEngine.AddressableAssets;
 using Xunit;
+using static Scenes;
+using static PlayerScene;
 
 // Dog companion skills in battle: the character's DogPassiveHandler loads each equipped dog's skill
 // (DogEquipHandler -> DogListPassive/DogListSuper record -> SkillDatabase perk -> the addressable
@@ -10,16 +12,7 @@ using Xunit;
 // passives' hooks, and runs the super when the player fires it with both stick clicks.
 public class DogSkillsTests : EngineTest
 {
-    const int FloorLayer = 8;
-
     Transform prefabs;
-
-    static Transform Hidden(string name)
-    {
-        GameObject holder = new GameObject(name);
-        holder.SetActive(false);
-        return holder.transform;
-    }
 
     // A prefab: active itself, kept under an inactive holder so it does not run in the scene.
     T Prefab<T>(string name) where T : Component
@@ -44,13 +37,7 @@ public class DogSkillsTests : EngineTest
     // DogPassiveHandler.
     Actor BuildLevel(DogRace passive, DogRace super, List<SkillRecord> skills, List<DogRecord> passiveDogs, List<DogRecord> superDogs)
     {
-        Scenes.Make<GeneralGameController>("GeneralGameController");
-        Scenes.Make<OptionsController>("OptionsController");
-        Scenes.Make<InputBuffer>("InputBuffer");
-        Scenes.Make<TrackerActor>("TrackerActor");
-        Scenes.Make<TrackerCharacterBehaviour>("TrackerCharacterBehaviour");
-        Scenes.Make<EffectsPool>("EffectsPool");
-        Scenes.Make<GeneralUI>("GeneralUI");
+        Controllers();
         Scenes.Make<DogEquipHandler>("DogEquipHandler", e =>
         {
             e.passives = new List<DogRace> { passive, DogRace.none };
@@ -61,46 +48,19 @@ public class DogSkillsTests : EngineTest
         Scenes.Make<DogListPassive>("DogListPassive", l => l.passiveDogs = passiveDogs);
         Scenes.Make<DogListSuper>("DogListSuper", l => l.superDogs = superDogs);
         Scenes.Make<SkillDatabase>("SkillDatabase", d => d.skills = skills);
-        Scenes.Make<BoxCollider>("Floor", f =>
-        {
-            f.gameObject.layer = FloorLayer;
-            f.transform.position = new Vector3(0f, -0.5f, 0f);
-            f.size = new Vector3(200f, 1f, 200f);
-        });
+        Floor();
 
-        GameObject body = new GameObject("Alpha");
-        body.SetActive(false);
-        body.transform.position = new Vector3(0f, 0.5f, 0f);
-        body.AddComponent<Rigidbody>();
-        body.AddComponent<BoxCollider>();
-        Actor actor = body.AddComponent<Actor>();
-        actor.faction = Global.Factions.Alpha;
-        actor.MaxHP = 100f;
-        actor.MaxSTA = 100f;
-        actor.MaxSuper = 100f;
-        body.AddComponent<ActorCharacterBehaviour>().noKnockbackHitbox = true;
-        body.AddComponent<ActorCharacterStateManager>().playerCharacter = true;
-        body.AddComponent<PlayerInput>();
-        body.AddComponent<global::Player>();
-        body.AddComponent<DogPassiveHandler>();
-        GameObject hurtbox = new GameObject("Hurtbox");
-        hurtbox.transform.SetParent(body.transform, false);
-        hurtbox.AddComponent<Hurtbox>();
-        GameObject feet = new GameObject("FloorCheck");
-        feet.SetActive(false);
-        feet.transform.SetParent(body.transform, false);
-        FloorCheck floorCheck = feet.AddComponent<FloorCheck>();
-        floorCheck.actorHeight = 0.6f;
-        floorCheck.mask = 1 << FloorLayer;
-        feet.SetActive(true);
-        body.SetActive(true);
-        return actor;
+        return Character(new Vector3(0f, 0.5f, 0f), more: b =>
+        {
+            b.GetComponent<Actor>().MaxSuper = 100f;
+            b.AddComponent<DogPassiveHandler>();
+        }).GetComponent<Actor>();
     }
 
     [Fact]
     public void AnEquippedDogsPassiveAtItsLevelRaisesTheCharactersHealth()
     {
-        prefabs = Hidden("Prefabs");
+        prefabs = Inactive("Prefabs").transform;
         Passive_HpIncrease level1 = Prefab<Passive_HpIncrease>("HpIncrease 1");
         level1.HpIncrease = 10f;
         Passive_HpIncrease level2 = Prefab<Passive_HpIncrease>("HpIncrease 2");
@@ -124,7 +84,7 @@ public class DogSkillsTests : EngineTest
     [Fact]
     public void BothStickClicksWithAFullMeterFireTheSuperDogsSkillUntilItsTimeIsOver()
     {
-        prefabs = Hidden("Prefabs");
+        prefabs = Inactive("Prefabs").transform;
         Super_Berserker berserker = Prefab<Super_Berserker>("Berserker");
         berserker.duration = 1f;
         GameObject pose = new GameObject("Super pose");

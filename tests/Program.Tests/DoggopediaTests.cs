@@ -1,25 +1,16 @@
 using System.Collections.Generic;
-using Rewired;
 using UnityEngine;
 using UnityEngine.AddressableAssets;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
+using static Scenes;
 
 // The Doggopedia opened from the pause menu: its guides tab lists every guide, names only those
 // whose level the save has completed, shows the selected guide and pages through its pictures;
 // UICancel closes it and the pause menu comes back.
 public class DoggopediaTests : EngineTest
 {
-    static Rewired.Player Pad => ReInput.players.GetPlayer(0);
-
-    static T Child<T>(GameObject parent, string name) where T : Component
-    {
-        GameObject go = new GameObject(name);
-        go.transform.SetParent(parent.transform);
-        return go.AddComponent<T>();
-    }
-
     // A list row as the prefab holds it (an asset, so active).
     static DoggopediaEntry_Guide EntryPrefab()
     {
@@ -48,20 +39,6 @@ public class DoggopediaTests : EngineTest
     static Sprite Picture()
     {
         return Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), Vector2.zero, 100f);
-    }
-
-    static UIPauseMenu MakePauseMenu()
-    {
-        GameObject canvas = new GameObject("PauseCanvas");
-        Button resume = Child<Button>(canvas, "btn_resume");
-        canvas.SetActive(false);
-        return Scenes.Make<UIPauseMenu>("UIPauseMenu", p =>
-        {
-            p.PauseCanvas = canvas;
-            p.img_bg = Child<Image>(canvas, "bg");
-            p.container_menu = canvas;
-            p.buttons = new[] { resume };
-        });
     }
 
     [Fact]

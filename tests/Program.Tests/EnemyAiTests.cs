@@ -1,6 +1,8 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
+using static Scenes;
+using static PlayerScene;
 
 // An enemy of a level driven by its CharacterAiStateManager (the ponder, chase and attack states
 // as components of the enemy, as its prefab holds them) on the battlefield grid, and the player's
@@ -8,19 +10,10 @@ using Xunit;
 // floor; the frame loop runs the AI's raycasts, its movement and its attacks.
 public class EnemyAiTests : EngineTest
 {
-    const int FloorLayer = 8;
-
-    static GameObject Prefab(string name)
-    {
-        GameObject go = new GameObject(name);
-        go.SetActive(false);
-        return go;
-    }
-
     // A basic attack: start-up 0-3, active 4-6, recovery 7-20, 10 damage.
     static GameObject AttackPrefab()
     {
-        GameObject go = Prefab("Punch");
+        GameObject go = Inactive("Punch");
         Attack attack = go.AddComponent<Attack>();
         attack.startUp = new Vector2(0f, 3f);
         attack.active = new Vector2(4f, 6f);
@@ -60,18 +53,9 @@ public class EnemyAiTests : EngineTest
         behaviour.runSpeed = 3f;
         body.AddComponent<ActorCharacterStateManager>();
 
-        GameObject hurtbox = new GameObject("Hurtbox");
-        hurtbox.transform.SetParent(body.transform, false);
-        hurtbox.AddComponent<BoxCollider>().isTrigger = true;
-        hurtbox.AddComponent<Hurtbox>();
+        AddHurtbox(body, trigger: true);
 
-        GameObject feet = new GameObject("FloorCheck");
-        feet.SetActive(false);
-        feet.transform.SetParent(body.transform, false);
-        FloorCheck floorCheck = feet.AddComponent<FloorCheck>();
-        floorCheck.actorHeight = 0.6f;
-        floorCheck.mask = 1 << FloorLayer;
-        feet.SetActive(true);
+        AddFloorCheck(body);
 
         more(body);
         body.SetActive(true);
@@ -113,14 +97,8 @@ public class EnemyAiTests : EngineTest
 
     void BuildLevel()
     {
-        Scenes.Make<GeneralGameController>("GeneralGameController");
-        Scenes.Make<OptionsController>("OptionsController");
-        Scenes.Make<InputBuffer>("InputBuffer");
-        Scenes.Make<TrackerActor>("TrackerActor");
-        Scenes.Make<TrackerCharacterBehaviour>("TrackerCharacterBehaviour");
-        Scenes.Make<EffectsPool>("EffectsPool");
-        Scenes.Make<GeneralUI>("GeneralUI");
-        GameObject square = Prefab("GridSquare");
+        Controllers();
+        GameObject square = Inactive("GridSquare");
         GridSquare gridSquare = square.AddComponent<GridSquare>();
         gridSquare.squareFill = new GameObject("Fill").AddComponent<SpriteRenderer>();
         gridSquare.squareRim = new GameObject("Rim").AddComponent<SpriteRenderer>();
@@ -129,16 +107,11 @@ public class EnemyAiTests : EngineTest
             g.gridSize = new Vector2(10f, 3f);
             g.squareSize = new Vector2(2f, 2f);
             g.gridSquarePrefab = gridSquare;
-            g.gridVerticalLinesPrefab = Prefab("GridLine");
+            g.gridVerticalLinesPrefab = Inactive("GridLine");
             g.laneLinesContainer = new GameObject("LaneLines");
             g.gridLinesContainer = new GameObject("GridLines");
         });
-        Scenes.Make<BoxCollider>("Floor", f =>
-        {
-            f.gameObject.layer = FloorLayer;
-            f.transform.position = new Vector3(0f, -0.5f, 0f);
-            f.size = new Vector3(200f, 1f, 200f);
-        });
+        Floor();
     }
 
     [Fact]

@@ -1,9 +1,10 @@
 using System.Collections.Generic;
-using Rewired;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
+using static Scenes;
+using static PlayerScene;
 
 // Skill mode of a level whose character has an extra-skills manager instead of a build
 // controller: holding LT ("Defense Mode") opens the ExtraSkillsUI radial menu of the skills in
@@ -13,39 +14,15 @@ using Xunit;
 // whose per-player input lists the menu reads.
 public class ExtraSkillsTests : EngineTest
 {
-    const int FloorLayer = 8;
-
     Actor actor;
     ActorExtraSkillsManager skills;
     Text hudScrap;
     GameObject overchargePrefab;
     GameObject scavengePrefab;
 
-    Rewired.Player Pad => ReInput.players.GetPlayer(0);
-
-    static RectTransform Rect(string name, Transform parent)
-    {
-        GameObject go = new GameObject(name);
-        RectTransform rect = go.AddComponent<RectTransform>();
-        if (parent != null) go.transform.SetParent(parent, false);
-        return rect;
-    }
-
-    static T UI<T>(string name, Transform parent) where T : Component
-    {
-        return Rect(name, parent).gameObject.AddComponent<T>();
-    }
-
-    static GameObject Prefab(string name)
-    {
-        GameObject go = new GameObject(name);
-        go.SetActive(false);
-        return go;
-    }
-
     static ExtraSkillRadialButton RadialButtonPrefab()
     {
-        GameObject go = Prefab("SkillButton");
+        GameObject go = Inactive("SkillButton");
         go.AddComponent<RectTransform>();
         ExtraSkillRadialButton radial = go.AddComponent<ExtraSkillRadialButton>();
         radial.button = go.AddComponent<Button>();
@@ -90,14 +67,14 @@ public class ExtraSkillsTests : EngineTest
         Scenes.Make<GeneralUI>("GeneralUI", u => u.txt_scrap = hudScrap);
         Scenes.Make<GameController>("GameController", g => g.initialScrap = scrap);
 
-        overchargePrefab = Prefab("Overcharge");
+        overchargePrefab = Inactive("Overcharge");
         overchargePrefab.AddComponent<Skill_Overcharge>().id = ExtraSkillId.overcharge;
         TimedDeactivate lifetime = overchargePrefab.AddComponent<TimedDeactivate>();
         lifetime.activateTime = 0.5f;
         GameObject effect = new GameObject("Effect");
         effect.transform.SetParent(overchargePrefab.transform, false);
         lifetime.objectsToDeactivate = new[] { effect };
-        scavengePrefab = Prefab("Scavenge");
+        scavengePrefab = Inactive("Scavenge");
         scavengePrefab.AddComponent<Skill_Overcharge>().id = ExtraSkillId.scavenge;
         Scenes.Make<ExtraSkillsDatabase>("ExtraSkillsDatabase", db => db.skillsList = new List<ExtraSkillInfo>
         {
@@ -113,48 +90,15 @@ public class ExtraSkillsTests : EngineTest
             ui.animationTime = 0.2f;
             ui.radialImage = new Image[0];
             ui.infoPanel = InfoPanel(canvas);
-            GameObject center = Prefab("Center");
+            GameObject center = Inactive("Center");
             center.AddComponent<RectTransform>();
             ui.centralObject = center;
             ui.directionIndicator = Rect("DirectionIndicator", canvas);
         });
 
-        Scenes.Make<BoxCollider>("Floor", f =>
-        {
-            f.gameObject.layer = FloorLayer;
-            f.transform.position = new Vector3(0f, -0.5f, 0f);
-            f.size = new Vector3(200f, 1f, 200f);
-        });
+        Floor();
 
-        GameObject body = new GameObject("Alpha");
-        body.SetActive(false);
-        body.transform.position = new Vector3(0f, 0.5f, 0f);
-        body.AddComponent<Rigidbody>();
-        body.AddComponent<BoxCollider>();
-        actor = body.AddComponent<Actor>();
-        actor.faction = Global.Factions.Alpha;
-        actor.MaxHP = 100f;
-        actor.MaxSTA = 100f;
-        ActorCharacterBehaviour behaviour = body.AddComponent<ActorCharacterBehaviour>();
-        behaviour.noKnockbackHitbox = true;
-        body.AddComponent<ActorCharacterStateManager>().playerCharacter = true;
-        body.AddComponent<PlayerInput>();
-        body.AddComponent<global::Player>();
-        skills = body.AddComponent<ActorExtraSkillsManager>();
-
-        GameObject hurtbox = new GameObject("Hurtbox");
-        hurtbox.transform.SetParent(body.transform, false);
-        hurtbox.AddComponent<Hurtbox>();
-
-        GameObject feet = new GameObject("FloorCheck");
-        feet.SetActive(false);
-        feet.transform.SetParent(body.transform, false);
-        FloorCheck floorCheck = feet.AddComponent<FloorCheck>();
-        floorCheck.actorHeight = 0.6f;
-        floorCheck.mask = 1 << FloorLayer;
-        feet.SetActive(true);
-
-        body.SetActive(true);
+        actor = Character(new Vector3(0f, 0.5f, 0f), more: b => skills = b.AddComponent<ActorExtraSkillsManager>()).GetComponent<Actor>();
         Engine.Run(10);
     }
 

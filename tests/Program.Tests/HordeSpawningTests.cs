@@ -1,8 +1,9 @@
 using System.Collections.Generic;
-using Rewired;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Scenes;
+using static PlayerScene;
 
 // A horde level: HordeSpawner with its ordered waves of enemy prefabs at spawn points, the HUD's
 // wave, enemy and next-wave texts (GeneralUI), GameController with the level's scrap, and the
@@ -11,23 +12,12 @@ using Xunit;
 // the frame loop.
 public class HordeSpawningTests : EngineTest
 {
-    const int FloorLayer = 8;
-
     Text txtWave;
     Text txtEnemies;
     Text txtNextWaveScrap;
     GameObject nextWaveButton;
     GameObject exit;
     HordeSpawner horde;
-
-    Rewired.Player Pad => ReInput.players.GetPlayer(0);
-
-    static T UI<T>(string name) where T : Component
-    {
-        GameObject go = new GameObject(name);
-        go.AddComponent<RectTransform>();
-        return go.AddComponent<T>();
-    }
 
     static ActorCharacterBehaviour EnemyPrefab()
     {
@@ -58,45 +48,14 @@ public class HordeSpawningTests : EngineTest
 
     void BuildPlayer()
     {
-        Scenes.Make<BoxCollider>("Floor", f =>
-        {
-            f.gameObject.layer = FloorLayer;
-            f.transform.position = new Vector3(0f, -0.5f, 0f);
-            f.size = new Vector3(200f, 1f, 200f);
-        });
+        Floor();
 
-        GameObject body = new GameObject("Alpha");
-        body.SetActive(false);
-        body.transform.position = new Vector3(0f, 0.5f, 0f);
-        body.AddComponent<Rigidbody>();
-        body.AddComponent<BoxCollider>();
-        Actor actor = body.AddComponent<Actor>();
-        actor.faction = Global.Factions.Alpha;
-        actor.MaxHP = 100f;
-        actor.MaxSTA = 100f;
-        body.AddComponent<ActorCharacterBehaviour>().noKnockbackHitbox = true;
-        body.AddComponent<ActorCharacterStateManager>().playerCharacter = true;
-        body.AddComponent<PlayerInput>();
-        body.AddComponent<global::Player>();
-
-        GameObject feet = new GameObject("FloorCheck");
-        feet.SetActive(false);
-        feet.transform.SetParent(body.transform, false);
-        FloorCheck floorCheck = feet.AddComponent<FloorCheck>();
-        floorCheck.actorHeight = 0.6f;
-        floorCheck.mask = 1 << FloorLayer;
-        feet.SetActive(true);
-        body.SetActive(true);
+        Character(new Vector3(0f, 0.5f, 0f), hurtbox: false);
     }
 
     void BuildLevel(bool nextWaveAvailable)
     {
-        Scenes.Make<GeneralGameController>("GeneralGameController");
-        Scenes.Make<OptionsController>("OptionsController");
-        Scenes.Make<InputBuffer>("InputBuffer");
-        Scenes.Make<TrackerActor>("TrackerActor");
-        Scenes.Make<TrackerCharacterBehaviour>("TrackerCharacterBehaviour");
-        Scenes.Make<EffectsPool>("EffectsPool");
+        Controllers(generalUI: false);
 
         txtWave = UI<Text>("Wave");
         txtEnemies = UI<Text>("Enemies");

@@ -1,8 +1,8 @@
-using Rewired;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 using Xunit;
+using static Scenes;
 
 // Input & button prompts: InputBuffer samples the Rewired actions once a frame into CommandInputs
 // (held and tapped buttons, stick direction) and keeps a short history; UI buttons, global events
@@ -10,8 +10,6 @@ using Xunit;
 // button, or the keyboard key's prefab where the pad has none.
 public class InputPromptsTests : EngineTest
 {
-    static Rewired.Player Pad => ReInput.players.GetPlayer(0);
-
     [Fact]
     public void APromptedButtonShowsThePadsIconAndThePadsConfirmClicksIt()
     {

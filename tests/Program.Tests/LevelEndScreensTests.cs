@@ -4,49 +4,21 @@ using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static Scenes;
 
 // The end of a level as the player sees it: a win trigger leads to the victory screen (stars with
 // their objective rows, treats, play time, then Continue or Restart), a lose trigger to the defeat
 // screen (a tip, Retry, Exit). The saving done by Victory is tested in SaveDataTests.
 public class LevelEndScreensTests : EngineTest
 {
-    static T Child<T>(Transform parent, string name) where T : Component
+    static LevelRecord Farm() => new LevelRecord
     {
-        GameObject go = new GameObject(name);
-        go.transform.SetParent(parent);
-        return go.AddComponent<T>();
-    }
-
-    static GameObject Hidden(string name, Transform parent)
-    {
-        GameObject go = new GameObject(name);
-        go.transform.SetParent(parent);
-        go.SetActive(false);
-        return go;
-    }
-
-    static WorldRecord World1()
-    {
-        LevelRecord farm = new LevelRecord
-        {
-            levelID = GameLevels.level1,
-            levelName = "Farm",
-            levelScene = "Farm",
-            starsDescription = new[] { "Finish in a minute", "Burn the nest" },
-            unlocks = new List<GameLevels>(),
-        };
-        return new WorldRecord
-        {
-            worldID = GameWorlds.world1,
-            worldName = "World 1",
-            overworld = new List<OverworldMaps>
-            {
-                new OverworldMaps { sceneName = "World1Map", levelsContained = new List<GameLevels> { GameLevels.level1 } },
-            },
-            levels = new List<LevelRecord> { farm },
-            quests = new List<QuestRecord>(),
-        };
-    }
+        levelID = GameLevels.level1,
+        levelName = "Farm",
+        levelScene = "Farm",
+        starsDescription = new[] { "Finish in a minute", "Burn the nest" },
+        unlocks = new List<GameLevels>(),
+    };
 
     // The objects kept across scenes, then the level "Farm" of world 1 with its two stars: one for
     // finishing within a minute, one for a nest that still stands.
@@ -61,7 +33,7 @@ public class LevelEndScreensTests : EngineTest
         Scenes.Make<InputBuffer>("InputBuffer");
         Scenes.Make<DogDataSave>("DogDataSave");
         Scenes.Make<DogEquipHandler>("DogEquipHandler");
-        WorldDatabase worlds = Scenes.Make<WorldDatabase>("WorldDatabase", w => w.worlds = new List<WorldRecord> { World1() });
+        WorldDatabase worlds = Worlds(Farm());
         worlds.SetCurrentLevel(GameWorlds.world1, GameLevels.level1, false);
 
         SceneManager.LoadScene("Farm");
@@ -82,7 +54,7 @@ public class LevelEndScreensTests : EngineTest
 
     static UIVictoryScreen MakeVictoryScreen()
     {
-        Transform prefabs = Hidden("Prefabs", null).transform;
+        Transform prefabs = Inactive("Prefabs").transform;
         ObjectiveUIContainer row = Child<ObjectiveUIContainer>(prefabs, "ObjectiveRow");
         row.checkbox = Child<Image>(row.transform, "checkbox");
         row.description = Child<Text>(row.transform, "description");
@@ -91,13 +63,13 @@ public class LevelEndScreensTests : EngineTest
         return Scenes.Make<UIVictoryScreen>("VictoryScreen", v =>
         {
             Transform t = v.transform;
-            v.completedCanvas = Hidden("CompletedCanvas", t);
-            v.fadeBlack = Hidden("FadeBlack", t);
-            v.winPanel = Hidden("WinPanel", t);
+            v.completedCanvas = Inactive("CompletedCanvas", t);
+            v.fadeBlack = Inactive("FadeBlack", t);
+            v.winPanel = Inactive("WinPanel", t);
             Transform win = v.winPanel.transform;
             v.normalPanel = new GameObject("NormalPanel");
             v.normalPanel.transform.SetParent(win);
-            v.levelUpPanel = Hidden("LevelUpPanel", win);
+            v.levelUpPanel = Inactive("LevelUpPanel", win);
             v.img_bg = Child<Image>(win, "bg");
             v.txt_time = Child<Text>(win, "time");
             v.txt_treatsAmount = Child<Text>(win, "treats");
@@ -109,11 +81,11 @@ public class LevelEndScreensTests : EngineTest
             v.objectiveInfoContainer = row;
             v.objectivesContainer = new GameObject("Objectives");
             v.objectivesContainer.transform.SetParent(win);
-            v.questPanel = Hidden("QuestPanel", win);
-            v.questComplete = Hidden("QuestComplete", win);
+            v.questPanel = Inactive("QuestPanel", win);
+            v.questComplete = Inactive("QuestComplete", win);
             v.alphaPose = Child<Image>(win, "alpha");
             v.dogsPose = new[] { Child<Image>(Child<RectTransform>(win, "dogSlot").transform, "dog") };
-            v.buttons = new[] { Hidden("btn_continue", win), Hidden("btn_restart", win) };
+            v.buttons = new[] { Inactive("btn_continue", win), Inactive("btn_restart", win) };
         });
     }
 
@@ -221,7 +193,7 @@ public class LevelEndScreensTests : EngineTest
         Scenes.Make<GameOverTipsDatabase>("GameOverTipsDatabase", d => d.tips = new List<GameOverTip> { tip });
         return Scenes.Make<UIDefeatedScreen>("DefeatScreen", d =>
         {
-            d.defeatedContainer = Hidden("DefeatedContainer", d.transform);
+            d.defeatedContainer = Inactive("DefeatedContainer", d.transform);
             d.menu = new GameObject("Menu");
             d.menu.transform.SetParent(d.defeatedContainer.transform);
             d.lightAtTheEndOfTheTunel = Child<RectTransform>(d.transform, "light");

@@ -5,29 +5,18 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static Scenes;
 
 // Entering a level (GoToLevel), its start (GameController, LevelFirstVisitValidation), leaving it
 // through its exit (ExitToOverworldTrigger), retrying after a defeat and going on after a victory
 // (GeneralGameController).
 public class LevelFlowTests : EngineTest
 {
-    static WorldRecord World1() => new WorldRecord
-    {
-        worldID = GameWorlds.world1,
-        worldName = "World 1",
-        overworld = new List<OverworldMaps>
-        {
-            new OverworldMaps { sceneName = "World1Map", levelsContained = new List<GameLevels> { GameLevels.level1 } },
-        },
-        levels = new List<LevelRecord> { new LevelRecord { levelID = GameLevels.level1, levelName = "Farm", levelScene = "Farm" } },
-        quests = new List<QuestRecord>(),
-    };
-
     // The persistent objects with save slot 0 in use, and the map scene with its fader.
     static void StartOnTheMap()
     {
         Scenes.Make<GeneralGameController>("GeneralGameController");
-        Scenes.Make<WorldDatabase>("WorldDatabase", w => w.worlds = new List<WorldRecord> { World1() });
+        Worlds(new LevelRecord { levelID = GameLevels.level1, levelName = "Farm", levelScene = "Farm" });
         GameSaveDataController save = Scenes.Make<GameSaveDataController>("GameSaveDataController");
         save.RestartSaveData(0);
         save.SetOverworldPosition(GameWorlds.world1, GameLevels.level1);
@@ -35,8 +24,6 @@ public class LevelFlowTests : EngineTest
         SceneManager.LoadScene("World1Map");
         Fader();
     }
-
-    static void Fader() => Scenes.Make<SceneFadeInOut>("Fade", f => { f.gameObject.AddComponent<Image>(); f.fadeInTime = 0; f.fadeOutTime = 0; });
 
     static GameObject Box(string name, Vector3 position, bool body)
     {

@@ -4,30 +4,14 @@ using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static Scenes;
+using static OverworldScene;
 
 // The level preview with its dog-equip lists, opened as the game opens it in src: from the defeat
 // screen's "Change team". Clicking dogs fills the passive and super slots of DogEquipHandler;
 // Start saves the team and restarts the level.
 public class LevelPreviewTests : EngineTest
 {
-    static T Child<T>(GameObject parent, string name) where T : Component
-    {
-        GameObject go = new GameObject(name);
-        go.transform.SetParent(parent.transform);
-        return go.AddComponent<T>();
-    }
-
-    static GameObject Obj(GameObject parent, string name) => Child<RectTransform>(parent, name).gameObject;
-
-    static DogRecord Dog(DogRace race, DogCategory category) => new DogRecord
-    {
-        dogRace = race,
-        category = category,
-        img_skill_mugshot = new List<Sprite> { null },
-    };
-
-    static TextContent Entry(string id, string text) => new TextContent { ID = id, text = text };
-
     static UI_preview_dogButton DogButton(GameObject parent, string name)
     {
         GameObject go = Obj(parent, name);
@@ -96,15 +80,7 @@ public class LevelPreviewTests : EngineTest
         Scenes.Make<TextDatabase>("TextDatabase", t =>
         {
             t.currentLanguage = Language.English;
-            t.texts = new[] { new GameTextContent
-            {
-                language = Language.English,
-                details = new WorldDetailsTextContent[0], worlds = new WorldDialogueTextContent[0], cutscenes = new WorldDialogueTextContent[0],
-                dogs = new DescriptionTextContent[0], turrets = new DescriptionTextContent[0], van = new DescriptionTextContent[0],
-                enemies = new DescriptionTextContent[0], humans = new DescriptionTextContent[0], guides = new DescriptionTextContent[0],
-                tips = new TextContent[0], achievements = new DescriptionTextContent[0], screens = new DescriptionTextContent[0],
-                commons = new[] { Entry("teamupScreen_btn_team", "Team up"), Entry("teamupScreen_btn_dismiss", "Dismiss") },
-            } };
+            t.texts = new[] { Texts(Language.English, commons: new[] { Entry("teamupScreen_btn_team", "Team up"), Entry("teamupScreen_btn_dismiss", "Dismiss") }) };
         });
         WorldDatabase worlds = Scenes.Make<WorldDatabase>("WorldDatabase", w => w.worlds = new List<WorldRecord>
         {
@@ -138,14 +114,7 @@ public class LevelPreviewTests : EngineTest
 
         GameObject panel = new GameObject("InfoPanel");
         panel.SetActive(false);
-        UI_OverworldLevelPreview_levelInfo info = Child<UI_OverworldLevelPreview_levelInfo>(panel, "LevelInfo");
-        foreach (string f in new[] { "loading_preview", "loading_fade", "defenseMissionPreview", "attackMissionPreview", "firewall_vital",
-                     "ObjectivesSection", "objectives_container", "stars_container", "levelUp_container", "dogTrapped_container",
-                     "dogRescued_container", "questContainer" })
-            typeof(UI_OverworldLevelPreview_levelInfo).GetField(f).SetValue(info, Obj(panel, f));
-        info.txt_levelName = Child<Text>(panel, "levelName");
-        info.txt_levelDescription = Child<Text>(panel, "levelDescription");
-        info.txt_extraDescription = Child<Text>(panel, "extraDescription");
+        UI_OverworldLevelPreview_levelInfo info = LevelInfo(panel, objectivesSection: true);
 
         UI_OverworldLevelPreview_equipHandler equip = Scenes.Make<UI_OverworldLevelPreview_equipHandler>("EquipHandler", e =>
         {

@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Scenes;
 
 // Loot of a level: LootController pools the scrap, big scrap and treat pickups (Loot prefabs with
 // a body that falls back to the floor), an enemy's LootDrop drops its loot when its HP reaches
@@ -9,13 +10,6 @@ using Xunit;
 public class LootTests : EngineTest
 {
     Text hudScrap;
-
-    static T UI<T>(string name) where T : Component
-    {
-        GameObject go = new GameObject(name);
-        go.AddComponent<RectTransform>();
-        return go.AddComponent<T>();
-    }
 
     static Loot LootPrefab(string name, bool treat, float timeForPickup)
     {

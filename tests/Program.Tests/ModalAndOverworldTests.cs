@@ -4,6 +4,9 @@ using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static Scenes;
+using static ModalScene;
+using static OverworldScene;
 
 // The confirm windows (ModalHandler with the game's ModalWindow), and entering a level from the
 // overworld map (OverworldHandler), driven through the game files that call them.
@@ -11,70 +14,13 @@ public class ModalAndOverworldTests : EngineTest
 {
     // ---- scene pieces ----
 
-    static T Child<T>(GameObject parent, string name) where T : Component
+    // The confirm windows, and the pause menu with its controller.
+    static UIPauseMenu PauseWithModal()
     {
-        GameObject go = new GameObject(name);
-        go.transform.SetParent(parent.transform);
-        return go.AddComponent<T>();
-    }
-
-    // The modal prefab as the scene keeps it (inactive): background, message, titles, picture and
-    // two buttons with their labels; it selects its first button when shown, as the prefab's
-    // OnEnableSetSelected does.
-    static ModalWindow ModalPrefab()
-    {
-        GameObject root = new GameObject("ModalWindow");
-        root.SetActive(false);
-        root.AddComponent<RectTransform>();
-        ModalWindow window = root.AddComponent<ModalWindow>();
-        window.img_bg = Child<Image>(root, "bg");
-        window.container_modal = new GameObject("container");
-        window.container_modal.transform.SetParent(root.transform);
-        window.txt_title = Child<Text>(window.container_modal, "title");
-        window.txt_secondTitle = Child<Text>(window.container_modal, "secondTitle");
-        window.modalMsg = Child<Text>(window.container_modal, "message");
-        window.img_modal = Child<Image>(window.container_modal, "picture");
-        window.btn1 = Child<Button>(window.container_modal, "btn1");
-        window.txt_btn1 = Child<Text>(window.btn1.gameObject, "label");
-        window.btn2 = Child<Button>(window.container_modal, "btn2");
-        window.txt_btn2 = Child<Text>(window.btn2.gameObject, "label");
-        root.AddComponent<OnEnableSetSelected>().objectToSelect = window.btn1.gameObject;
-        return window;
-    }
-
-    static void MakeModalHandler()
-    {
-        ModalWindow prefab = ModalPrefab();
         Scenes.Make<EventSystem>("EventSystem");
-        Scenes.Make<ButtonGraphicDatabase>("ButtonGraphicDatabase");
-        Scenes.Make<ModalHandler>("ModalHandler", m =>
-        {
-            m.modalPrefab = prefab;
-            m.tutorialPrefab = prefab;
-        });
-    }
-
-    // The window the handler opened (the prefab itself stays inactive).
-    static ModalWindow OpenWindow()
-    {
-        foreach (ModalWindow w in Object.FindObjectsOfType<ModalWindow>())
-            if (w.gameObject.activeInHierarchy) return w;
-        return null;
-    }
-
-    static UIPauseMenu MakePauseMenu()
-    {
+        MakeModalHandler();
         Scenes.Make<GeneralGameController>("GeneralGameController");
-        GameObject canvas = new GameObject("PauseCanvas");
-        Button resume = Child<Button>(canvas, "btn_resume");
-        canvas.SetActive(false);
-        return Scenes.Make<UIPauseMenu>("UIPauseMenu", p =>
-        {
-            p.PauseCanvas = canvas;
-            p.img_bg = Child<Image>(canvas, "bg");
-            p.container_menu = canvas;
-            p.buttons = new[] { resume };
-        });
+        return MakePauseMenu();
     }
 
     // ---- a confirm window with two options ----
@@ -82,8 +28,7 @@ public class ModalAndOverworldTests : EngineTest
     [Fact]
     public void ExitToMenuConfirmedWithTheFirstOptionLoadsTheTitleScene()
     {
-        MakeModalHandler();
-        UIPauseMenu pause = MakePauseMenu();
+        UIPauseMenu pause = PauseWithModal();
         Engine.Step();
 
         pause.ExitMenu(0);
@@ -103,8 +48,7 @@ public class ModalAndOverworldTests : EngineTest
     [Fact]
     public void ExitToMenuAnsweredWithTheSecondOptionReturnsToThePauseMenuAndCloses()
     {
-        MakeModalHandler();
-        UIPauseMenu pause = MakePauseMenu();
+        UIPauseMenu pause = PauseWithModal();
         Engine.Step();
 
         pause.ExitMenu(0);
@@ -124,6 +68,7 @@ public class ModalAndOverworldTests : EngineTest
     [Fact]
     public void ATutorialPausesUntilItsOnlyButtonClosesIt()
     {
+        Scenes.Make<EventSystem>("EventSystem");
         MakeModalHandler();
         Scenes.Make<GeneralGameController>("GeneralGameController");
         Engine.Step();
@@ -144,52 +89,16 @@ public class ModalAndOverworldTests : EngineTest
 
     // ---- entering a level from the overworld ----
 
-    static WorldRecord World1()
+    static LevelRecord Farm() => new LevelRecord
     {
-        LevelRecord farm = new LevelRecord
-        {
-            levelID = GameLevels.level1,
-            levelName = "Farm",
-            loadingScene = "FarmLoading",
-            levelScene = "Farm",
-            enemiesPreviewAdress = new UnityEngine.AddressableAssets.AssetReference(),
-            newEnemiesPreviewAdress = new UnityEngine.AddressableAssets.AssetReference(),
-            starsDescription = new string[0],
-        };
-        return new WorldRecord
-        {
-            worldID = GameWorlds.world1,
-            worldName = "World 1",
-            overworld = new List<OverworldMaps>
-            {
-                new OverworldMaps { sceneName = "World1Map", levelsContained = new List<GameLevels> { GameLevels.level1 } },
-            },
-            levels = new List<LevelRecord> { farm },
-            quests = new List<QuestRecord>(),
-        };
-    }
-
-    static GameObject Prompt(string name)
-    {
-        GameObject go = new GameObject(name);
-        go.SetActive(false);
-        return go;
-    }
-
-    static GameObject Obj(GameObject parent, string name) => Child<RectTransform>(parent, name).gameObject;
-
-    // The level info in the preview's panel, as LevelPreviewTests builds it.
-    static UI_OverworldLevelPreview_levelInfo LevelInfo(GameObject panel)
-    {
-        UI_OverworldLevelPreview_levelInfo info = Child<UI_OverworldLevelPreview_levelInfo>(panel, "LevelInfo");
-        foreach (string f in new[] { "loading_preview", "loading_fade", "defenseMissionPreview", "attackMissionPreview", "firewall_vital",
-                     "objectives_container", "stars_container", "levelUp_container", "dogTrapped_container", "dogRescued_container", "questContainer" })
-            typeof(UI_OverworldLevelPreview_levelInfo).GetField(f).SetValue(info, Obj(panel, f));
-        info.txt_levelName = Child<Text>(panel, "levelName");
-        info.txt_levelDescription = Child<Text>(panel, "levelDescription");
-        info.txt_extraDescription = Child<Text>(panel, "extraDescription");
-        return info;
-    }
+        levelID = GameLevels.level1,
+        levelName = "Farm",
+        loadingScene = "FarmLoading",
+        levelScene = "Farm",
+        enemiesPreviewAdress = new UnityEngine.AddressableAssets.AssetReference(),
+        newEnemiesPreviewAdress = new UnityEngine.AddressableAssets.AssetReference(),
+        starsDescription = new string[0],
+    };
 
     [Fact]
     public void TheVanStoppingAtALevelAndConfirmingItEntersThatLevelThroughItsLoadingScene()
@@ -199,7 +108,7 @@ public class ModalAndOverworldTests : EngineTest
         Scenes.Make<GameSaveDataController>("GameSaveDataController");
         Scenes.Make<InputBuffer>("InputBuffer");
         Scenes.Make<DogEquipHandler>("DogEquipHandler");
-        WorldDatabase worlds = Scenes.Make<WorldDatabase>("WorldDatabase", w => w.worlds = new List<WorldRecord> { World1() });
+        WorldDatabase worlds = Worlds(Farm());
         worlds.SetCurrentWorld(GameWorlds.world1);
         worlds.SetOverworldPosition(GameLevels.level1);
 
@@ -224,18 +133,10 @@ public class ModalAndOverworldTests : EngineTest
             });
             Scenes.Make<OverworldInteraction>("OverworldInteraction", i =>
             {
-                i.equipCanvas = Prompt("EquipCanvas");
-                i.upgradeCanvas = Prompt("UpgradeCanvas");
+                i.equipCanvas = Inactive("EquipCanvas");
+                i.upgradeCanvas = Inactive("UpgradeCanvas");
             });
-            UIOverworld ui = Scenes.Make<UIOverworld>("UIOverworld", u =>
-            {
-                u.campPrompt = Prompt("camp");
-                u.enterPrompt = Prompt("enter");
-                u.legend = Prompt("legend");
-                u.dogsEquip = Prompt("dogsEquip");
-                u.txt_stars = Child<Text>(u.gameObject, "stars");
-                u.txt_treats = Child<Text>(u.gameObject, "treats");
-            });
+            UIOverworld ui = OverworldUI();
             Scenes.Make<UIOverworldMessagesHandler>("UIOverworldMessagesHandler");
             Scenes.Make<OverworldElementHandler>("OverworldElementHandler");
 
@@ -254,24 +155,12 @@ public class ModalAndOverworldTests : EngineTest
                 e.transform.position = stop;
                 e.gameObject.AddComponent<BoxCollider>().isTrigger = true;
             });
-            Scenes.Make<OverworldGridMovement>("Van", v =>
-            {
-                v.graphic_up = Prompt("up");
-                v.graphic_down = Prompt("down");
-                v.graphic_left = Prompt("left");
-                v.graphic_right = Prompt("right");
-                BoxCollider trigger = v.gameObject.AddComponent<BoxCollider>();
-                trigger.isTrigger = true;
-                trigger.enabled = false;
-                Rigidbody body = v.gameObject.AddComponent<Rigidbody>();
-                body.isKinematic = true;
-                body.useGravity = false;
-            });
+            Van();
 
             GameObject panel = new GameObject("InfoPanel");
             panel.SetActive(false);
             // The equip lists (LevelPreviewTests) stay closed here.
-            UI_OverworldLevelPreview_equipHandler equip = Prompt("EquipLists").AddComponent<UI_OverworldLevelPreview_equipHandler>();
+            UI_OverworldLevelPreview_equipHandler equip = Inactive("EquipLists").AddComponent<UI_OverworldLevelPreview_equipHandler>();
             UI_OverworldLevelPreview preview = Scenes.Make<UI_OverworldLevelPreview>("LevelPreview", p =>
             {
                 p.infoPanel = panel.transform;

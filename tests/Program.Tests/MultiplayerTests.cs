@@ -5,13 +5,13 @@ using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static Scenes;
+using static PlayerScene;
 
 // Multiplayer join / co-op: the camp's join and exit buttons set the persistent play mode, and the
 // level then keeps its second player (driven by the second pad) in co-op, or puts it away in solo.
 public class MultiplayerTests : EngineTest
 {
-    const int FloorLayer = 8;
-
     GameObject joinButton, exitButton, soloFigure, coopFigures, joinBlink;
 
     // The camp's join menu: the persistent MultiplayerHandler, and MultiplayerJoinNew with its two
@@ -43,57 +43,15 @@ public class MultiplayerTests : EngineTest
         return join;
     }
 
-    static global::Player MakeCharacter(string name, int playerId, float x)
-    {
-        GameObject body = new GameObject(name);
-        body.SetActive(false);
-        body.transform.position = new Vector3(x, 0.5f, 0f);
-        body.AddComponent<Rigidbody>();
-        body.AddComponent<BoxCollider>();
-        Actor actor = body.AddComponent<Actor>();
-        actor.faction = Global.Factions.Alpha;
-        actor.MaxHP = 100f;
-        actor.MaxSTA = 100f;
-        ActorCharacterBehaviour behaviour = body.AddComponent<ActorCharacterBehaviour>();
-        behaviour.noKnockbackHitbox = true;
-        behaviour.runSpeed = 6f;
-        body.AddComponent<ActorCharacterStateManager>().playerCharacter = true;
-        body.AddComponent<PlayerInput>().playerId = playerId;
-        global::Player player = body.AddComponent<global::Player>();
-        GameObject hurtbox = new GameObject("Hurtbox");
-        hurtbox.transform.SetParent(body.transform, false);
-        hurtbox.AddComponent<Hurtbox>();
-        GameObject feet = new GameObject("FloorCheck");
-        feet.SetActive(false);
-        feet.transform.SetParent(body.transform, false);
-        FloorCheck floorCheck = feet.AddComponent<FloorCheck>();
-        floorCheck.actorHeight = 0.6f;
-        floorCheck.mask = 1 << FloorLayer;
-        feet.SetActive(true);
-        body.SetActive(true);
-        return player;
-    }
-
     // A level with two player characters in its MultiplayerController, and a GameController that
     // applies the play mode once the level is set up.
     static (global::Player alpha, global::Player tjuan) BuildLevel()
     {
         SceneManager.LoadScene("Level");
-        Scenes.Make<GeneralGameController>("GeneralGameController");
-        Scenes.Make<OptionsController>("OptionsController");
-        Scenes.Make<InputBuffer>("InputBuffer", b => b.numPlayers = 2);
-        Scenes.Make<TrackerActor>("TrackerActor");
-        Scenes.Make<TrackerCharacterBehaviour>("TrackerCharacterBehaviour");
-        Scenes.Make<EffectsPool>("EffectsPool");
-        Scenes.Make<GeneralUI>("GeneralUI");
-        Scenes.Make<BoxCollider>("Floor", f =>
-        {
-            f.gameObject.layer = FloorLayer;
-            f.transform.position = new Vector3(0f, -0.5f, 0f);
-            f.size = new Vector3(200f, 1f, 200f);
-        });
-        global::Player alpha = MakeCharacter("Alpha", 0, 0f);
-        global::Player tjuan = MakeCharacter("TJuan", 1, -3f);
+        Controllers(2);
+        Floor();
+        global::Player alpha = Character(new Vector3(0f, 0.5f, 0f), "Alpha", 0, 6f);
+        global::Player tjuan = Character(new Vector3(-3f, 0.5f, 0f), "TJuan", 1, 6f);
         Scenes.Make<MultiplayerController>("MultiplayerController", m => m.players = new List<global::Player> { alpha, tjuan });
         Scenes.Make<GameController>("GameController");
         Engine.Run(20);

@@ -3,19 +3,13 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 using Towers = TowerDefTowerDatabase.Towers;
+using static Scenes;
 
 // A level's objectives (ObjectiveSystem with its pop-up and list in ObjectiveUI, and the scripts
 // that add and complete them) and the star conditions that GameController counts at the end.
 public class ObjectivesTests : EngineTest
 {
     static readonly Towers Cannon = (Towers)10;
-
-    static T Child<T>(Transform parent, string name) where T : Component
-    {
-        GameObject go = new GameObject(name);
-        go.transform.SetParent(parent);
-        return go.AddComponent<T>();
-    }
 
     // The objective pop-up and the list row, as prefabs kept under an inactive holder.
     static ObjectiveUI MakeObjectiveUI()

@@ -2,27 +2,14 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
-using UnityEngine.UI;
 using Xunit;
+using static Scenes;
+using static OverworldScene;
 
 // The van on the overworld road grid: the player's direction (Rewired "Horizontal") starts it at a
 // stop, it follows the road to the next stop, and its trigger selects the level standing there.
 public class OverworldMovementTests : EngineTest
 {
-    static T Child<T>(GameObject parent, string name) where T : Component
-    {
-        GameObject go = new GameObject(name);
-        go.transform.SetParent(parent.transform);
-        return go.AddComponent<T>();
-    }
-
-    static GameObject Hidden(string name)
-    {
-        GameObject go = new GameObject(name);
-        go.SetActive(false);
-        return go;
-    }
-
     static LevelRecord Level(GameLevels id, string scene)
     {
         return new LevelRecord { levelID = id, levelName = scene, levelScene = scene };
@@ -80,18 +67,10 @@ public class OverworldMovementTests : EngineTest
 
         SceneManager.LoadScene("World1Map");
         Scenes.Make<EventSystem>("EventSystem");
-        Scenes.Make<SceneFadeInOut>("Fade", f => { f.gameObject.AddComponent<Image>(); f.fadeInTime = 0; f.fadeOutTime = 0; });
+        Fader();
         Scenes.Make<OverworldHandler>("OverworldHandler", h => h.currentWorld = GameWorlds.world1);
         Scenes.Make<OverworldInteraction>("OverworldInteraction");
-        Scenes.Make<UIOverworld>("UIOverworld", u =>
-        {
-            u.campPrompt = Hidden("camp");
-            u.enterPrompt = Hidden("enter");
-            u.legend = Hidden("legend");
-            u.dogsEquip = Hidden("dogsEquip");
-            u.txt_stars = Child<Text>(u.gameObject, "stars");
-            u.txt_treats = Child<Text>(u.gameObject, "treats");
-        });
+        OverworldUI();
         Scenes.Make<UIOverworldMessagesHandler>("UIOverworldMessagesHandler");
         Scenes.Make<OverworldElementHandler>("OverworldElementHandler");
 
@@ -115,22 +94,8 @@ public class OverworldMovementTests : EngineTest
         Element(GameLevels.level1, 0);
         Element(GameLevels.level2, 10);
 
-        return Scenes.Make<OverworldGridMovement>("Van", v =>
-        {
-            v.graphic_up = Hidden("up");
-            v.graphic_down = Hidden("down");
-            v.graphic_left = Hidden("left");
-            v.graphic_right = Hidden("right");
-            BoxCollider trigger = v.gameObject.AddComponent<BoxCollider>();
-            trigger.isTrigger = true;
-            trigger.enabled = false;
-            Rigidbody body = v.gameObject.AddComponent<Rigidbody>();
-            body.isKinematic = true;
-            body.useGravity = false;
-        });
+        return Van();
     }
-
-    static Rewired.Player Pad => Rewired.ReInput.players.GetPlayer(0);
 
     [Fact]
     public void PushingRightDrivesTheVanAlongTheRoadToTheNextStopAndSelectsItsLevel()

@@ -5,54 +5,13 @@ using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static Scenes;
+using static ModalScene;
 
 // The pause menu in a level: the Start button (GlobalEvents, as the scene wires it) pauses through
 // GeneralGameController, the menu's buttons resume, restart or leave for the map.
 public class PauseMenuTests : EngineTest
 {
-    static T Child<T>(GameObject parent, string name) where T : Component
-    {
-        GameObject go = new GameObject(name);
-        go.transform.SetParent(parent.transform);
-        return go.AddComponent<T>();
-    }
-
-    static ModalWindow ModalPrefab()
-    {
-        GameObject root = new GameObject("ModalWindow");
-        root.SetActive(false);
-        root.AddComponent<RectTransform>();
-        ModalWindow window = root.AddComponent<ModalWindow>();
-        window.img_bg = Child<Image>(root, "bg");
-        window.container_modal = new GameObject("container");
-        window.container_modal.transform.SetParent(root.transform);
-        window.txt_title = Child<Text>(window.container_modal, "title");
-        window.txt_secondTitle = Child<Text>(window.container_modal, "secondTitle");
-        window.modalMsg = Child<Text>(window.container_modal, "message");
-        window.img_modal = Child<Image>(window.container_modal, "picture");
-        window.btn1 = Child<Button>(window.container_modal, "btn1");
-        window.txt_btn1 = Child<Text>(window.btn1.gameObject, "label");
-        window.btn2 = Child<Button>(window.container_modal, "btn2");
-        window.txt_btn2 = Child<Text>(window.btn2.gameObject, "label");
-        root.AddComponent<OnEnableSetSelected>().objectToSelect = window.btn1.gameObject;
-        return window;
-    }
-
-    static WorldRecord World1()
-    {
-        return new WorldRecord
-        {
-            worldID = GameWorlds.world1,
-            worldName = "World 1",
-            overworld = new List<OverworldMaps>
-            {
-                new OverworldMaps { sceneName = "World1Map", levelsContained = new List<GameLevels> { GameLevels.level1 } },
-            },
-            levels = new List<LevelRecord> { new LevelRecord { levelID = GameLevels.level1, levelName = "Farm", levelScene = "Farm" } },
-            quests = new List<QuestRecord>(),
-        };
-    }
-
     // The persistent objects, and a level scene "Farm" (the current level of world 1) holding its
     // GameController, the pause menu with a Resume button, and GlobalEvents whose Start event
     // calls TryPause.
@@ -60,13 +19,11 @@ public class PauseMenuTests : EngineTest
     {
         Scenes.Make<GeneralGameController>("GeneralGameController");
         Scenes.Make<InputBuffer>("InputBuffer");
-        WorldDatabase worlds = Scenes.Make<WorldDatabase>("WorldDatabase", w => w.worlds = new List<WorldRecord> { World1() });
+        WorldDatabase worlds = Worlds(new LevelRecord { levelID = GameLevels.level1, levelName = "Farm", levelScene = "Farm" });
         worlds.SetCurrentLevel(GameWorlds.world1, GameLevels.level1, false);
 
         SceneManager.LoadScene("Farm");
-        ModalWindow prefab = ModalPrefab();
-        Scenes.Make<ButtonGraphicDatabase>("ButtonGraphicDatabase");
-        Scenes.Make<ModalHandler>("ModalHandler", m => { m.modalPrefab = prefab; m.tutorialPrefab = prefab; });
+        MakeModalHandler();
         Scenes.Make<EventSystem>("EventSystem").gameObject.AddComponent<RewiredStandaloneInputModule>();
         Scenes.Make<GameController>("GameController", g => g.rescuedDogsInLevel = new DogData[0]);
 
@@ -87,13 +44,6 @@ public class PauseMenuTests : EngineTest
         events.StartButtonEvent.AddListener(GeneralGameController.instance.TryPause);
         resume = btn;
         return pause;
-    }
-
-    static ModalWindow OpenWindow()
-    {
-        foreach (ModalWindow w in Object.FindObjectsOfType<ModalWindow>())
-            if (w.gameObject.activeInHierarchy) return w;
-        return null;
     }
 
     [Fact]

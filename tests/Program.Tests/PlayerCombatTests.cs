@@ -1,7 +1,8 @@
-using Rewired;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Scenes;
+using static PlayerScene;
 
 // The player's character as a level holds it (as in CharacterStatesTests), now with its basic
 // attack prefab (an Attack whose hitbox turns on in its active frames), a combo counter and its
@@ -9,22 +10,10 @@ using Xunit;
 // "Basic" action and the frame loop carries it to the enemy's hurtbox.
 public class PlayerCombatTests : EngineTest
 {
-    const int FloorLayer = 8;
-
     ActorCharacterStateManager manager;
     Actor actor;
     ActorCharacterBehaviour behaviour;
     UIHUDPlayerInfo hud;
-
-    Rewired.Player Pad => ReInput.players.GetPlayer(0);
-
-    static T UI<T>(string name, Transform parent) where T : Component
-    {
-        GameObject go = new GameObject(name);
-        go.AddComponent<RectTransform>();
-        if (parent != null) go.transform.SetParent(parent, false);
-        return go.AddComponent<T>();
-    }
 
     // The player's HUD panel: HP, stamina and super bars with their texts, and the combo counter.
     static UIHUDPlayerInfo MakeHud()
@@ -93,32 +82,18 @@ public class PlayerCombatTests : EngineTest
         enemy.MaxHP = hp;
         enemy.MaxSTA = 100f;
 
-        GameObject hurtbox = new GameObject("Hurtbox");
-        hurtbox.transform.SetParent(body.transform, false);
-        BoxCollider col = hurtbox.AddComponent<BoxCollider>();
-        col.isTrigger = true;
-        hurtbox.AddComponent<Hurtbox>();
+        AddHurtbox(body, trigger: true);
         body.SetActive(true);
         return enemy;
     }
 
     void BuildLevel(GameObject basicAttack)
     {
-        Scenes.Make<GeneralGameController>("GeneralGameController");
-        Scenes.Make<OptionsController>("OptionsController");
-        Scenes.Make<InputBuffer>("InputBuffer");
-        Scenes.Make<TrackerActor>("TrackerActor");
-        Scenes.Make<TrackerCharacterBehaviour>("TrackerCharacterBehaviour");
-        Scenes.Make<EffectsPool>("EffectsPool");
+        Controllers(generalUI: false);
         hud = MakeHud();
         Scenes.Make<GeneralUI>("GeneralUI", ui => ui.playersInfo = new[] { hud });
 
-        Scenes.Make<BoxCollider>("Floor", f =>
-        {
-            f.gameObject.layer = FloorLayer;
-            f.transform.position = new Vector3(0f, -0.5f, 0f);
-            f.size = new Vector3(200f, 1f, 200f);
-        });
+        Floor();
 
         GameObject body = new GameObject("Alpha");
         body.SetActive(false);
@@ -143,18 +118,9 @@ public class PlayerCombatTests : EngineTest
         combo.comboTimeLimit = 2f;
         combo.sendToUI = true;
 
-        GameObject hurtbox = new GameObject("Hurtbox");
-        hurtbox.transform.SetParent(body.transform, false);
-        hurtbox.AddComponent<BoxCollider>().isTrigger = true;
-        hurtbox.AddComponent<Hurtbox>();
+        AddHurtbox(body, trigger: true);
 
-        GameObject feet = new GameObject("FloorCheck");
-        feet.SetActive(false);
-        feet.transform.SetParent(body.transform, false);
-        FloorCheck floorCheck = feet.AddComponent<FloorCheck>();
-        floorCheck.actorHeight = 0.6f;
-        floorCheck.mask = 1 << FloorLayer;
-        feet.SetActive(true);
+        AddFloorCheck(body);
 
         body.SetActive(true);
 

@@ -5,45 +5,13 @@ using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static Scenes;
+using static ModalScene;
 
 // The quick-travel menu in camp: one button per visited destination (with the stars of its map),
 // a confirm window, and the fade to the destination's map with the van on its stop.
 public class QuickTravelTests : EngineTest
 {
-    static T Child<T>(GameObject parent, string name) where T : Component
-    {
-        GameObject go = new GameObject(name);
-        go.transform.SetParent(parent.transform);
-        return go.AddComponent<T>();
-    }
-
-    static GameObject Prefab(string name)
-    {
-        GameObject go = new GameObject(name);
-        go.SetActive(false);
-        return go;
-    }
-
-    static ModalWindow ModalPrefab()
-    {
-        GameObject root = Prefab("ModalWindow");
-        root.AddComponent<RectTransform>();
-        ModalWindow window = root.AddComponent<ModalWindow>();
-        window.img_bg = Child<Image>(root, "bg");
-        window.container_modal = new GameObject("container");
-        window.container_modal.transform.SetParent(root.transform);
-        window.txt_title = Child<Text>(window.container_modal, "title");
-        window.txt_secondTitle = Child<Text>(window.container_modal, "secondTitle");
-        window.modalMsg = Child<Text>(window.container_modal, "message");
-        window.img_modal = Child<Image>(window.container_modal, "picture");
-        window.btn1 = Child<Button>(window.container_modal, "btn1");
-        window.txt_btn1 = Child<Text>(window.btn1.gameObject, "label");
-        window.btn2 = Child<Button>(window.container_modal, "btn2");
-        window.txt_btn2 = Child<Text>(window.btn2.gameObject, "label");
-        root.AddComponent<OnEnableSetSelected>().objectToSelect = window.btn1.gameObject;
-        return window;
-    }
-
     static LevelRecord Level(GameLevels id, int stars) => new LevelRecord { levelID = id, levelScene = id.ToString(), starsDescription = new string[stars] };
 
     // World 1: the Farm and the Mill on one map, the Hills on another. The slot has visited the
@@ -81,10 +49,8 @@ public class QuickTravelTests : EngineTest
     {
         SceneManager.LoadScene("Camp");
         Scenes.Make<EventSystem>("EventSystem").gameObject.AddComponent<RewiredStandaloneInputModule>();
-        Scenes.Make<SceneFadeInOut>("Fade", f => { f.gameObject.AddComponent<Image>(); f.fadeInTime = 0; f.fadeOutTime = 0; });
-        ModalWindow modal = ModalPrefab();
-        Scenes.Make<ButtonGraphicDatabase>("ButtonGraphicDatabase");
-        Scenes.Make<ModalHandler>("ModalHandler", m => { m.modalPrefab = modal; m.tutorialPrefab = modal; });
+        Fader();
+        MakeModalHandler();
         Scenes.Make<QuickTravelDatabase>("QuickTravelDatabase", d => d.quickTravelRecords = new List<QuickTravelData>
         {
             Destination("Farm", 0, GameLevels.level1), Destination("Mill", 0, GameLevels.level2), Destination("Hills", 1, GameLevels.level3),
@@ -97,15 +63,15 @@ public class QuickTravelTests : EngineTest
         btn.txt_location = Child<Text>(button, "location");
         btn.txt_starCount = Child<Text>(button, "stars");
 
-        GameObject menu = Prefab("QuickTravelMenu");
+        GameObject menu = Inactive("QuickTravelMenu");
         UI_quickTravelController controller = menu.AddComponent<UI_quickTravelController>();
         controller.btn_quickTravel = btn;
-        controller.btn_quickTravel_empty = Prefab("empty");
-        controller.separator = Prefab("separator");
-        controller.separator_long = Prefab("separator_long");
+        controller.btn_quickTravel_empty = Inactive("empty");
+        controller.separator = Inactive("separator");
+        controller.separator_long = Inactive("separator_long");
         controller.buttonsContainer = Child<RectTransform>(menu, "buttons");
         controller.img_thumbnail = Child<Image>(menu, "thumbnail");
-        controller.worldIcons = new[] { Prefab("world1 icon") };
+        controller.worldIcons = new[] { Inactive("world1 icon") };
         controller.img_bg = Child<Image>(menu, "bg");
         controller.img_character = Child<Image>(menu, "character");
         controller.container_stuff = new GameObject("stuff");
@@ -117,15 +83,6 @@ public class QuickTravelTests : EngineTest
         Engine.Run(4);
         return controller;
     }
-
-    static ModalWindow OpenWindow()
-    {
-        foreach (ModalWindow w in Object.FindObjectsOfType<ModalWindow>())
-            if (w.gameObject.activeInHierarchy) return w;
-        return null;
-    }
-
-    static Rewired.Player Pad => ReInput.players.GetPlayer(0);
 
     [Fact]
     public void ChoosingAVisitedDestinationAndConfirmingTravelsToItsMap()

@@ -5,23 +5,14 @@ using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static Scenes;
+using static OverworldScene;
 
 // A side quest on the level preview: the level info shows it once its giver's level is visited,
 // the quest screen shows the dogs it needs, and Start equips them, saves and enters the level,
 // where QuestController checks the team.
 public class SideQuestTests : EngineTest
 {
-    static T Child<T>(GameObject parent, string name) where T : Component
-    {
-        GameObject go = new GameObject(name);
-        go.transform.SetParent(parent.transform);
-        return go.AddComponent<T>();
-    }
-
-    static GameObject Obj(GameObject parent, string name) => Child<RectTransform>(parent, name).gameObject;
-
-    static DogRecord Dog(DogRace race) => new DogRecord { dogRace = race, category = DogCategory.skill, img_skill_mugshot = new List<Sprite> { null } };
-
     static UI_preview_dogButton Mugshot(GameObject parent, string name)
     {
         UI_preview_dogButton b = Child<UI_preview_dogButton>(parent, name);
@@ -111,13 +102,7 @@ public class SideQuestTests : EngineTest
             item = ItemCategories.honeycombs, questGivers = Obj(q, "bee"), comment = "Bring me honey", commentCompleted = "Thanks!",
         } };
 
-        UI_OverworldLevelPreview_levelInfo info = Child<UI_OverworldLevelPreview_levelInfo>(panel, "LevelInfo");
-        foreach (string f in new[] { "loading_preview", "loading_fade", "defenseMissionPreview", "attackMissionPreview", "firewall_vital",
-                     "objectives_container", "stars_container", "levelUp_container", "dogTrapped_container", "dogRescued_container", "questContainer" })
-            typeof(UI_OverworldLevelPreview_levelInfo).GetField(f).SetValue(info, Obj(panel, f));
-        info.txt_levelName = Child<Text>(panel, "levelName");
-        info.txt_levelDescription = Child<Text>(panel, "levelDescription");
-        info.txt_extraDescription = Child<Text>(panel, "extraDescription");
+        UI_OverworldLevelPreview_levelInfo info = LevelInfo(panel);
         info.img_questIcon = Child<Image>(panel, "questIcon");
         info.questPreview = quest;
         questIcon = Child<Button>(info.questContainer, "btn_quest");

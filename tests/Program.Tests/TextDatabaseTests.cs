@@ -1,28 +1,13 @@
 using UnityEngine;
 using Xunit;
+using static Scenes;
 
 public class TextDatabaseTests : EngineTest
 {
-    static TextContent Entry(string id, string text) => new TextContent { ID = id, text = text };
-
     // As the inspector holds it: every list present, most of them empty.
-    static GameTextContent Language(Language language, string hello) => new GameTextContent
-    {
-        language = language,
-        details = new WorldDetailsTextContent[0],
-        worlds = new WorldDialogueTextContent[0],
-        cutscenes = new WorldDialogueTextContent[0],
-        dogs = new[] { new DescriptionTextContent { name = "dog", texts = new[] { Entry("DOG_NAME", language + " dog") } } },
-        turrets = new DescriptionTextContent[0],
-        van = new DescriptionTextContent[0],
-        enemies = new DescriptionTextContent[0],
-        humans = new DescriptionTextContent[0],
-        guides = new DescriptionTextContent[0],
-        tips = new TextContent[0],
-        achievements = new DescriptionTextContent[0],
-        screens = new DescriptionTextContent[0],
-        commons = new[] { Entry("HELLO", hello) },
-    };
+    static GameTextContent Language(Language language, string hello) => Texts(language,
+        commons: new[] { Entry("HELLO", hello) },
+        dogs: new[] { new DescriptionTextContent { name = "dog", texts = new[] { Entry("DOG_NAME", language + " dog") } } });
 
     [Fact]
     public void GetTextGivesTheCurrentLanguagesTextAndBlankForAnUnknownKey()

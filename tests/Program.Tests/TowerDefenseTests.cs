@@ -1,10 +1,11 @@
 using System.Collections.Generic;
-using Rewired;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 using Towers = TowerDefTowerDatabase.Towers;
+using static Scenes;
+using static PlayerScene;
 
 // The tower defence of a level as the scene holds it: the grid (GridSystem, ConstructionGrid),
 // the tower catalogue, the level's restrictions and the radial order of the equipped dogs'
@@ -28,34 +29,11 @@ public class TowerDefenseTests : EngineTest
     Text hudScrap;
     Transform alpha;
 
-    Rewired.Player Pad => ReInput.players.GetPlayer(0);
-
     // ---- scene building -------------------------------------------------------------------------
-
-    static RectTransform Rect(string name, Transform parent)
-    {
-        GameObject go = new GameObject(name);
-        RectTransform rect = go.AddComponent<RectTransform>();
-        if (parent != null) go.transform.SetParent(parent, false);
-        return rect;
-    }
-
-    static T UI<T>(string name, Transform parent) where T : Component
-    {
-        return Rect(name, parent).gameObject.AddComponent<T>();
-    }
-
-    // A prefab: an inactive object that only copies of it bring to life.
-    static GameObject Prefab(string name)
-    {
-        GameObject go = new GameObject(name);
-        go.SetActive(false);
-        return go;
-    }
 
     static ActorTowerBehaviour TowerPrefab(Towers id, int scrapCost, int energyUse = 0, int energyGiven = 0)
     {
-        GameObject go = Prefab("Tower " + (int)id);
+        GameObject go = Inactive("Tower " + (int)id);
         Actor actor = go.AddComponent<Actor>();
         actor.MaxHP = 50f;
         ActorTowerBehaviour tower = go.AddComponent<ActorTowerBehaviour>();
@@ -84,7 +62,7 @@ public class TowerDefenseTests : EngineTest
 
     static GridSystem MakeGrid()
     {
-        GameObject squarePrefab = Prefab("GridSquare");
+        GameObject squarePrefab = Inactive("GridSquare");
         GridSquare square = squarePrefab.AddComponent<GridSquare>();
         square.squareFill = new GameObject("Fill").AddComponent<SpriteRenderer>();
         square.squareFill.transform.SetParent(squarePrefab.transform);
@@ -96,7 +74,7 @@ public class TowerDefenseTests : EngineTest
             g.gridSize = new Vector2(6f, 3f);
             g.squareSize = new Vector2(2f, 2f);
             g.gridSquarePrefab = square;
-            g.gridVerticalLinesPrefab = Prefab("GridLine");
+            g.gridVerticalLinesPrefab = Inactive("GridLine");
             g.laneLinesContainer = new GameObject("LaneLines");
             g.gridLinesContainer = new GameObject("GridLines");
         });
@@ -130,7 +108,7 @@ public class TowerDefenseTests : EngineTest
     // EventSystem selects it.
     static TowerDefRadialButton RadialButtonPrefab()
     {
-        GameObject go = Prefab("RadialButton");
+        GameObject go = Inactive("RadialButton");
         go.AddComponent<RectTransform>();
         Button button = go.AddComponent<Button>();
         TowerDefRadialButton radial = go.AddComponent<TowerDefRadialButton>();
@@ -189,7 +167,7 @@ public class TowerDefenseTests : EngineTest
             ui.radialImage = new Image[0];
             ui.cannotBuildImg = new GameObject("CannotBuild");
             ui.infoPanel = MakeInfoPanel(canvas);
-            GameObject center = Prefab("Center");
+            GameObject center = Inactive("Center");
             center.AddComponent<RectTransform>();
             ui.centralObject = center;
             ui.directionIndicator = Rect("DirectionIndicator", canvas);
@@ -481,17 +459,9 @@ public class TowerDefenseTests : EngineTest
         body.AddComponent<PlayerInput>();
         body.AddComponent<global::Player>();
 
-        GameObject hurtbox = new GameObject("Hurtbox");
-        hurtbox.transform.SetParent(body.transform, false);
-        hurtbox.AddComponent<Hurtbox>();
+        AddHurtbox(body);
 
-        GameObject feet = new GameObject("FloorCheck");
-        feet.SetActive(false);
-        feet.transform.SetParent(body.transform, false);
-        FloorCheck floorCheck = feet.AddComponent<FloorCheck>();
-        floorCheck.actorHeight = 0.6f;
-        floorCheck.mask = 1 << 8;
-        feet.SetActive(true);
+        AddFloorCheck(body);
 
         body.SetActive(true);
         Engine.Run(10);
@@ -540,10 +510,10 @@ public class TowerDefenseTests : EngineTest
         Scenes.Make<TrackerTerrain>("TrackerTerrain");
         Scenes.Make<TerrainSystem>("TerrainSystem", t =>
         {
-            t.effect_burning = Prefab("Fire");
-            t.postEffect_burning = Prefab("Scorch");
-            t.effect_poison = Prefab("PoisonCloud");
-            t.effect_explosion = Prefab("Explosion");
+            t.effect_burning = Inactive("Fire");
+            t.postEffect_burning = Inactive("Scorch");
+            t.effect_poison = Inactive("PoisonCloud");
+            t.effect_explosion = Inactive("Explosion");
         });
 
         // A terrain tile on square (1, 1), with its hitbox (the burning pulses) and hurtbox.

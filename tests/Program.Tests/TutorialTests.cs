@@ -3,19 +3,13 @@ using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
+using static Scenes;
 
 // Overworld tips: the tips a cleared level hands to UIOverworldMessagesHandler are shown one after
 // another on the tip card (UIOverworldTips); the card's OK button plays its exit animation, and
 // the van may move again once the last tip is read.
 public class TutorialTests : EngineTest
 {
-    static T Child<T>(GameObject parent, string name) where T : Component
-    {
-        GameObject go = new GameObject(name);
-        go.transform.SetParent(parent.transform);
-        return go.AddComponent<T>();
-    }
-
     // The tip card as the overworld canvas keeps it (inactive), with its OK button and an exit
     // animation that slides it away and then switches itself off.
     static UIOverworldTips TipCard(out Button ok)
