@@ -141,11 +141,8 @@ public static class TitleScene
             BackButton(files.transform, menu.Return);
         }, canvas);
 
-        built.options = OptionsScreen(canvas, built);
-
-        // After ui_options: its Awake would otherwise load the saved options first, and Start,
-        // finding them equal to its change trackers, would not send the volumes to the VCAs.
         Make<OptionsController>("OptionsController");
+        built.options = OptionsScreen(canvas, built);
         return built;
     }
 

@@ -113,8 +113,10 @@ public class OptionsController : MonoBehaviour
             showDamageNumbers = PlayerPrefs.GetInt("options_showDamageNumbers") == 1;
             skipTutorials = PlayerPrefs.GetInt("options_skipTutorials") == 1;
 
-            sfxVolume = PlayerPrefs.GetFloat("options_sfxVolume");
-            musicVolume = PlayerPrefs.GetFloat("options_musicVolume");
+            // Sent to FMOD at once: when the options screen loads them before Start, the change
+            // trackers would otherwise see no change.
+            SetSFXVolume(PlayerPrefs.GetFloat("options_sfxVolume"));
+            SetMusicVolume(PlayerPrefs.GetFloat("options_musicVolume"));
             hapticFeedback = PlayerPrefs.GetInt("options_vibration") == 1;
             skipSeenCutscenes = PlayerPrefs.GetInt("options_skipSeenCutsences") == 1;
         }

@@ -181,6 +181,9 @@ public class TitleTests : EngineTest
 
         Engine.Reset();
         title = Title();
+        Engine.Step();
+        FMODUnity.RuntimeManager.GetVCA("vca:/music").getVolume(out float music);
+        Assert.Equal(0.5f, music, 2);
         Run("UIVertical=-1", "", "UISubmit");
         Idle(3);
         Assert.Equal("50", title.music.txt_value.text);
