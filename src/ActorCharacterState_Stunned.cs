@@ -14,20 +14,11 @@ public class ActorCharacterState_Stunned : IActorCharacterState
 
     /// <summary>
     /// Actor holds the actor here while the stun status lasts, and at its end (or when a hit wakes
-    /// it) clears the status and returns it to normal. A stunned character does not guard. Should
-    /// the actor still be held here once the status is gone, it is released the same way.
+    /// it) clears the status and returns it to normal. A stunned character does not guard.
     /// </summary>
     public void UpdateState(float deltaTime)
     {
-        Actor actor = stateManager.actor;
-
         stateManager.characterBehaviour.isBlocking = false;
-
-        if (!actor.status_stunned)
-        {
-            actor.state_stunned = false;
-            actor.OverTrySetState(Global.ActorStates.state_normal);
-        }
     }
 
     public void ToNormalState()

@@ -16,20 +16,13 @@ public class ActorCharacterState_shockStunned : IActorCharacterState
     /// <summary>
     /// A shocked actor is jolted now and then: Actor starts each jolt on a free frame and ends it
     /// after its time (Global.status_shock_stunTime), returning the actor to normal. The character
-    /// does not guard and plays the shocked animation meanwhile. Should the actor still be held here
-    /// once the jolt is over, it is released here.
+    /// does not guard and plays the shocked animation meanwhile.
     /// </summary>
     public void UpdateState(float deltaTime)
     {
         Actor actor = stateManager.actor;
 
         stateManager.characterBehaviour.isBlocking = false;
-
-        if (!actor.status_shockStunned)
-        {
-            actor.OverTrySetState(Global.ActorStates.state_normal);
-            return;
-        }
 
         if (actor.animationHandler != null)
         {

@@ -38,7 +38,7 @@ public class CameraMorePlayers : MonoBehaviour
         for (int i = 0; i < MultiplayerController.instance.players.Count; i++)
         {
             Player player = MultiplayerController.instance.players[i];
-            if (player != null && player.gameObject.activeInHierarchy)
+            if (player.gameObject.activeInHierarchy)
             {
                 sum += player.transform.position;
                 count++;

@@ -85,7 +85,7 @@ public class GeneralUI : MonoBehaviour
     /// </summary>
     public void SetSkillCost(int cost, int slot)
     {
-        if (txt_skillCosts != null && slot >= 1 && slot <= txt_skillCosts.Length)
+        if (txt_skillCosts != null && slot <= txt_skillCosts.Length)
         {
             SetText(txt_skillCosts[slot - 1], cost.ToString());
         }
@@ -95,7 +95,7 @@ public class GeneralUI : MonoBehaviour
 
     #region Players
 
-    private UIHUDPlayerInfo GetPlayerInfo(int playerId)
+    public UIHUDPlayerInfo GetPlayerInfo(int playerId)
     {
         if (playersInfo == null || playerId < 0 || playerId >= playersInfo.Length)
         {
@@ -292,17 +292,7 @@ public class GeneralUI : MonoBehaviour
             text = TextDatabase.GetText(text);
         }
         SetText(txt_notification, text);
-        SetActive(notification, true);
-
-        if (notificationTimer != null)
-        {
-            StopCoroutine(notificationTimer);
-            notificationTimer = null;
-        }
-        if (duration > 0f)
-        {
-            notificationTimer = StartCoroutine(HideAfter(notification, duration));
-        }
+        notificationTimer = ShowFor(notification, duration, notificationTimer);
     }
 
     public void HideNotification()
@@ -315,17 +305,7 @@ public class GeneralUI : MonoBehaviour
     /// </summary>
     public void ShowGoSignal(float duration)
     {
-        SetActive(goSignal, true);
-
-        if (goSignalTimer != null)
-        {
-            StopCoroutine(goSignalTimer);
-            goSignalTimer = null;
-        }
-        if (duration > 0f)
-        {
-            goSignalTimer = StartCoroutine(HideAfter(goSignal, duration));
-        }
+        goSignalTimer = ShowFor(goSignal, duration, goSignalTimer);
     }
 
     public void HideGoSignal()
@@ -351,6 +331,16 @@ public class GeneralUI : MonoBehaviour
     public void HideAlertDog()
     {
         SetActive(alertDog, false);
+    }
+
+    private Coroutine ShowFor(GameObject element, float duration, Coroutine timer)
+    {
+        SetActive(element, true);
+        if (timer != null)
+        {
+            StopCoroutine(timer);
+        }
+        return duration > 0f ? StartCoroutine(HideAfter(element, duration)) : null;
     }
 
     IEnumerator HideAfter(GameObject element, float duration)

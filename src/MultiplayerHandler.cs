@@ -49,11 +49,7 @@ public class MultiplayerHandler : MonoBehaviour
         for (int i = MultiplayerController.instance.players.Count - 1; i >= 0; i--)
         {
             Player player = MultiplayerController.instance.players[i];
-            if (player == null)
-            {
-                MultiplayerController.instance.players.RemoveAt(i);
-            }
-            else if (player.playerInput != null && player.playerInput.playerId > 0)
+            if (player.playerInput.playerId > 0)
             {
                 player.gameObject.SetActive(false);
                 MultiplayerController.instance.players.RemoveAt(i);

@@ -52,7 +52,7 @@ public class Player : MonoBehaviour
     private void Update()
     {
         UIHUDPlayerInfo info = GetPlayerInfo();
-        if (info == null || actor == null)
+        if (info == null)
         {
             return;
         }
@@ -71,33 +71,23 @@ public class Player : MonoBehaviour
     /// </summary>
     private UIHUDPlayerInfo GetPlayerInfo()
     {
-        if (GeneralUI.instance == null || GeneralUI.instance.playersInfo == null)
+        if (GeneralUI.instance == null)
         {
             return null;
         }
-        int id = playerInput != null ? playerInput.playerId : 0;
-        if (id < 0 || id >= GeneralUI.instance.playersInfo.Length)
-        {
-            return null;
-        }
-        return GeneralUI.instance.playersInfo[id];
+        return GeneralUI.instance.GetPlayerInfo(playerInput != null ? playerInput.playerId : 0);
     }
 
     /// <summary>
-    /// Sets the HUD up again for the character's current maximums and skill costs, after a passive
-    /// changed them.
+    /// Sets the HUD up again for the character's current maximums, after a passive changed them.
     /// </summary>
     public void ResetupInfo()
     {
         UIHUDPlayerInfo info = GetPlayerInfo();
-        if (info != null && actor != null)
+        if (info != null)
         {
             info.SetupHP(actor.MaxHP);
             info.SetupSP(actor.MaxSTA);
-        }
-        if (characterBehaviour != null && GeneralUI.instance != null)
-        {
-            characterBehaviour.SetupPlayerUI();
         }
     }
 
@@ -106,10 +96,6 @@ public class Player : MonoBehaviour
     /// </summary>
     public void PlayLowStamina()
     {
-        if (characterBehaviour == null)
-        {
-            return;
-        }
         if (characterBehaviour.animationHandler != null)
         {
             characterBehaviour.animationHandler.PlayTired();
@@ -138,14 +124,8 @@ public class Player : MonoBehaviour
 
     public void InputEnable()
     {
-        if (playerInput != null)
-        {
-            playerInput.enabled = true;
-        }
-        if (characterStateManager != null)
-        {
-            characterStateManager.playerCharacter = true;
-        }
+        playerInput.enabled = true;
+        characterStateManager.playerCharacter = true;
     }
 
     /// <summary>

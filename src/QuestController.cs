@@ -24,10 +24,7 @@ public class QuestController : MonoBehaviour
 
     private void Start()
     {
-        if (WorldDatabase.instance != null)
-        {
-            questRecord = WorldDatabase.instance.GetQuestRecord();
-        }
+        questRecord = WorldDatabase.instance.GetQuestRecord();
         if (questRecord != null)
         {
             itemObtained = questRecord.itemType;
@@ -45,13 +42,9 @@ public class QuestController : MonoBehaviour
     {
         conditionsFulfilled = false;
 
-        if (questRecord != null && DogEquipHandler.instance != null)
+        if (questRecord != null)
         {
-            DogRace[] conditions = questRecord.conditions;
-            if (DogOrder.instance != null && DogOrder.instance.randomized && questRecord.randomizedConditions != null && questRecord.randomizedConditions.Length > 0)
-            {
-                conditions = questRecord.randomizedConditions;
-            }
+            DogRace[] conditions = DogOrder.instance.randomized ? questRecord.randomizedConditions : questRecord.conditions;
 
             conditionsFulfilled = true;
             for (int i = 0; i < conditions.Length; i++)
@@ -64,6 +57,6 @@ public class QuestController : MonoBehaviour
             }
         }
 
-        return conditionsFulfilled && GameController.instance != null && GameController.instance.GetQuestItem() > 0;
+        return conditionsFulfilled && GameController.instance.GetQuestItem() > 0;
     }
 }

@@ -49,7 +49,7 @@ public class TimeHandler : MonoBehaviour
         }
 
         // The pause menu owns the time scale while the game is paused; the freeze waits.
-        if (GeneralGameController.instance != null && GeneralGameController.instance.IsPaused())
+        if (GeneralGameController.instance.IsPaused())
         {
             return;
         }
