@@ -77,10 +77,7 @@ public class AchievementDisplayObject : MonoBehaviour, ISelectHandler, IDeselect
     public void OnSelect(BaseEventData eventData)
     {
         selectedFrame.SetActive(true);
-        if (UI_AchievementDisplay.instance != null)
-        {
-            UI_AchievementDisplay.instance.SelectAchievement(id);
-        }
+        UI_AchievementDisplay.instance.SelectAchievement(id);
     }
 
     public void OnDeselect(BaseEventData eventData)

@@ -4,7 +4,6 @@
 /// </summary>
 public enum AchievementRank
 {
-    bronze,
     silver,
     gold,
     platinum,

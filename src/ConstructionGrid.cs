@@ -35,7 +35,6 @@ public class ConstructionGrid : MonoBehaviour
         public GameObject towerObject;
         public Actor actor;
         public ActorTowerBehaviour tower;
-        public ActorTrapBehaviour trap;
         public bool givesEnergy;
         public int scrapInvested;
 
@@ -95,7 +94,7 @@ public class ConstructionGrid : MonoBehaviour
             return;
         }
 
-        if ((gridSize.x <= 0 || gridSize.y <= 0) && GridSystem.instance != null)
+        if (gridSize.x <= 0 || gridSize.y <= 0)
         {
             // GridSystem loops while i < gridSize, so a fractional size counts one more square.
             gridSize = new Vector2Int(Mathf.CeilToInt(GridSystem.instance.gridSize.x), Mathf.CeilToInt(GridSystem.instance.gridSize.y));
@@ -112,11 +111,10 @@ public class ConstructionGrid : MonoBehaviour
             spaces.Add(column);
         }
 
-        int rows = Mathf.Max(gridSize.y, 0);
-        rowDamageModifier = new float[rows];
-        rowRangeModifier = new int[rows];
-        rowRateOfFireModifier = new float[rows];
-        rowReloadModifier = new float[rows];
+        rowDamageModifier = new float[gridSize.y];
+        rowRangeModifier = new int[gridSize.y];
+        rowRateOfFireModifier = new float[gridSize.y];
+        rowReloadModifier = new float[gridSize.y];
     }
 
     /// <summary>
@@ -226,7 +224,7 @@ public class ConstructionGrid : MonoBehaviour
         for (int i = 0; i < inUse.Count; i++)
         {
             GridSpace source = inUse[i].Value;
-            if (source.givesEnergy && source.tower != null && InShape(source.tower.conectionType, inUse[i].Key, cell))
+            if (source.givesEnergy && InShape(source.tower.conectionType, inUse[i].Key, cell))
             {
                 return true;
             }
@@ -278,18 +276,11 @@ public class ConstructionGrid : MonoBehaviour
             return null;
         }
 
-        GameObject towerObject = Build(prefab, coords, faction);
-        if (GameController.instance != null)
-        {
-            GameController.instance.UseScrap(price);
-        }
+        GameObject towerObject = Build(space, prefab, coords, towerId, faction, price, price);
         if (ObjectiveSystem.instance != null)
         {
             ObjectiveSystem.instance.AddConstructedTower(towerId);
         }
-
-        ActorTowerBehaviour tower = towerObject.GetComponent<ActorTowerBehaviour>();
-        Register(space, coords, towerId, towerObject, tower, towerObject.GetComponent<ActorTrapBehaviour>(), tower != null && tower.energyGiven > 0, price);
         return towerObject;
     }
 
@@ -323,14 +314,7 @@ public class ConstructionGrid : MonoBehaviour
         TakeDown(space);
         Release(space);
 
-        GameObject towerObject = Build(prefab, coords, faction);
-        if (GameController.instance != null)
-        {
-            GameController.instance.UseScrap(price);
-        }
-
-        ActorTowerBehaviour tower = towerObject.GetComponent<ActorTowerBehaviour>();
-        Register(space, coords, towerId, towerObject, tower, towerObject.GetComponent<ActorTrapBehaviour>(), tower != null && tower.energyGiven > 0, invested);
+        Build(space, prefab, coords, towerId, faction, price, invested);
     }
 
     bool CanPay(ActorTowerBehaviour prefab, TowerDefTowerDatabase.Towers towerId, int price, int energyNeeded, Vector2 coords)
@@ -343,7 +327,7 @@ public class ConstructionGrid : MonoBehaviour
         {
             return false;
         }
-        if (GameController.instance != null && !GameController.instance.CheckAvailableScrap(price))
+        if (!GameController.instance.CheckAvailableScrap(price))
         {
             return false;
         }
@@ -355,20 +339,21 @@ public class ConstructionGrid : MonoBehaviour
     }
 
     /// <summary>
-    /// Places a copy of the prefab on the centre of the space, with the builder's faction.
+    /// Places a copy of the prefab on the centre of the space, with the builder's faction, pays
+    /// the price and registers it with scrapInvested.
     /// </summary>
-    GameObject Build(ActorTowerBehaviour prefab, Vector2 coords, Global.Factions faction)
+    GameObject Build(GridSpace space, ActorTowerBehaviour prefab, Vector2 coords, TowerDefTowerDatabase.Towers towerId, Global.Factions faction, int price, int scrapInvested)
     {
-        Vector3 position = GridSystem.instance != null ? GridSystem.instance.TrueCoords(coords) : new Vector3(coords.x, 0, coords.y);
-        GameObject towerObject = Instantiate(prefab.gameObject, position, prefab.transform.rotation);
+        GameObject towerObject = Instantiate(prefab.gameObject, GridSystem.instance.TrueCoords(coords), prefab.transform.rotation);
         towerObject.SetActive(true);
 
         Actor actor = towerObject.GetComponent<Actor>();
-        if (actor != null)
-        {
-            actor.faction = faction;
-            actor.gridCoords = new Vector2(Mathf.Floor(coords.x), Mathf.Floor(coords.y));
-        }
+        actor.faction = faction;
+        actor.gridCoords = new Vector2(Mathf.Floor(coords.x), Mathf.Floor(coords.y));
+
+        GameController.instance.UseScrap(price);
+        ActorTowerBehaviour tower = towerObject.GetComponent<ActorTowerBehaviour>();
+        Register(space, coords, towerId, towerObject, tower, tower.energyGiven > 0, scrapInvested);
         return towerObject;
     }
 
@@ -383,7 +368,7 @@ public class ConstructionGrid : MonoBehaviour
         {
             return;
         }
-        Register(space, coords, tower.id, tower.gameObject, tower, tower.GetComponent<ActorTrapBehaviour>(), givesEnergy, tower.scrapCost);
+        Register(space, coords, tower.id, tower.gameObject, tower, givesEnergy, tower.scrapCost);
     }
 
     /// <summary>
@@ -397,16 +382,15 @@ public class ConstructionGrid : MonoBehaviour
             return;
         }
         ActorTowerBehaviour tower = trap.GetComponent<ActorTowerBehaviour>();
-        Register(space, coords, trap.id, trap.gameObject, tower, trap, false, tower != null ? tower.scrapCost : 0);
+        Register(space, coords, trap.id, trap.gameObject, tower, false, tower != null ? tower.scrapCost : 0);
     }
 
-    void Register(GridSpace space, Vector2 coords, TowerDefTowerDatabase.Towers towerId, GameObject towerObject, ActorTowerBehaviour tower, ActorTrapBehaviour trap, bool givesEnergy, int scrapInvested)
+    void Register(GridSpace space, Vector2 coords, TowerDefTowerDatabase.Towers towerId, GameObject towerObject, ActorTowerBehaviour tower, bool givesEnergy, int scrapInvested)
     {
         space.towerId = towerId;
         space.towerObject = towerObject;
         space.actor = towerObject.GetComponent<Actor>();
         space.tower = tower;
-        space.trap = trap;
         space.givesEnergy = givesEnergy;
         space.scrapInvested = scrapInvested;
         space.supportDamage = 0;
@@ -416,16 +400,13 @@ public class ConstructionGrid : MonoBehaviour
 
         if (tower != null)
         {
-            if (GameController.instance != null)
+            if (tower.energyUse > 0)
             {
-                if (tower.energyUse > 0)
-                {
-                    GameController.instance.UseEnergy(tower.energyUse);
-                }
-                if (givesEnergy)
-                {
-                    GameController.instance.IncreaseMaxEnergy(tower.energyGiven);
-                }
+                GameController.instance.UseEnergy(tower.energyUse);
+            }
+            if (givesEnergy)
+            {
+                GameController.instance.IncreaseMaxEnergy(tower.energyGiven);
             }
 
             // The modifiers of the dogs standing now apply to a tower built now too.
@@ -458,7 +439,7 @@ public class ConstructionGrid : MonoBehaviour
         if (dismantle)
         {
             int refund = GetReturnResourcesRate(coords);
-            if (refund > 0 && GameController.instance != null)
+            if (refund > 0)
             {
                 GameController.instance.AddScrap(refund);
             }
@@ -500,7 +481,7 @@ public class ConstructionGrid : MonoBehaviour
 
     void Release(GridSpace space)
     {
-        if (space.tower != null && GameController.instance != null)
+        if (space.tower != null)
         {
             if (space.tower.energyUse > 0)
             {
@@ -516,7 +497,6 @@ public class ConstructionGrid : MonoBehaviour
         space.towerObject = null;
         space.actor = null;
         space.tower = null;
-        space.trap = null;
         space.givesEnergy = false;
         space.scrapInvested = 0;
 
@@ -530,7 +510,6 @@ public class ConstructionGrid : MonoBehaviour
     /// </summary>
     public void UpdateModifierInAll(float damage)
     {
-        BuildSpaces();
         allDamageModifier += damage;
 
         List<KeyValuePair<Vector2Int, GridSpace>> inUse = SpacesInUse();
@@ -676,7 +655,7 @@ public class ConstructionGrid : MonoBehaviour
             for (int u = 0; u < upgrades.Count; u++)
             {
                 bool restricted = TowerDefRestrictions.instance != null && TowerDefRestrictions.instance.CheckTowerRestriction(upgrades[u]);
-                bool affordable = GameController.instance == null || GameController.instance.CheckAvailableScrap(TowerDefTowerDatabase.instance.GetTowerScrapPrice(upgrades[u]));
+                bool affordable = GameController.instance.CheckAvailableScrap(TowerDefTowerDatabase.instance.GetTowerScrapPrice(upgrades[u]));
                 if (!restricted && affordable)
                 {
                     upgradables.Add(inUse[i].Key);
@@ -716,11 +695,6 @@ public class ConstructionGrid : MonoBehaviour
     /// </summary>
     public void CheckTurretsAchievements()
     {
-        if (AchievementsDatabase.instance == null || towersStandingAchievements == null)
-        {
-            return;
-        }
-
         int standing = 0;
         List<KeyValuePair<Vector2Int, GridSpace>> inUse = SpacesInUse();
         for (int i = 0; i < inUse.Count; i++)

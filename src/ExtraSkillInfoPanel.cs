@@ -53,8 +53,7 @@ public class ExtraSkillInfoPanel : MonoBehaviour
 
     public void CancelInfoPanel()
     {
-        actualPanel.gameObject.SetActive(false);
-        confirmButton.gameObject.SetActive(false);
+        HideInfoPanel();
     }
 
     /// <summary>

@@ -28,19 +28,16 @@ public class ExtraSkillRadialButton : MonoBehaviour, ISelectHandler
 
     public void SetCooldownFill(float fill)
     {
-        if (img_cooldownFill != null)
-        {
-            img_cooldownFill.fillAmount = fill;
-        }
+        img_cooldownFill.fillAmount = fill;
     }
 
     public void Checks(Vector2 coordsInGrid, Actor actor)
     {
         ExtraSkillInfo info = ExtraSkillsDatabase.instance.GetSkillInfo(skillId);
 
-        bool enoughScrap = GameController.instance == null || GameController.instance.CheckAvailableScrap(info.scrapCost);
-        bool enoughStamina = info.staminaCost <= 0 || actor == null || actor.STA >= info.staminaCost;
-        bool target = skillId != ExtraSkillId.repairTurret || (ConstructionGrid.instance != null && ConstructionGrid.instance.GetTowerActorInGrid(coordsInGrid) != null);
+        bool enoughScrap = GameController.instance.CheckAvailableScrap(info.scrapCost);
+        bool enoughStamina = info.staminaCost <= 0 || actor.STA >= info.staminaCost;
+        bool target = skillId != ExtraSkillId.repairTurret || ConstructionGrid.instance.GetTowerActorInGrid(coordsInGrid) != null;
 
         button.interactable = enoughScrap && enoughStamina && target;
     }
@@ -83,9 +80,6 @@ public class ExtraSkillRadialButton : MonoBehaviour, ISelectHandler
 
     public void OnSelect(BaseEventData eventData)
     {
-        if (ExtraSkillsUI.instance != null)
-        {
-            ExtraSkillsUI.instance.StartSelectedButton(this, button);
-        }
+        ExtraSkillsUI.instance.StartSelectedButton(this, button);
     }
 }

@@ -18,10 +18,6 @@ public class MiniWaveContent : MonoBehaviour
     {
         for (int i = 0; i < enemies.Length; i++)
         {
-            if (enemies[i] == null)
-            {
-                continue;
-            }
             GameObject enemy = Instantiate(enemies[i], transform.position, Quaternion.identity);
             enemy.SetActive(true);
         }

@@ -73,22 +73,22 @@ public class ModalHandler : MonoBehaviour
     }
 
     #region Window settings
-    // Each setting goes to the open window. One that arrives with no window open (a guide image
-    // that loads after its tutorial was closed) is dropped.
+    // Each setting goes to the window just opened. A guide image that arrives with no window open
+    // (it loaded after its tutorial was closed) is dropped.
 
     public void SetTitle(string title)
     {
-        if (currentModal != null) currentModal.SetTitle(title);
+        currentModal.SetTitle(title);
     }
 
     public void SetSecondTitle(string title)
     {
-        if (currentModal != null) currentModal.SetSecondTitle(title);
+        currentModal.SetSecondTitle(title);
     }
 
     public void SetMessage(string msg)
     {
-        if (currentModal != null) currentModal.SetMessage(msg);
+        currentModal.SetMessage(msg);
     }
 
     public void SetImage(Sprite img)
@@ -98,32 +98,32 @@ public class ModalHandler : MonoBehaviour
 
     public void SetIcon(Sprite icon)
     {
-        if (currentModal != null) currentModal.SetIcon(icon);
+        currentModal.SetIcon(icon);
     }
 
     public void SetGameObject(GameObject gameObject)
     {
-        if (currentModal != null) currentModal.SetGameObject(gameObject);
+        currentModal.SetGameObject(gameObject);
     }
 
     public void SetKeyboardVariance(GameObject gameObject)
     {
-        if (currentModal != null) currentModal.SetKeyboardVariance(gameObject);
+        currentModal.SetKeyboardVariance(gameObject);
     }
 
     public void SetOption1Text(string txt)
     {
-        if (currentModal != null) currentModal.SetOption1Text(txt);
+        currentModal.SetOption1Text(txt);
     }
 
     public void SetOption2Text(string txt)
     {
-        if (currentModal != null) currentModal.SetOption2Text(txt);
+        currentModal.SetOption2Text(txt);
     }
 
     public void SetButtonCount(int buttons)
     {
-        if (currentModal != null) currentModal.SetButtonCount(buttons);
+        currentModal.SetButtonCount(buttons);
     }
 
     /// <summary>
@@ -131,12 +131,12 @@ public class ModalHandler : MonoBehaviour
     /// </summary>
     public void SetButton1Action(UnityAction call)
     {
-        if (currentModal != null) currentModal.SetButton1Action(call);
+        currentModal.SetButton1Action(call);
     }
 
     public void SetButton2Action(UnityAction call)
     {
-        if (currentModal != null) currentModal.SetButton2Action(call);
+        currentModal.SetButton2Action(call);
     }
     #endregion
 }

@@ -37,7 +37,7 @@ public class OverworldInteraction : MonoBehaviour
     {
         upgradeCanvas.SetActive(show);
         interacting = show;
-        if (!show && GeneralGameController.instance != null)
+        if (!show)
         {
             GeneralGameController.instance.inMenu = false;
         }

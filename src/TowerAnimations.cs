@@ -8,11 +8,6 @@ public class TowerAnimations : MonoBehaviour
 {
     public Animator animator;
 
-    /// <summary>
-    /// The last action played; none until the first one.
-    /// </summary>
-    public TowerBasicActions currentAction { get; private set; }
-
     void Awake()
     {
         if (animator == null)
@@ -77,7 +72,6 @@ public class TowerAnimations : MonoBehaviour
     /// </summary>
     void Play(TowerBasicActions action)
     {
-        currentAction = action;
         if (animator != null)
         {
             animator.Play(action.ToString());

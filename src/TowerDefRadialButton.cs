@@ -17,8 +17,6 @@ public class TowerDefRadialButton : MonoBehaviour
     public Image image;
     [Tooltip("Tower name or category of the older category menus")]
     public Text txt_description;
-    public GameObject restrictedMark;
-    public GameObject upgradeMark;
 
     /// <summary>
     /// Set by SetAsUpgrade: the option upgrades the tower on the square.
@@ -76,9 +74,9 @@ public class TowerDefRadialButton : MonoBehaviour
             return button.interactable;
         }
 
-        bool allowed = TowerDefRestrictions.instance == null || !TowerDefRestrictions.instance.CheckTowerRestriction(towerId);
-        bool enoughScrap = GameController.instance == null || GameController.instance.CheckAvailableScrap(scrapCost);
-        bool enoughEnergy = energyCost <= 0 || (ConstructionGrid.instance != null && ConstructionGrid.instance.CheckEnergyGrid(coordsInGrid));
+        bool allowed = !TowerDefRestrictions.instance.CheckTowerRestriction(towerId);
+        bool enoughScrap = GameController.instance.CheckAvailableScrap(scrapCost);
+        bool enoughEnergy = energyCost <= 0 || ConstructionGrid.instance.CheckEnergyGrid(coordsInGrid);
         bool available = allowed && enoughScrap && enoughEnergy;
 
         button.interactable = available;
@@ -123,19 +121,11 @@ public class TowerDefRadialButton : MonoBehaviour
     public void SetRestricted()
     {
         restricted = true;
-        if (restrictedMark != null)
-        {
-            restrictedMark.SetActive(true);
-        }
     }
 
     public void SetAsUpgrade()
     {
         upgradable = true;
-        if (upgradeMark != null)
-        {
-            upgradeMark.SetActive(true);
-        }
     }
 
     /// <summary>
@@ -150,14 +140,6 @@ public class TowerDefRadialButton : MonoBehaviour
         hasCosts = false;
         button.interactable = true;
 
-        if (restrictedMark != null)
-        {
-            restrictedMark.SetActive(false);
-        }
-        if (upgradeMark != null)
-        {
-            upgradeMark.SetActive(false);
-        }
         if (dogSlot != null)
         {
             dogSlot.ClearAssignedDog();

@@ -24,13 +24,6 @@ public class TowerDefRadialOrder : MonoBehaviour
         else
         {
             Destroy(gameObject);
-            return;
-        }
-
-        // The two arrays are read in parallel.
-        if (raceOrder == null || raceOrder.Length != towerOrder.Length)
-        {
-            System.Array.Resize(ref raceOrder, towerOrder.Length);
         }
     }
 
@@ -68,15 +61,10 @@ public class TowerDefRadialOrder : MonoBehaviour
     }
 
     /// <summary>
-    /// Swaps two slots, tower and dog together. Indices outside the slots change nothing.
+    /// Swaps two slots, tower and dog together.
     /// </summary>
     public void Rearange(int from, int to)
     {
-        if (from < 0 || to < 0 || from >= towerOrder.Length || to >= towerOrder.Length)
-        {
-            return;
-        }
-
         TowerDefTowerDatabase.Towers tower = towerOrder[from];
         towerOrder[from] = towerOrder[to];
         towerOrder[to] = tower;

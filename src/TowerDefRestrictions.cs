@@ -18,7 +18,7 @@ public class TowerDefRestrictions : MonoBehaviour
     /// <summary>
     /// True while availableTowers lists no tower.
     /// </summary>
-    public bool empty;
+    public bool empty => availableTowers.Count == 0;
     /// <summary>
     /// Set once SetTowersAvailable has added a tower, so the build menu works its options out again.
     /// </summary>
@@ -27,11 +27,6 @@ public class TowerDefRestrictions : MonoBehaviour
     private void Awake()
     {
         instance = this;
-        if (availableTowers == null)
-        {
-            availableTowers = new List<TowerDefTowerDatabase.Towers>();
-        }
-        empty = availableTowers.Count == 0;
     }
 
     /// <summary>
@@ -51,7 +46,7 @@ public class TowerDefRestrictions : MonoBehaviour
     /// </summary>
     public bool CheckAvailableEmpty()
     {
-        return restrictedToNone || availableTowers.Count == 0;
+        return restrictedToNone || empty;
     }
 
     /// <summary>
@@ -67,6 +62,5 @@ public class TowerDefRestrictions : MonoBehaviour
                 turretsChanged = true;
             }
         }
-        empty = availableTowers.Count == 0;
     }
 }

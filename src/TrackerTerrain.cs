@@ -18,10 +18,7 @@ public class TrackerTerrain : MonoBehaviour
 
     public void AddTerrain(TerrainStateManager terrain)
     {
-        if (!terrains.Contains(terrain))
-        {
-            terrains.Add(terrain);
-        }
+        terrains.Add(terrain);
     }
 
     private void FixedUpdate()

@@ -19,10 +19,7 @@ public class UIOptionsMenuHandler : MonoBehaviour
     /// </summary>
     public void SaveAudioSettings()
     {
-        if (OptionsController.instance != null)
-        {
-            OptionsController.instance.SaveDefaultOptions();
-        }
+        OptionsController.instance.SaveDefaultOptions();
         PlayerPrefs.Save();
     }
 }

@@ -71,16 +71,10 @@ public class UIOverworld : MonoBehaviour
     }
 
     /// <summary>
-    /// Shows the stars left to spend and the treats held, as the save data has them; without a save
-    /// controller the texts stay as they are.
+    /// Shows the stars left to spend and the treats held, as the save data has them.
     /// </summary>
     public void UpdateCurrency()
     {
-        if (GameSaveDataController.instance == null)
-        {
-            return;
-        }
-
         txt_stars.text = GameSaveDataController.instance.GetAvailableStars().ToString();
         txt_treats.text = GameSaveDataController.instance.GetTreats().ToString();
     }
