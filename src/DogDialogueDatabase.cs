@@ -21,14 +21,10 @@ public class DogDialogueDatabase : MonoBehaviour
     /// <param name="level">A dog level, or -1 for any level.</param>
     public DogDialogue GetRandomDialogue(DogRace race, int level = -1)
     {
-        if (dialogues == null)
-        {
-            return null;
-        }
         List<DogDialogue> candidates = new List<DogDialogue>();
         for (int i = 0; i < dialogues.Count; i++)
         {
-            if (dialogues[i] != null && dialogues[i].race == race && (level == -1 || dialogues[i].level == level))
+            if (dialogues[i].race == race && (level == -1 || dialogues[i].level == level))
             {
                 candidates.Add(dialogues[i]);
             }

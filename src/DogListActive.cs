@@ -34,18 +34,7 @@ public class DogListActive : MonoBehaviour
     public int GetDogIndex(int skillIndex, DogRace race)
     {
         List<DogRecord> dogs = GetSkillList(skillIndex);
-        if (dogs == null)
-        {
-            return -1;
-        }
-        for (int i = 0; i < dogs.Count; i++)
-        {
-            if (dogs[i] != null && dogs[i].dogRace == race)
-            {
-                return i;
-            }
-        }
-        return -1;
+        return dogs != null ? dogs.FindIndex(dog => dog.dogRace == race) : -1;
     }
 
     private List<DogRecord> GetSkillList(int skillIndex)

@@ -30,18 +30,7 @@ public class DogListPassive : MonoBehaviour
     /// </summary>
     public int GetDogIndex(DogRace race)
     {
-        if (passiveDogs == null)
-        {
-            return -1;
-        }
-        for (int i = 0; i < passiveDogs.Count; i++)
-        {
-            if (passiveDogs[i] != null && passiveDogs[i].dogRace == race)
-            {
-                return i;
-            }
-        }
-        return -1;
+        return passiveDogs.FindIndex(dog => dog.dogRace == race);
     }
 
     public bool HasDog(DogRace race)

@@ -30,18 +30,7 @@ public class DogListSuper : MonoBehaviour
     /// </summary>
     public int GetDogIndex(DogRace race)
     {
-        if (superDogs == null)
-        {
-            return -1;
-        }
-        for (int i = 0; i < superDogs.Count; i++)
-        {
-            if (superDogs[i] != null && superDogs[i].dogRace == race)
-            {
-                return i;
-            }
-        }
-        return -1;
+        return superDogs.FindIndex(dog => dog.dogRace == race);
     }
 
     public AssetReference GetDogActorRescue(DogRace race)

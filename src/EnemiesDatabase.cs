@@ -21,13 +21,9 @@ public class EnemiesDatabase : MonoBehaviour
 
     public EnemyRecord GetEnemyRecord(GameWorlds world, EnemyType enemy)
     {
-        if (enemies == null)
-        {
-            return null;
-        }
         for (int i = 0; i < enemies.Count; i++)
         {
-            if (enemies[i] != null && enemies[i].world == world && enemies[i].enemy == enemy)
+            if (enemies[i].world == world && enemies[i].enemy == enemy)
             {
                 return enemies[i];
             }
@@ -41,13 +37,9 @@ public class EnemiesDatabase : MonoBehaviour
     /// </summary>
     public AssetReference GetEnemyObject(string key)
     {
-        if (enemies == null || string.IsNullOrWhiteSpace(key))
-        {
-            return null;
-        }
         for (int i = 0; i < enemies.Count; i++)
         {
-            if (enemies[i] != null && string.Equals(enemies[i].enemy.ToString(), key.Trim(), System.StringComparison.OrdinalIgnoreCase))
+            if (string.Equals(enemies[i].enemy.ToString(), key, System.StringComparison.OrdinalIgnoreCase))
             {
                 return enemies[i].enemyObject;
             }

@@ -20,48 +20,32 @@ public class ExtraSkillsDatabase : MonoBehaviour
 
     public ExtraSkillInfo GetSkillInfo(ExtraSkillId skillId)
     {
-        ExtraSkillInfo info = FindSkill(skillId);
-        if (info == null)
+        for (int i = 0; i < skillsList.Count; i++)
         {
-            info = new ExtraSkillInfo();
-            info.skillId = skillId;
-            info.name = "";
-            info.description = "";
+            if (skillsList[i].skillId == skillId)
+            {
+                return skillsList[i];
+            }
         }
+        ExtraSkillInfo info = new ExtraSkillInfo();
+        info.skillId = skillId;
+        info.name = "";
+        info.description = "";
         return info;
     }
 
     public int GetSkillInitialScrap(ExtraSkillId skillId)
     {
-        ExtraSkillInfo info = FindSkill(skillId);
-        return info != null ? info.scrapCost : 0;
+        return GetSkillInfo(skillId).scrapCost;
     }
 
     public float GetSkillInitialStamina(ExtraSkillId skillId)
     {
-        ExtraSkillInfo info = FindSkill(skillId);
-        return info != null ? info.staminaCost : 0f;
+        return GetSkillInfo(skillId).staminaCost;
     }
 
     public GameObject GetSkillObject(ExtraSkillId skillId)
     {
-        ExtraSkillInfo info = FindSkill(skillId);
-        return info != null ? info.skillObject : null;
-    }
-
-    private ExtraSkillInfo FindSkill(ExtraSkillId skillId)
-    {
-        if (skillsList == null)
-        {
-            return null;
-        }
-        for (int i = 0; i < skillsList.Count; i++)
-        {
-            if (skillsList[i] != null && skillsList[i].skillId == skillId)
-            {
-                return skillsList[i];
-            }
-        }
-        return null;
+        return GetSkillInfo(skillId).skillObject;
     }
 }

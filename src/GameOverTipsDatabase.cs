@@ -27,16 +27,8 @@ public class GameOverTipsDatabase : MonoBehaviour
     public void UnlockTips()
     {
         unlockedTips = new List<GameOverTip>();
-        if (tips == null)
-        {
-            return;
-        }
         for (int i = 0; i < tips.Count; i++)
         {
-            if (tips[i] == null)
-            {
-                continue;
-            }
             if (GameSaveDataController.instance == null || GameSaveDataController.instance.IsLevelCompleted(tips[i].world, tips[i].level))
             {
                 unlockedTips.Add(tips[i]);
@@ -52,17 +44,13 @@ public class GameOverTipsDatabase : MonoBehaviour
         }
 
         List<GameOverTip> candidates = unlockedTips.Count > 0 ? unlockedTips : tips;
-        GameOverTip tip = null;
-        if (candidates != null && candidates.Count > 0)
+        if (candidates.Count > 0)
         {
-            tip = candidates[Random.Range(0, candidates.Count)];
+            return candidates[Random.Range(0, candidates.Count)];
         }
-        if (tip == null)
-        {
-            tip = new GameOverTip();
-            tip.title = "";
-            tip.tip = "";
-        }
+        GameOverTip tip = new GameOverTip();
+        tip.title = "";
+        tip.tip = "";
         return tip;
     }
 }

@@ -24,7 +24,7 @@ public class GameSaveDataController : MonoBehaviour
     /// <summary>
     /// True once a slot has been loaded or restarted; the overworld waits on it.
     /// </summary>
-    public bool loaded;
+    public bool loaded => currentSlot >= 0;
 
     const int slotCount = 3;
     /// <summary>
@@ -113,8 +113,6 @@ public class GameSaveDataController : MonoBehaviour
         }
         SendSavedAchievements();
         SendSavedLevels();
-
-        loaded = true;
     }
 
     /// <summary>
@@ -158,7 +156,6 @@ public class GameSaveDataController : MonoBehaviour
         levelsHolder = null;
 
         ShareWithHolders();
-        loaded = true;
 
         // The options in force go with the new slot (SaveOptions hands them to SaveOptionsData).
         if (OptionsController.instance != null)
@@ -238,16 +235,13 @@ public class GameSaveDataController : MonoBehaviour
         info.lastSave = new System.DateTime(data.lastSaveTicks).ToString("yyyy/MM/dd HH:mm");
 
         // One trophy per world whose final level is completed.
-        if (WorldDatabase.instance != null)
+        for (int i = 0; i < WorldDatabase.instance.worlds.Count; i++)
         {
-            for (int i = 0; i < WorldDatabase.instance.worlds.Count; i++)
+            WorldRecord world = WorldDatabase.instance.worlds[i];
+            LevelsData final = FindLevel(data, world.worldID, world.finalWorldLevel);
+            if (final != null && final.completed)
             {
-                WorldRecord world = WorldDatabase.instance.worlds[i];
-                LevelsData final = FindLevel(data, world.worldID, world.finalWorldLevel);
-                if (final != null && final.completed)
-                {
-                    info.trophies++;
-                }
+                info.trophies++;
             }
         }
 
@@ -355,12 +349,9 @@ public class GameSaveDataController : MonoBehaviour
 
     LevelsData GetOrAddLevel(GameWorlds world, GameLevels level)
     {
-        LevelsData levelData = FindLevel(gameSaveData, world, level);
-        if (levelData == null)
+        LevelsData levelData = GetLevelData(world, level);
+        if (!gameSaveData.levels.Contains(levelData))
         {
-            levelData = new LevelsData();
-            levelData.world = world;
-            levelData.level = level;
             gameSaveData.levels.Add(levelData);
         }
         return levelData;
@@ -372,23 +363,19 @@ public class GameSaveDataController : MonoBehaviour
     /// </summary>
     public bool IsLevelUnlocked(GameWorlds world, GameLevels level)
     {
-        LevelsData levelData = FindLevel(gameSaveData, world, level);
-        if (levelData != null && levelData.unlocked)
+        if (GetLevelData(world, level).unlocked)
         {
             return true;
         }
 
-        if (WorldDatabase.instance != null)
+        WorldRecord worldRecord = WorldDatabase.instance.GetWorldRecord(world);
+        if (worldRecord != null)
         {
-            WorldRecord worldRecord = WorldDatabase.instance.GetWorldRecord(world);
-            if (worldRecord != null)
+            for (int i = 0; i < worldRecord.levels.Count; i++)
             {
-                for (int i = 0; i < worldRecord.levels.Count; i++)
+                if (worldRecord.levels[i].levelID == level)
                 {
-                    if (worldRecord.levels[i].levelID == level)
-                    {
-                        return !worldRecord.levels[i].locked;
-                    }
+                    return !worldRecord.levels[i].locked;
                 }
             }
         }
@@ -402,8 +389,7 @@ public class GameSaveDataController : MonoBehaviour
 
     public bool IsLevelVisited(GameWorlds world, GameLevels level)
     {
-        LevelsData levelData = FindLevel(gameSaveData, world, level);
-        return levelData != null && levelData.visited;
+        return GetLevelData(world, level).visited;
     }
 
     public void VisitLevel(GameWorlds world, GameLevels level)
@@ -425,14 +411,12 @@ public class GameSaveDataController : MonoBehaviour
 
     public int GetLevelVisits(GameWorlds world, GameLevels level)
     {
-        LevelsData levelData = FindLevel(gameSaveData, world, level);
-        return levelData != null ? levelData.visits : 0;
+        return GetLevelData(world, level).visits;
     }
 
     public bool IsLevelCompleted(GameWorlds world, GameLevels level)
     {
-        LevelsData levelData = FindLevel(gameSaveData, world, level);
-        return levelData != null && levelData.completed;
+        return GetLevelData(world, level).completed;
     }
 
     /// <summary>
@@ -482,8 +466,7 @@ public class GameSaveDataController : MonoBehaviour
 
     public int GetStarsInLevel(GameWorlds world, GameLevels level)
     {
-        LevelsData levelData = FindLevel(gameSaveData, world, level);
-        return levelData != null ? levelData.stars : 0;
+        return GetLevelData(world, level).stars;
     }
 
     /// <summary>
@@ -502,8 +485,7 @@ public class GameSaveDataController : MonoBehaviour
 
     public bool IsQuestComplete(GameWorlds world, GameLevels level)
     {
-        LevelsData levelData = FindLevel(gameSaveData, world, level);
-        return levelData != null && levelData.questComplete;
+        return GetLevelData(world, level).questComplete;
     }
 
     public int GetCompletedQuestsInWorld(GameWorlds world)
@@ -526,11 +508,8 @@ public class GameSaveDataController : MonoBehaviour
     {
         gameSaveData.playerCharacterData.currentGameWorld = world;
         gameSaveData.playerCharacterData.currentGameLevel = level;
-        if (WorldDatabase.instance != null)
-        {
-            WorldDatabase.instance.SetCurrentWorld(world);
-            WorldDatabase.instance.SetOverworldPosition(level);
-        }
+        WorldDatabase.instance.SetCurrentWorld(world);
+        WorldDatabase.instance.SetOverworldPosition(level);
     }
 
     public void GetOverworldPositions(out GameWorlds world, out GameLevels level)

@@ -21,14 +21,11 @@ public class GuidesDatabase : MonoBehaviour
 
     public GuideRecord GetGuideRecord(string guideId)
     {
-        if (guides != null)
+        for (int i = 0; i < guides.Count; i++)
         {
-            for (int i = 0; i < guides.Count; i++)
+            if (guides[i].guideId == guideId)
             {
-                if (guides[i] != null && guides[i].guideId == guideId)
-                {
-                    return guides[i];
-                }
+                return guides[i];
             }
         }
         GuideRecord empty = new GuideRecord();

@@ -20,14 +20,11 @@ public class HumanDatabase : MonoBehaviour
 
     public HumanRecord GetHumanRecord(string humanId)
     {
-        if (humans != null)
+        for (int i = 0; i < humans.Count; i++)
         {
-            for (int i = 0; i < humans.Count; i++)
+            if (humans[i].humanId == humanId)
             {
-                if (humans[i] != null && humans[i].humanId == humanId)
-                {
-                    return humans[i];
-                }
+                return humans[i];
             }
         }
         HumanRecord empty = new HumanRecord();

@@ -20,14 +20,11 @@ public class ItemDatabase : MonoBehaviour
 
     public ItemRecord GetItemRecord(ItemCategories category)
     {
-        if (items != null)
+        for (int i = 0; i < items.Count; i++)
         {
-            for (int i = 0; i < items.Count; i++)
+            if (items[i].category == category)
             {
-                if (items[i] != null && items[i].category == category)
-                {
-                    return items[i];
-                }
+                return items[i];
             }
         }
         ItemRecord empty = new ItemRecord();

@@ -20,13 +20,9 @@ public class SkillDatabase : MonoBehaviour
 
     public SkillRecord getSkillRecord(Perk perk)
     {
-        if (skills == null)
-        {
-            return null;
-        }
         for (int i = 0; i < skills.Count; i++)
         {
-            if (skills[i] != null && skills[i].perk == perk)
+            if (skills[i].perk == perk)
             {
                 return skills[i];
             }

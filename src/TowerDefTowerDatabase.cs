@@ -45,13 +45,9 @@ public class TowerDefTowerDatabase : MonoBehaviour
     /// </summary>
     public TowerData GetTowerData(Towers towerId)
     {
-        if (towers == null)
-        {
-            return null;
-        }
         for (int i = 0; i < towers.Count; i++)
         {
-            if (towers[i] != null && towers[i].towerId == towerId)
+            if (towers[i].towerId == towerId)
             {
                 return towers[i];
             }
@@ -78,7 +74,7 @@ public class TowerDefTowerDatabase : MonoBehaviour
     public List<Towers> GetTowerUpgrades(Towers towerId)
     {
         TowerData data = GetTowerData(towerId);
-        if (data == null || data.upgrades == null)
+        if (data == null)
         {
             return new List<Towers>();
         }

@@ -47,7 +47,7 @@ public class VanUpgradeController : MonoBehaviour
             instance = this;
             DontDestroyOnLoad(gameObject);
 
-            if (GameSaveDataController.instance != null && GameSaveDataController.instance.loaded)
+            if (GameSaveDataController.instance.loaded)
             {
                 LoadVanUpgrades();
             }
@@ -78,11 +78,6 @@ public class VanUpgradeController : MonoBehaviour
     /// </summary>
     public void SaveVanUpgrades()
     {
-        if (GameSaveDataController.instance == null)
-        {
-            return;
-        }
-
         VanSaveData vanData = GameSaveDataController.instance.gameSaveData.vanData;
         vanData.vanLife = upgrade_vanLife;
         vanData.buildEfficiency = upgrade_buildEfficiency;
@@ -147,10 +142,7 @@ public class VanUpgradeController : MonoBehaviour
             SetUpgradeLevel(category, 0);
         }
 
-        if (GameSaveDataController.instance != null)
-        {
-            GameSaveDataController.instance.AddStars(refund);
-        }
+        GameSaveDataController.instance.AddStars(refund);
     }
 
     public int GetVanUpgradeCount()
@@ -168,7 +160,7 @@ public class VanUpgradeController : MonoBehaviour
     /// </summary>
     public int GetVanUpgradeCost(int level)
     {
-        if (level < 0 || level >= maxLevel || upgrade_cost == null || level >= upgrade_cost.Count)
+        if (level >= maxLevel || level >= upgrade_cost.Count)
         {
             return -1;
         }
@@ -195,16 +187,11 @@ public class VanUpgradeController : MonoBehaviour
 
     /// <summary>
     /// True when some category's next level is affordable and its tier is open (levels 2 and 3
-    /// open once TotalLevels reaches level2/level3UnlockRequirement). Without a save controller
-    /// upgrades cost nothing.
+    /// open once TotalLevels reaches level2/level3UnlockRequirement).
     /// </summary>
     public bool IsAnyVanUpgradeAvailable()
     {
-        int stars = int.MaxValue;
-        if (GameSaveDataController.instance != null)
-        {
-            stars = GameSaveDataController.instance.GetAvailableStars();
-        }
+        int stars = GameSaveDataController.instance.GetAvailableStars();
 
         foreach (VanUpgradeCategories category in System.Enum.GetValues(typeof(VanUpgradeCategories)))
         {
