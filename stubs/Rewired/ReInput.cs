@@ -128,10 +128,6 @@ namespace Rewired
 
             internal InputAction Register(string actionName)
             {
-                if (actionName == null)
-                {
-                    throw new ArgumentNullException(nameof(actionName));
-                }
                 if (!byName.TryGetValue(actionName, out InputAction action))
                 {
                     action = new InputAction(actions.Count, actionName);

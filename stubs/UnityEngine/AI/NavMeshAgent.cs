@@ -8,19 +8,14 @@ namespace UnityEngine.AI
 
         public float speed = 3.5f;
 
-        public bool isStopped;
-
         public Vector3 destination
         {
             get => hasDestination ? target : transform.position;
-            set => SetDestination(value);
-        }
-
-        public bool SetDestination(Vector3 target)
-        {
-            this.target = target;
-            hasDestination = true;
-            return true;
+            set
+            {
+                target = value;
+                hasDestination = true;
+            }
         }
 
         // The straight path: the agent's position, then the target.
@@ -42,7 +37,7 @@ namespace UnityEngine.AI
         {
             foreach (var agent in Object.FindObjectsOfType<NavMeshAgent>())
             {
-                if (!agent.enabled || !agent.hasDestination || agent.isStopped) continue;
+                if (!agent.enabled || !agent.hasDestination) continue;
                 agent.transform.position = Vector3.MoveTowards(agent.transform.position, agent.target, agent.speed * Time.deltaTime);
             }
         }

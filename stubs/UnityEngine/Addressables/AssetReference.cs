@@ -29,8 +29,6 @@ namespace UnityEngine.AddressableAssets
             Addressables.Register(m_AssetGUID, asset);
         }
 
-        public string AssetGUID => m_AssetGUID;
-
         public virtual object RuntimeKey => m_AssetGUID;
 
         public virtual bool RuntimeKeyIsValid()

@@ -38,8 +38,6 @@ namespace UnityEngine.ResourceManagement.AsyncOperations
             return op != null && !op.released;
         }
 
-        public bool IsDone => op != null;
-
         public AsyncOperationStatus Status => op == null ? AsyncOperationStatus.None : op.status;
 
         public TObject Result => op == null ? default : op.result;
@@ -64,7 +62,7 @@ namespace UnityEngine.ResourceManagement.AsyncOperations
 
         bool IEnumerator.MoveNext()
         {
-            return !IsDone;
+            return false;
         }
 
         void IEnumerator.Reset() { }

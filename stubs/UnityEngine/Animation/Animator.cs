@@ -8,25 +8,18 @@ namespace UnityEngine
         // Never changed in place: a cloned animator may share the dictionaries with its original.
         private Dictionary<string, bool> bools = new Dictionary<string, bool>();
         private Dictionary<string, float> floats = new Dictionary<string, float>();
-        private Dictionary<string, int> ints = new Dictionary<string, int>();
         private string currentState = "";
 
         public float speed = 1f;
 
-        // A trigger stays set until ResetTrigger (no state machine here consumes it); GetBool reads it as Unity does.
+        // A trigger stays set (no state machine here consumes it).
         public void SetTrigger(string name) => bools = With(bools, name, true);
 
-        public void ResetTrigger(string name) => bools = With(bools, name, false);
-
         public void SetBool(string name, bool value) => bools = With(bools, name, value);
-
-        public bool GetBool(string name) => bools.TryGetValue(name, out var value) && value;
 
         public void SetFloat(string name, float value) => floats = With(floats, name, value);
 
         public float GetFloat(string name) => floats.TryGetValue(name, out var value) ? value : 0f;
-
-        public void SetInteger(string name, int value) => ints = With(ints, name, value);
 
         public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)
         {

@@ -18,8 +18,6 @@ namespace UnityEngine
             set => gameObjectField.tag = value;
         }
 
-        public bool CompareTag(string tag) => gameObjectField.CompareTag(tag);
-
         internal override string GetName() => gameObjectField != null ? gameObjectField.objectName : objectName;
 
         internal override void SetName(string value)
@@ -49,11 +47,5 @@ namespace UnityEngine
         public T[] GetComponentsInParent<T>() => gameObjectField.GetComponentsInParent<T>();
 
         public T[] GetComponentsInParent<T>(bool includeInactive) => gameObjectField.GetComponentsInParent<T>(includeInactive);
-
-        public void SendMessage(string methodName, SendMessageOptions options)
-            => gameObjectField.SendMessage(methodName, null, options);
-
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-            => gameObjectField.SendMessage(methodName, value, options);
     }
 }

@@ -141,16 +141,8 @@ namespace UnityEngine
 
         // ---- host input ----------------------------------------------------------------------
 
-        /// <summary>Holds (true) or releases (false) a key for Input.GetKey/GetKeyDown from the next frame.</summary>
+        /// <summary>Holds (true) or releases (false) a key for Input.GetKeyDown from the next frame.</summary>
         public static void SetKey(KeyCode key, bool pressed) => Input.SetKey(key, pressed);
-
-        public static void SetButton(string buttonName, bool pressed) => Input.SetButton(buttonName, pressed);
-
-        public static void SetAxis(string axisName, float value) => Input.SetAxis(axisName, value);
-
-        public static void SetMouseButton(int button, bool pressed) => Input.SetMouseButton(button, pressed);
-
-        public static void SetMousePosition(Vector3 position) => Input.mousePosition = position;
 
         // ---- objects -------------------------------------------------------------------------
 
@@ -254,7 +246,6 @@ namespace UnityEngine
         /// </summary>
         internal static void DestroyNow(Object obj)
         {
-            if (obj.destroyed) return;
             if (obj is GameObject go)
             {
                 List<GameObject> tree = new List<GameObject>();

@@ -231,9 +231,6 @@ namespace UnityEngine
 
         // ---- messages ------------------------------------------------------------------------
 
-        public void SendMessage(string methodName, SendMessageOptions options)
-            => SendMessage(methodName, null, options);
-
         /// <summary>
         /// Calls the named method (public or not, with no parameter or one that takes value) on
         /// every MonoBehaviour of this object, enabled or not, if the object is active.

@@ -25,9 +25,6 @@ namespace UnityEngine
         internal static void Cancel(MonoBehaviour owner, string methodName)
             => timers.RemoveAll(t => t.owner == owner && (methodName == null || t.methodName == methodName));
 
-        internal static bool IsInvoking(MonoBehaviour owner, string methodName)
-            => timers.Exists(t => t.owner == owner && (methodName == null || t.methodName == methodName));
-
         internal static void Run()
         {
             foreach (Timer t in timers.ToArray())

@@ -74,9 +74,5 @@ namespace UnityEngine
         public void CancelInvoke() => Invokes.Cancel(this, null);
 
         public void CancelInvoke(string methodName) => Invokes.Cancel(this, methodName);
-
-        public bool IsInvoking() => Invokes.IsInvoking(this, null);
-
-        public bool IsInvoking(string methodName) => Invokes.IsInvoking(this, methodName);
     }
 }

@@ -10,9 +10,6 @@ namespace UnityEngine
     /// </summary>
     public class Object
     {
-        static int nextInstanceId;
-
-        internal int instanceId = ++nextInstanceId;
         internal bool destroyed;
         internal string objectName = "";
 
@@ -26,13 +23,10 @@ namespace UnityEngine
 
         internal virtual void SetName(string value) => objectName = value;
 
-        public int GetInstanceID() => instanceId;
-
         /// <summary>A field-for-field copy with a new identity (Instantiate starts from it).</summary>
         internal Object ShallowCopy()
         {
             Object copy = (Object)MemberwiseClone();
-            copy.instanceId = ++nextInstanceId;
             copy.destroyed = false;
             return copy;
         }
@@ -58,7 +52,7 @@ namespace UnityEngine
             return other is Object o && this == o;
         }
 
-        public override int GetHashCode() => instanceId;
+        public override int GetHashCode() => base.GetHashCode();
 
         public override string ToString() => name + " (" + GetType().FullName + ")";
 
@@ -72,12 +66,6 @@ namespace UnityEngine
         {
             if (IsNull(obj)) return;
             Engine.QueueDestroy(obj, t);
-        }
-
-        public static void DestroyImmediate(Object obj)
-        {
-            if (IsNull(obj)) return;
-            Engine.DestroyNow(obj);
         }
 
         /// <summary>Moves a root GameObject (or the one of a component) to the "DontDestroyOnLoad" scene.</summary>

@@ -12,7 +12,7 @@ namespace UnityEngine
     /// </summary>
     public static class PlayerPrefs
     {
-        // key -> [kind ("int", "float", "string"), value]
+        // key -> [kind ("int" or "float"), value]
         static Dictionary<string, string[]> values;
 
         static string FilePath => Path.Combine(Application.persistentDataPath, "PlayerPrefs.json");
@@ -44,27 +44,9 @@ namespace UnityEngine
         public static float GetFloat(string key, float defaultValue)
             => Values.TryGetValue(key, out string[] v) && v[0] == "float" ? float.Parse(v[1], CultureInfo.InvariantCulture) : defaultValue;
 
-        public static string GetString(string key) => GetString(key, "");
-
-        public static string GetString(string key, string defaultValue)
-            => Values.TryGetValue(key, out string[] v) && v[0] == "string" ? v[1] : defaultValue;
-
         public static void SetInt(string key, int value) => Set(key, "int", value.ToString(CultureInfo.InvariantCulture));
 
         public static void SetFloat(string key, float value) => Set(key, "float", value.ToString("R", CultureInfo.InvariantCulture));
-
-        public static void SetString(string key, string value) => Set(key, "string", value ?? "");
-
-        public static void DeleteKey(string key)
-        {
-            if (Values.Remove(key)) Save();
-        }
-
-        public static void DeleteAll()
-        {
-            Values.Clear();
-            Save();
-        }
 
         public static void Save() => File.WriteAllText(FilePath, JsonSerializer.Serialize(Values));
 

@@ -205,8 +205,6 @@ namespace UnityEngine
             return t;
         }
 
-        public int GetSiblingIndex() => parentField == null ? RootSiblings().IndexOf(this) : parentField.children.IndexOf(this);
-
         public void SetSiblingIndex(int index)
         {
             if (parentField == null) return; // root order is not kept by the stand-in
@@ -218,15 +216,6 @@ namespace UnityEngine
         public void SetAsFirstSibling() => SetSiblingIndex(0);
 
         public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-
-        List<Transform> RootSiblings()
-        {
-            List<Transform> roots = new List<Transform>();
-            int handle = gameObjectField.sceneHandle;
-            foreach (GameObject go in Engine.gameObjects)
-                if (!go.destroyed && go.transform.parentField == null && go.sceneHandle == handle) roots.Add(go.transform);
-            return roots;
-        }
 
         /// <summary>Visits the children by index, as Unity does (a child moved away during the loop shifts the rest).</summary>
         public IEnumerator GetEnumerator()

@@ -13,7 +13,7 @@ namespace UnityEngine.EventSystems
     {
         static readonly List<EventSystem> enabledSystems = new List<EventSystem>();
 
-        /// <summary>The first enabled event system (the last one made current).</summary>
+        /// <summary>The first enabled event system.</summary>
         public static EventSystem current
         {
             get
@@ -21,15 +21,7 @@ namespace UnityEngine.EventSystems
                 enabledSystems.RemoveAll(e => e == null);
                 return enabledSystems.Count > 0 ? enabledSystems[0] : null;
             }
-            set
-            {
-                if (enabledSystems.Remove(value))
-                    enabledSystems.Insert(0, value);
-            }
         }
-
-        /// <summary>Selected by Start when nothing is selected yet (a scene sets it).</summary>
-        public GameObject firstSelectedGameObject;
 
         /// <summary>When false, Submit, Cancel and Move are not sent.</summary>
         public bool sendNavigationEvents = true;
@@ -51,12 +43,6 @@ namespace UnityEngine.EventSystems
         protected override void OnDisable()
         {
             enabledSystems.Remove(this);
-        }
-
-        protected override void Start()
-        {
-            if (selected == null && firstSelectedGameObject != null)
-                SetSelectedGameObject(firstSelectedGameObject);
         }
 
         /// <summary>Sends OnDeselect to the old selection's handlers, then OnSelect to the new

@@ -4,11 +4,7 @@ namespace UnityEngine.EventSystems
     /// <summary>Base of the UI components; the engine calls these messages like any MonoBehaviour's.</summary>
     public abstract class UIBehaviour : MonoBehaviour
     {
-        protected virtual void Awake() { }
-
         protected virtual void OnEnable() { }
-
-        protected virtual void Start() { }
 
         protected virtual void OnDisable() { }
 

@@ -3,9 +3,7 @@ namespace UnityEngine
 {
     public enum ThreadPriority
     {
-        Low = 0,
         BelowNormal = 1,
-        Normal = 2,
         High = 4
     }
 }

@@ -17,9 +17,7 @@ namespace UnityEngine
         const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
         const float Skin = 1e-4f;
 
-        static readonly Vector3 DefaultGravity = new Vector3(0f, -9.81f, 0f);
-        internal static Vector3 gravity = DefaultGravity;
-        internal static bool queriesHitTriggers = true;
+        static readonly Vector3 gravity = new Vector3(0f, -9.81f, 0f);
 
         // Bit b of s_IgnoreMatrix[a] set: layers a and b do not collide (kept symmetric).
         static readonly uint[] s_IgnoreMatrix = new uint[32];
@@ -141,7 +139,7 @@ namespace UnityEngine
             float len = direction.magnitude;
             if (len < 1e-12f || float.IsNaN(len) || !(maxDistance >= 0f)) return hits;
             Vector3 dir = direction / len;
-            bool hitTriggers = qti == QueryTriggerInteraction.Collide || (qti == QueryTriggerInteraction.UseGlobal && queriesHitTriggers);
+            bool hitTriggers = qti != QueryTriggerInteraction.Ignore;
 
             foreach (Collider c in LiveColliders())
             {
@@ -243,8 +241,6 @@ namespace UnityEngine
             s_Pairs.Clear();
             s_PairOrder.Clear();
             System.Array.Clear(s_IgnoreMatrix, 0, s_IgnoreMatrix.Length);
-            gravity = DefaultGravity;
-            queriesHitTriggers = true;
         }
 
         static void StepBodies(float dt)

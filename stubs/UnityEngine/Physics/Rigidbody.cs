@@ -13,7 +13,6 @@ namespace UnityEngine
         Vector3 m_PendingVelocityChange;
 
         public Vector3 velocity { get => m_Velocity; set => m_Velocity = value; }
-        public float mass { get => m_Mass; set => m_Mass = value > 0f ? value : 1e-7f; }
         public bool useGravity { get => m_UseGravity; set => m_UseGravity = value; }
         public bool isKinematic { get => m_IsKinematic; set => m_IsKinematic = value; }
         // Bodies are never rotated by this stand-in; the flag is kept for the scripts.
@@ -44,7 +43,5 @@ namespace UnityEngine
             if (m_UseGravity) m_Velocity += gravity * dt;
             return m_Velocity * dt;
         }
-
-        internal void ClearForces() => m_PendingVelocityChange = Vector3.zero;
     }
 }

@@ -5,14 +5,8 @@ namespace UnityEngine
     {
         private Mesh currentMesh;
 
-        // Unity copies the mesh on first read of .mesh; nothing edits meshes here, so both give the one mesh.
+        // Unity copies the mesh on first read of .mesh; nothing edits meshes here, so it gives the one mesh.
         public Mesh mesh
-        {
-            get => currentMesh;
-            set => currentMesh = value;
-        }
-
-        public Mesh sharedMesh
         {
             get => currentMesh;
             set => currentMesh = value;

@@ -1,7 +1,7 @@
 // Stand-in for UnityEngine.SceneManagement.Scene (the Unity engine is not available here).
 namespace UnityEngine.SceneManagement
 {
-    /// <summary>A handle to a scene the SceneManager has loaded (or had loaded: isLoaded turns false).</summary>
+    /// <summary>A handle to a scene the SceneManager has loaded (or had loaded).</summary>
     public struct Scene
     {
         internal readonly int handle;
@@ -9,11 +9,6 @@ namespace UnityEngine.SceneManagement
         internal Scene(int handle) { this.handle = handle; }
 
         public string name => SceneManager.Info(handle)?.name;
-
-        /// <summary>-1: the stand-in has no build settings.</summary>
-        public int buildIndex => -1;
-
-        public bool isLoaded => SceneManager.Info(handle)?.loaded ?? false;
 
         public static bool operator ==(Scene a, Scene b) => a.handle == b.handle;
 
