@@ -36,8 +36,8 @@ public class MultiplayerHandler : MonoBehaviour
 
     /// <summary>
     /// Called by the level once its objects are set up. In single-player mode only the first
-    /// player stays: the others are put away and leave the level's player list. In co-op the
-    /// level keeps its players as placed.
+    /// player stays: the others, already left out of the level's player list, are put away. In
+    /// co-op the level keeps its players as placed.
     /// </summary>
     public void CheckMultplayerState()
     {
@@ -46,13 +46,11 @@ public class MultiplayerHandler : MonoBehaviour
             return;
         }
 
-        for (int i = MultiplayerController.instance.players.Count - 1; i >= 0; i--)
+        foreach (Player player in FindObjectsOfType<Player>())
         {
-            Player player = MultiplayerController.instance.players[i];
             if (player.playerInput.playerId > 0)
             {
                 player.gameObject.SetActive(false);
-                MultiplayerController.instance.players.RemoveAt(i);
             }
         }
     }

@@ -43,19 +43,29 @@ public class MultiplayerTests : EngineTest
         return join;
     }
 
-    // A level with two player characters in its MultiplayerController, and a GameController that
-    // applies the play mode once the level is set up.
-    static (global::Player alpha, global::Player tjuan) BuildLevel()
+    // A level with two player characters in its MultiplayerController, an enemy, and a
+    // GameController that applies the play mode once the level is set up. The scene wakes in its
+    // order: the MultiplayerController before the actors, whose inspector MaxHP (100 for the
+    // characters, 200 for the enemy) grows by half per extra player.
+    static (global::Player alpha, global::Player tjuan, Actor enemy) BuildLevel()
     {
         SceneManager.LoadScene("Level");
         Controllers(2);
         Floor();
-        global::Player alpha = Character(new Vector3(0f, 0.5f, 0f), "Alpha", 0, 6f);
-        global::Player tjuan = Character(new Vector3(-3f, 0.5f, 0f), "TJuan", 1, 6f);
+        GameObject actors = Inactive("Actors");
+        System.Action<GameObject> inLevel = b => { b.transform.SetParent(actors.transform); b.GetComponent<Actor>().multiplayer_hpPercentIncrease = 0.5f; };
+        global::Player alpha = Character(new Vector3(0f, 0.5f, 0f), "Alpha", 0, 6f, more: inLevel);
+        global::Player tjuan = Character(new Vector3(-3f, 0.5f, 0f), "TJuan", 1, 6f, more: inLevel);
+        Actor enemy = Child<Actor>(actors, "Enemy");
+        enemy.gameObject.AddComponent<Rigidbody>().useGravity = false;
+        enemy.faction = Global.Factions.StPetrol;
+        enemy.MaxHP = 200f;
+        enemy.multiplayer_hpPercentIncrease = 0.5f;
         Scenes.Make<MultiplayerController>("MultiplayerController", m => m.players = new List<global::Player> { alpha, tjuan });
+        actors.SetActive(true);
         Scenes.Make<GameController>("GameController");
         Engine.Run(20);
-        return (alpha, tjuan);
+        return (alpha, tjuan, enemy);
     }
 
     [Fact]
@@ -78,7 +88,7 @@ public class MultiplayerTests : EngineTest
         Assert.True(joinBlink.activeSelf);
         Assert.False(soloFigure.activeSelf);
 
-        var (alpha, tjuan) = BuildLevel();
+        var (alpha, tjuan, _) = BuildLevel();
         Assert.True(tjuan.gameObject.activeSelf);
         Assert.Equal(2, MultiplayerController.instance.players.Count);
         Assert.Same(alpha, global::Player.instance);
@@ -107,7 +117,7 @@ public class MultiplayerTests : EngineTest
         Assert.False(coopFigures.activeSelf);
         Assert.True(joinButton.activeSelf);
 
-        var (alpha, tjuan) = BuildLevel();
+        var (alpha, tjuan, _) = BuildLevel();
         Assert.False(tjuan.gameObject.activeSelf);
         Assert.Equal(new[] { alpha }, MultiplayerController.instance.players);
 
@@ -116,5 +126,22 @@ public class MultiplayerTests : EngineTest
         ReInput.players.GetPlayer(0).SetAxis("Horizontal", 1f);
         Engine.Run(20);
         Assert.True(alpha.transform.position.x > x + 0.5f);
+    }
+
+    [Fact]
+    public void InSoloTheLevelsActorsKeepTheirInspectorHpAndInCoopItIsScaled()
+    {
+        Scenes.Make<MultiplayerHandler>("MultiplayerHandler");
+        var (alpha, tjuan, enemy) = BuildLevel();
+        Assert.Equal(100f, alpha.actor.MaxHP);
+        Assert.Equal(100f, alpha.actor.HP);
+        Assert.Equal(200f, enemy.MaxHP);
+        Assert.False(tjuan.gameObject.activeSelf);
+
+        MultiplayerHandler.instance.SetCoopPlayerMode();
+        (alpha, _, enemy) = BuildLevel();
+        Assert.Equal(150f, alpha.actor.MaxHP);
+        Assert.Equal(150f, alpha.actor.HP);
+        Assert.Equal(300f, enemy.MaxHP);
     }
 }
