@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.AddressableAssets;
-using UnityEngine.ResourceManagement.ResourceLocations;
 
 /// <summary>
 /// Scene singleton listing the passive-skill dogs as the inspector fills "passiveDogs". A race
@@ -44,7 +43,7 @@ public class DogListPassive : MonoBehaviour
         return dog != null ? dog.dogRescueActor : null;
     }
 
-    public IResourceLocation GetDogActor(DogRace race)
+    public AssetReference GetDogActor(DogRace race)
     {
         DogRecord dog = GetDog(race);
         return dog != null ? dog.dogActorAdress : null;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.AddressableAssets;
-using UnityEngine.ResourceManagement.ResourceLocations;
 
 /// <summary>
 /// Scene singleton listing the super-skill dogs as the inspector fills "superDogs". A race the
@@ -39,7 +38,7 @@ public class DogListSuper : MonoBehaviour
         return dog != null ? dog.dogRescueActor : null;
     }
 
-    public IResourceLocation GetDogActor(DogRace race)
+    public AssetReference GetDogActor(DogRace race)
     {
         DogRecord dog = GetDog(race);
         return dog != null ? dog.dogActorAdress : null;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.AddressableAssets;
-using UnityEngine.ResourceManagement.ResourceLocations;
 
 /// <summary>
 /// One dog of DogListPassive, DogListSuper or DogListActive. Texts are TextDatabase IDs.
@@ -30,9 +29,9 @@ public class DogRecord
     public string dogBark;
 
     [Header("Actors and UI prefabs")]
-    public IResourceLocation dogActorAdress;
+    public AssetReference dogActorAdress;
     public AssetReference dogRescueActor;
-    public IResourceLocation UIAnimationsAddress;
+    public AssetReference UIAnimationsAddress;
     public UIHUDDogSkillStatus uiSkillStatus;
 
     [Header("Images")]

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.AddressableAssets;
 using UnityEngine.EventSystems;
-using UnityEngine.ResourceManagement.ResourceLocations;
 using UnityEngine.UI;
 using Xunit;
 using static Scenes;
@@ -14,11 +13,6 @@ using static PlayerScene;
 // window. CampStates picks the camp layout from the dogs unlocked.
 public class CampTests : EngineTest
 {
-    sealed class Location : IResourceLocation
-    {
-        public string PrimaryKey { get; set; }
-    }
-
     static Transform Point(string name, float x)
     {
         Transform t = new GameObject(name).transform;
@@ -69,7 +63,7 @@ public class CampTests : EngineTest
         Addressables.Register("CorgiActor", DogPrefab("CorgiActor"));
         Scenes.Make<DogListPassive>("DogListPassive", l => l.passiveDogs = new List<DogRecord>
         {
-            new DogRecord { dogRace = DogRace.Corgi, dogRaceName = "Corgi", size = DogSize.small, dogActorAdress = new Location { PrimaryKey = "CorgiActor" } },
+            new DogRecord { dogRace = DogRace.Corgi, dogRaceName = "Corgi", size = DogSize.small, dogActorAdress = new AssetReference("CorgiActor") },
         });
         Scenes.Make<DogListSuper>("DogListSuper", l => l.superDogs = new List<DogRecord>());
         Scenes.Make<DogDialogueDatabase>("DogDialogueDatabase", d => d.dialogues = new List<DogDialogue>());
@@ -262,5 +256,35 @@ public class CampTests : EngineTest
         Assert.True(exitB.activeSelf);
         Assert.False(exitC.activeSelf);
         Assert.False(lockedSpot.gameObject.activeSelf);
+    }
+
+    // The camp's base: the equipped passive and super dogs come to their spots, each loaded from
+    // its DogRecord's AssetReference (the prefabs wait under an inactive holder, as assets).
+    [Fact]
+    public void TheEquippedDogsComeToTheirSpotsInTheCamp()
+    {
+        Transform prefabs = Inactive("Prefabs").transform;
+        AssetReference Actor(string name)
+        {
+            GameObject dog = DogPrefab(name);
+            dog.transform.SetParent(prefabs);
+            dog.SetActive(true);
+            return new AssetReference(dog);
+        }
+        Scenes.Make<DogEquipHandler>("DogEquipHandler", e => { e.passives = new List<DogRace> { DogRace.Corgi }; e.super = DogRace.Husky; });
+        Scenes.Make<DogListPassive>("DogListPassive", l => l.passiveDogs = new List<DogRecord> { new DogRecord { dogRace = DogRace.Corgi, dogActorAdress = Actor("CorgiActor") } });
+        Scenes.Make<DogListSuper>("DogListSuper", l => l.superDogs = new List<DogRecord> { new DogRecord { dogRace = DogRace.Husky, dogActorAdress = Actor("HuskyActor") } });
+        DogsInBaseHandler camp = Scenes.Make<DogsInBaseHandler>("DogsInBase", h =>
+        {
+            h.passiveDogsPos = new[] { Point("PassiveSpot", 2f) };
+            h.superDogPos = Point("SuperSpot", 6f);
+        });
+        Engine.Run(2);
+
+        DogActor[] dogs = camp.GetComponentsInChildren<DogActor>();
+        Assert.Equal(new[] { "CorgiActor(Clone)", "HuskyActor(Clone)" }, System.Array.ConvertAll(dogs, d => d.name));
+        Assert.Equal(new Vector3(2f, 0.5f, 0f), dogs[0].transform.position);
+        Assert.Equal(new Vector3(6f, 0.5f, 0f), dogs[1].transform.position);
+        Assert.DoesNotContain("Exception", output.ToString());
     }
 }

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.AddressableAssets;
 using UnityEngine.EventSystems;
-using UnityEngine.ResourceManagement.ResourceLocations;
 using UnityEngine.UI;
 using Xunit;
 using static Scenes;
@@ -13,11 +12,6 @@ using static ModalScene;
 // level, the treats are paid and the "level up" screen shows it.
 public class DogLevelUpTests : EngineTest
 {
-    sealed class Location : IResourceLocation
-    {
-        public string PrimaryKey { get; set; }
-    }
-
     static UIDogListRecord RecordPrefab()
     {
         GameObject go = new GameObject("DogRecord");
@@ -52,7 +46,7 @@ public class DogLevelUpTests : EngineTest
         Addressables.Register("CorgiUI", anim);
         Scenes.Make<DogListPassive>("DogListPassive", l => l.passiveDogs = new List<DogRecord>
         {
-            new DogRecord { dogRace = DogRace.Corgi, dogRaceName = "Corgi", perk = Perk.HpIncrease, UIAnimationsAddress = new Location { PrimaryKey = "CorgiUI" } },
+            new DogRecord { dogRace = DogRace.Corgi, dogRaceName = "Corgi", perk = Perk.HpIncrease, UIAnimationsAddress = new AssetReference("CorgiUI") },
         });
         Scenes.Make<DogListSuper>("DogListSuper", l => l.superDogs = new List<DogRecord>());
         Scenes.Make<SkillDatabase>("SkillDatabase", s => s.skills = new List<SkillRecord>

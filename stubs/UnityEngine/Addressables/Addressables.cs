@@ -1,7 +1,6 @@
 // Stand-in for UnityEngine.AddressableAssets.Addressables (the Unity engine is not available here).
 using System.Collections.Generic;
 using UnityEngine.ResourceManagement.AsyncOperations;
-using UnityEngine.ResourceManagement.ResourceLocations;
 
 namespace UnityEngine.AddressableAssets
 {
@@ -49,11 +48,6 @@ namespace UnityEngine.AddressableAssets
 
             Debug.LogError("Addressables: no " + typeof(TObject).Name + " for key '" + lookup + "'");
             return new AsyncOperationHandle<TObject>(default, AsyncOperationStatus.Failed);
-        }
-
-        public static AsyncOperationHandle<TObject> LoadAssetAsync<TObject>(IResourceLocation location)
-        {
-            return LoadAssetAsync<TObject>((object)location?.PrimaryKey);
         }
 
         public static void Release<TObject>(AsyncOperationHandle<TObject> handle)
