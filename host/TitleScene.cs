@@ -76,7 +76,7 @@ public static class TitleScene
         Make<GeneralGameController>("GeneralGameController");
         Make<GameSaveDataController>("GameSaveDataController");
         Make<DogDataSave>("DogDataSave");
-        Make<InputBuffer>("InputBuffer");
+        Make<InputBuffer>("InputBuffer", b => b.numPlayers = 2);
         Make<ButtonGraphicDatabase>("ButtonGraphicDatabase");
         Make<TextDatabase>("TextDatabase", t => t.texts = new[] { EnglishTexts() });
         Make<DogOrder>("DogOrder");

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 using Towers = TowerDefTowerDatabase.Towers;
@@ -253,6 +254,23 @@ public class TowerDefenseTests : EngineTest
         Assert.Equal(BigCannon, upgrade.towerId);
         Assert.Equal(CannonPrice / 2, ConstructionGrid.instance.GetReturnResourcesRate(Square));
         Assert.Equal("+20", TowerDefUI.instance.infoPanel.txt_scrapRecovery.text);
+    }
+
+    // A level reached from the title: the title's InputBuffer stays (the level's copy goes) and
+    // the build menu reads both pads through it.
+    [Fact]
+    public void FromTheTitleTheBuildMenuOpensAndBuildsATower()
+    {
+        TitleScene.Build();
+        Engine.Run(2);
+        SceneManager.LoadScene("Level");
+        BuildLevel(scrap: 100);
+
+        OpenMenu(Square);
+        Click(Option(Cannon));
+        Assert.Equal(Cannon, ConstructionGrid.instance.GetTowerInGrid(Square));
+        Assert.Equal("60", hudScrap.text);
+        Assert.DoesNotContain("Exception", output.ToString());
     }
 
     [Fact]
