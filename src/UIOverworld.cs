@@ -3,7 +3,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Scene singleton of the overworld's own interface: the camp and enter prompts, the map legend,
-/// the dog-equip panel and the stars and treats the player holds.
+/// the dog-equip panel, the briefing cards of a new level and the stars and treats the player holds.
 /// </summary>
 public class UIOverworld : MonoBehaviour
 {
@@ -16,6 +16,10 @@ public class UIOverworld : MonoBehaviour
     [Header("Panels")]
     public GameObject legend;
     public GameObject dogsEquip;
+
+    [Header("Briefing")]
+    public UIOverworldTowerBrief towerBrief;
+    public UIOverworldSkillsBrief skillsBrief;
 
     [Header("Currency")]
     public Text txt_stars;

@@ -157,16 +157,8 @@ public class ModalAndOverworldTests : EngineTest
             });
             Van();
 
-            GameObject panel = new GameObject("InfoPanel");
-            panel.SetActive(false);
-            // The equip lists (LevelPreviewTests) stay closed here.
-            UI_OverworldLevelPreview_equipHandler equip = Inactive("EquipLists").AddComponent<UI_OverworldLevelPreview_equipHandler>();
-            UI_OverworldLevelPreview preview = Scenes.Make<UI_OverworldLevelPreview>("LevelPreview", p =>
-            {
-                p.infoPanel = panel.transform;
-                p.levelInfo = LevelInfo(panel);
-                p.equipHandler = equip;
-            });
+            UI_OverworldLevelPreview preview = Preview();
+            GameObject panel = preview.infoPanel.gameObject;
             Button start = Child<Button>(panel, "btn_start");
             start.onClick.AddListener(preview.ConfirmEntry);
 

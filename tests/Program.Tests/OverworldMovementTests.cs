@@ -1,27 +1,41 @@
+using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 using static Scenes;
 using static OverworldScene;
 
 // The van on the overworld road grid: the player's direction (Rewired "Horizontal") starts it at a
-// stop, it follows the road to the next stop, and its trigger selects the level standing there.
+// stop, it follows the road to the next stop, and its trigger selects the level standing there. At a
+// stop the camp action enters the camp, the equip action opens the dog-equip canvas, and Confirm
+// shows a new level's briefing before its preview.
 public class OverworldMovementTests : EngineTest
 {
     static LevelRecord Level(GameLevels id, string scene)
     {
-        return new LevelRecord { levelID = id, levelName = scene, levelScene = scene };
+        return new LevelRecord
+        {
+            levelID = id,
+            levelName = scene,
+            levelScene = scene,
+            enemiesPreviewAdress = new UnityEngine.AddressableAssets.AssetReference(),
+            newEnemiesPreviewAdress = new UnityEngine.AddressableAssets.AssetReference(),
+            starsDescription = new string[0],
+        };
     }
 
-    // World 1 with one map holding level 1 (Farm) and level 2 (Mill), and a second map.
+    // World 1 with one map holding level 1 (Farm) and level 2 (Mill), a second map, and the camp.
     static WorldRecord World1()
     {
         return new WorldRecord
         {
             worldID = GameWorlds.world1,
             worldName = "World 1",
+            campLoadingScene = "CampLoading",
+            campScene = "Camp",
             overworld = new List<OverworldMaps>
             {
                 new OverworldMaps { sceneName = "World1Map", levelsContained = new List<GameLevels> { GameLevels.level1, GameLevels.level2 } },
@@ -45,9 +59,9 @@ public class OverworldMovementTests : EngineTest
         return s;
     }
 
-    static void Element(GameLevels level, float x)
+    static OverworldElement Element(GameLevels level, float x)
     {
-        Scenes.Make<OverworldElement>("Stage " + level, e =>
+        return Scenes.Make<OverworldElement>("Stage " + level, e =>
         {
             e.world = GameWorlds.world1;
             e.level = level;
@@ -56,7 +70,8 @@ public class OverworldMovementTests : EngineTest
         });
     }
 
-    // The map: stop Farm (x 0) - road (x 5) - stop Mill (x 10), the van on the Farm stop.
+    // The map, opened as the world's loading scene opens it: stop Farm (x 0) - road (x 5) - stop Mill
+    // (x 10), the van on the Farm stop.
     static OverworldGridMovement Map(out OverworldRoadSegment farm, out OverworldRoadSegment road, out OverworldRoadSegment mill)
     {
         Scenes.Make<GeneralGameController>("GeneralGameController");
@@ -65,14 +80,13 @@ public class OverworldMovementTests : EngineTest
         worlds.SetCurrentWorld(GameWorlds.world1);
         worlds.SetOverworldPosition(GameLevels.level1);
 
-        SceneManager.LoadScene("World1Map");
+        SceneManager.LoadScene(worlds.GetWorldScene());
         Scenes.Make<EventSystem>("EventSystem");
         Fader();
         Scenes.Make<OverworldHandler>("OverworldHandler", h => h.currentWorld = GameWorlds.world1);
-        Scenes.Make<OverworldInteraction>("OverworldInteraction");
+        Interaction();
         OverworldUI();
-        Scenes.Make<UIOverworldMessagesHandler>("UIOverworldMessagesHandler");
-        Scenes.Make<OverworldElementHandler>("OverworldElementHandler");
+        Scenes.Make<UIOverworldMessagesHandler>("UIOverworldMessagesHandler", h => h.tipCard = TipCard(out _));
 
         farm = Segment("Farm stop", 0, true);
         road = Segment("Road", 5, false);
@@ -91,8 +105,8 @@ public class OverworldMovementTests : EngineTest
             };
             g.allSegments = new List<OverworldRoadSegment> { f, r, m };
         });
-        Element(GameLevels.level1, 0);
-        Element(GameLevels.level2, 10);
+        OverworldElement[] elements = { Element(GameLevels.level1, 0), Element(GameLevels.level2, 10) };
+        Scenes.Make<OverworldElementHandler>("OverworldElementHandler", h => h.elements = elements);
 
         return Van();
     }
@@ -165,5 +179,149 @@ public class OverworldMovementTests : EngineTest
         Assert.Equal(GameLevels.level3, WorldDatabase.instance.GetOverworldLevel());
         Assert.Equal("World1Hills", GeneralGameController.instance.currentScene);
         Assert.Equal("World1Hills", WorldDatabase.instance.GetWorldScene());
+    }
+
+    [Fact]
+    public void TheCampActionAtAStopEntersTheCampThroughItsLoadingSceneButNotOnTheRoad()
+    {
+        OverworldGridMovement van = Map(out _, out _, out OverworldRoadSegment mill);
+        // The camp's loading scene holds its LoadingScreenHandler, which opens the current level.
+        Action<Scene, LoadSceneMode> loadingScene = (scene, mode) =>
+        {
+            if (scene.name == "CampLoading")
+                Scenes.Make<LoadingScreenHandler>("LoadingScreenHandler", l => l.minLoadingTime = 0.5f);
+        };
+        SceneManager.sceneLoaded += loadingScene;
+        try
+        {
+            Engine.Run(75);
+            Pad.SetAxis("Horizontal", 1f);
+            Engine.Run(3);
+            Pad.SetAxis("Horizontal", 0f);
+
+            // On the road, between the stops, the camp action does nothing.
+            Pad.Tap("UI_overworld_camp");
+            Engine.Run(2);
+            Assert.Equal("World1Map", SceneManager.GetActiveScene().name);
+            Assert.NotEqual(GameLevels.camp, WorldDatabase.instance.GetCurrentLevel());
+
+            Engine.Run(70);
+            Assert.Same(mill, van.currentSegment);
+            Pad.Tap("UI_overworld_camp");
+            Engine.Step();
+            Assert.Equal(GameLevels.camp, WorldDatabase.instance.GetCurrentLevel());
+            // The Mill's stop (the third segment of the grid) is kept for the way back.
+            Assert.Equal(2, WorldDatabase.instance.roadSegmentIndex);
+
+            Engine.Run(180);
+            Assert.Contains("scene loaded: CampLoading", output.ToString());
+            Assert.Equal("Camp", SceneManager.GetActiveScene().name);
+        }
+        finally
+        {
+            SceneManager.sceneLoaded -= loadingScene;
+        }
+    }
+
+    [Fact]
+    public void TheEquipActionOpensTheEquipCanvasWhichHoldsTheVanUntilCancelClosesIt()
+    {
+        OverworldGridMovement van = Map(out OverworldRoadSegment farm, out _, out _);
+        GameObject canvas = OverworldInteraction.instance.equipCanvas;
+        Engine.Run(75);
+
+        Pad.Tap("UI_overworld_equip");
+        Engine.Step();
+        Assert.True(canvas.activeSelf);
+
+        Pad.SetAxis("Horizontal", 1f);
+        Engine.Run(10);
+        Pad.SetAxis("Horizontal", 0f);
+        Assert.Same(farm, van.currentSegment);
+        Assert.Equal(Vector3.zero, van.transform.position);
+
+        // Cancel plays the screen's exit, then closes the canvas; the van takes directions again.
+        Pad.Tap("UICancel");
+        Engine.Run(30);
+        Assert.False(canvas.activeSelf);
+        Pad.SetAxis("Horizontal", 1f);
+        Engine.Run(3);
+        Assert.True(van.move);
+    }
+
+    static readonly TowerDefTowerDatabase.Towers Coil = (TowerDefTowerDatabase.Towers)10;
+
+    // The map with the level preview and the tower and skill lists; the Farm's intro shows one new
+    // tower, one new skill and a tip.
+    static UI_OverworldLevelPreview BriefingMap()
+    {
+        Map(out _, out _, out _);
+        Scenes.Make<SoundEffectsHandler>("SoundEffectsHandler");
+        Scenes.Make<TowerDefTowerDatabase>("TowerDefTowerDatabase", db => db.towers = new List<TowerData>
+        {
+            new TowerData { towerId = Coil, displayName = "Tesla coil", towerDescription = "Zaps what comes near" },
+        });
+        Scenes.Make<ExtraSkillsDatabase>("ExtraSkillsDatabase", db => db.skillsList = new List<ExtraSkillInfo>
+        {
+            new ExtraSkillInfo { skillId = ExtraSkillId.overcharge, name = "Overcharge", description = "Towers fire faster" },
+        });
+        OverworldElement farm = OverworldElementHandler.instance.elements[0];
+        farm.newTower = new[] { Coil };
+        farm.extraSkill = new[] { ExtraSkillId.overcharge };
+        farm.tips = new[] { new Tip { title = "Coils", tip = "Build coils by the road" } };
+        return Preview();
+    }
+
+    [Fact]
+    public void ConfirmAtANewLevelShowsItsTowerThenItsSkillThenItsTipsThenItsPreview()
+    {
+        UI_OverworldLevelPreview preview = BriefingMap();
+        UIOverworld ui = UIOverworld.instance;
+        UIOverworldTips tipCard = UIOverworldMessagesHandler.instance.tipCard;
+        Engine.Run(75);
+
+        Pad.Tap("Confirm");
+        Engine.Step();
+        Assert.True(ui.towerBrief.gameObject.activeSelf);
+        Assert.Equal("Tesla coil", ui.towerBrief.txt_turretName.text);
+        Assert.False(ui.skillsBrief.gameObject.activeSelf);
+
+        // Submit sends the card away; the next one shows once it is gone.
+        Pad.Tap("UISubmit");
+        Engine.Run(20);
+        Assert.False(ui.towerBrief.gameObject.activeSelf);
+        Assert.True(ui.skillsBrief.gameObject.activeSelf);
+        Assert.Equal("Overcharge", ui.skillsBrief.txt_skillName.text);
+        Assert.False(tipCard.gameObject.activeSelf);
+
+        Pad.Tap("UISubmit");
+        Engine.Run(20);
+        Assert.False(ui.skillsBrief.gameObject.activeSelf);
+        Assert.True(tipCard.gameObject.activeSelf);
+        Assert.Equal("Coils", tipCard.txt_title.text);
+        Assert.False(preview.infoPanel.gameObject.activeSelf);
+
+        EventSystem.current.PointerClick(tipCard.GetComponentInChildren<Button>().gameObject);
+        Engine.Run(20);
+        Assert.False(tipCard.gameObject.activeSelf);
+        Assert.True(preview.infoPanel.gameObject.activeSelf);
+        Assert.Equal("Farm", preview.levelInfo.txt_levelName.text);
+    }
+
+    [Fact]
+    public void ConfirmAtAVisitedLevelOpensItsPreviewWithoutItsBriefing()
+    {
+        UI_OverworldLevelPreview preview = BriefingMap();
+        WorldDatabase.instance.VisitLevel(GameWorlds.world1, GameLevels.level1);
+        Engine.Run(75);
+
+        Pad.Tap("Confirm");
+        Engine.Step();
+        Assert.True(preview.infoPanel.gameObject.activeSelf);
+        Assert.Equal("Farm", preview.levelInfo.txt_levelName.text);
+        Assert.False(UIOverworld.instance.towerBrief.gameObject.activeSelf);
+        Engine.Run(20);
+        Assert.False(UIOverworld.instance.skillsBrief.gameObject.activeSelf);
+        Assert.False(UIOverworldMessagesHandler.instance.tipCard.gameObject.activeSelf);
     }
 }

@@ -4,41 +4,13 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 using static Scenes;
+using static OverworldScene;
 
 // Overworld tips: the tips a cleared level hands to UIOverworldMessagesHandler are shown one after
 // another on the tip card (UIOverworldTips); the card's OK button plays its exit animation, and
 // the van may move again once the last tip is read.
 public class TutorialTests : EngineTest
 {
-    // The tip card as the overworld canvas keeps it (inactive), with its OK button and an exit
-    // animation that slides it away and then switches itself off.
-    static UIOverworldTips TipCard(out Button ok)
-    {
-        GameObject card = new GameObject("TipCard");
-        card.SetActive(false);
-        UIOverworldTips tips = card.AddComponent<UIOverworldTips>();
-        tips.img_tipGiver = Child<Image>(card, "giver");
-        tips.txt_tipGiverName = Child<Text>(card, "giverName");
-        tips.txt_title = Child<Text>(card, "title");
-        tips.txt_title_extra = Child<Text>(card, "title2");
-        tips.txt_tipText = Child<Text>(card, "tip");
-        tips.image_big = Child<Image>(card, "big");
-        tips.iconContainer = new GameObject("iconContainer");
-        tips.iconContainer.transform.SetParent(card.transform);
-        tips.image_icon = Child<Image>(tips.iconContainer, "icon");
-        tips.image_bigCharacter = Child<Image>(card, "bigCharacter");
-        Transform away = new GameObject("OffScreen").transform;
-        away.position = new Vector3(0, -1000, 0);
-        OnEnableMoveObjectToTransformTimed exit = card.AddComponent<OnEnableMoveObjectToTransformTimed>();
-        exit.gameObjectToMove = card;
-        exit.transformLocation = away;
-        exit.timeToMove = 0.2f;
-        tips.exitAnimation = exit;
-        ok = Child<Button>(card, "btn_ok");
-        ok.onClick.AddListener(tips.Confirm);
-        return tips;
-    }
-
     [Fact]
     public void TipsFromAClearedLevelAreReadOneByOneWithTheCardsOkButton()
     {
