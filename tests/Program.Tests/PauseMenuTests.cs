@@ -17,12 +17,21 @@ public class PauseMenuTests : EngineTest
     // calls TryPause.
     static UIPauseMenu Level(out Button resume)
     {
+        Persistent();
+        SceneManager.LoadScene("Farm");
+        return LevelScene(out resume);
+    }
+
+    static void Persistent()
+    {
         Scenes.Make<GeneralGameController>("GeneralGameController");
         Scenes.Make<InputBuffer>("InputBuffer");
         WorldDatabase worlds = Worlds(new LevelRecord { levelID = GameLevels.level1, levelName = "Farm", levelScene = "Farm" });
         worlds.SetCurrentLevel(GameWorlds.world1, GameLevels.level1, false);
+    }
 
-        SceneManager.LoadScene("Farm");
+    static UIPauseMenu LevelScene(out Button resume)
+    {
         MakeModalHandler();
         Scenes.Make<EventSystem>("EventSystem").gameObject.AddComponent<RewiredStandaloneInputModule>();
         Scenes.Make<GameController>("GameController", g => g.rescuedDogsInLevel = new DogData[0]);
@@ -68,6 +77,44 @@ public class PauseMenuTests : EngineTest
         Assert.Equal(1f, Time.timeScale);
         Assert.False(GeneralGameController.instance.IsPaused());
         Assert.True(GameController.instance.gameTimer > 0f);
+    }
+
+    // The loading scene's LoadingScreenHandler loads the level (with its own fader) in the
+    // background, fades the loading scene out, and only then lets the level wake.
+    [Fact]
+    public void ALevelEnteredThroughItsLoadingSceneWakesAfterTheLoadingFadeAndStartPausesIt()
+    {
+        Persistent();
+        UIPauseMenu pause = null;
+        System.Action<Scene, LoadSceneMode> farm = (scene, mode) =>
+        {
+            if (scene.name != "Farm") return;
+            Fader();
+            pause = LevelScene(out _);
+        };
+        SceneManager.sceneLoaded += farm;
+        try
+        {
+            SceneManager.LoadScene("FarmLoading");
+            SceneFadeInOut loadingFade = Fader();
+            loadingFade.fadeOutTime = 1;
+            Scenes.Make<LoadingScreenHandler>("LoadingScreenHandler", l => l.minLoadingTime = 0.5f);
+            Engine.Run(100);
+            Assert.True(loadingFade.fading);
+            Assert.Null(pause);
+
+            Engine.Run(100);
+            Assert.Equal("Farm", SceneManager.GetActiveScene().name);
+            Assert.True(loadingFade == null);
+            ReInput.players.GetPlayer(0).Tap("Start");
+            Engine.Step();
+            Assert.True(pause.PauseCanvas.activeSelf);
+            Assert.Equal(0f, Time.timeScale);
+        }
+        finally
+        {
+            SceneManager.sceneLoaded -= farm;
+        }
     }
 
     [Fact]

@@ -4,9 +4,9 @@ using System;
 namespace UnityEngine
 {
     /// <summary>
-    /// A background operation; the stand-in's scene loads complete at once, so it is done when
-    /// returned (progress 1). A handler added to completed after that is called at once, as Unity does.
-    /// allowSceneActivation is kept but changes nothing.
+    /// A background operation. A scene load reaches progress 0.9 on the next frame and stops there
+    /// while allowSceneActivation is false; when allowed it is done (progress 1) and raises
+    /// completed. A handler added to completed after that is called at once, as Unity does.
     /// </summary>
     public class AsyncOperation : YieldInstruction
     {
@@ -14,7 +14,7 @@ namespace UnityEngine
 
         public bool isDone { get; private set; }
 
-        public float progress => isDone ? 1f : 0f;
+        public float progress { get; internal set; }
 
         public bool allowSceneActivation { get; set; } = true;
 
@@ -33,6 +33,7 @@ namespace UnityEngine
         {
             if (isDone) return;
             isDone = true;
+            progress = 1f;
             Action<AsyncOperation> handlers = completedHandlers;
             completedHandlers = null;
             handlers?.Invoke(this);

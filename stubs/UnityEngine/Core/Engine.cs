@@ -7,7 +7,7 @@ namespace UnityEngine
 {
     /// <summary>
     /// The engine's part, called by the host or a test. Step() runs one frame:
-    ///  1. input latches its "down" states, FrameStarting is raised;
+    ///  1. input latches its "down" states, FrameStarting is raised, async scene loads advance;
     ///  2. Start for every enabled behaviour on an active object not started yet;
     ///  3. fixed steps: FixedUpdate, WaitForFixedUpdate resumptions, Physics.Simulate() (one step
     ///     per frame at timeScale 1: fixed steps follow scaled time, none while timeScale is 0);
@@ -55,6 +55,7 @@ namespace UnityEngine
             {
                 Input.Latch();
                 Raise(FrameStarting);
+                SceneManager.RunPendingLoads();
 
                 foreach (MonoBehaviour b in behaviours.ToArray())
                     if (b.live && !b.destroyed) EnsureStarted(b);

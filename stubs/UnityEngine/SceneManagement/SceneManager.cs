@@ -10,7 +10,7 @@ namespace UnityEngine.SceneManagement
     /// the scene being loaded). LoadScene(name) destroys the objects of the scenes it leaves at
     /// the end of the frame (at once when called between frames), except those moved to the
     /// "DontDestroyOnLoad" scene, makes name the active scene, prints "scene loaded: NAME" and
-    /// raises sceneLoaded. The async forms complete at once. An additive load keeps the other
+    /// raises sceneLoaded. LoadSceneAsync loads on a later frame (see RunPendingLoads). An additive load keeps the other
     /// scenes and the active scene; unloading the active scene makes the first remaining one active.
     /// After Engine.Reset there is one active scene named "" (empty).
     /// </summary>
@@ -29,6 +29,7 @@ namespace UnityEngine.SceneManagement
         static SceneInfo active;
         static SceneInfo dontDestroyOnLoad;
         static SceneInfo beingLoaded;
+        static readonly List<(AsyncOperation op, string name, LoadSceneMode mode)> pendingLoads = new List<(AsyncOperation, string, LoadSceneMode)>();
 
         /// <summary>Raised after a scene is loaded; objects created in a handler belong to that scene.</summary>
         public static event Action<Scene, LoadSceneMode> sceneLoaded;
@@ -80,9 +81,22 @@ namespace UnityEngine.SceneManagement
         public static AsyncOperation LoadSceneAsync(string sceneName, LoadSceneMode mode)
         {
             AsyncOperation op = new AsyncOperation();
-            LoadScene(sceneName, mode);
-            op.Complete();
+            pendingLoads.Add((op, sceneName, mode));
             return op;
+        }
+
+        /// <summary>At the start of each frame: a pending load reaches progress 0.9; one whose
+        /// allowSceneActivation is true is then loaded as LoadScene does and completed.</summary>
+        internal static void RunPendingLoads()
+        {
+            foreach ((AsyncOperation op, string name, LoadSceneMode mode) load in pendingLoads.ToArray())
+            {
+                load.op.progress = 0.9f;
+                if (!load.op.allowSceneActivation) continue;
+                pendingLoads.Remove(load);
+                LoadScene(load.name, load.mode);
+                load.op.Complete();
+            }
         }
 
         public static AsyncOperation UnloadSceneAsync(string sceneName)
@@ -129,6 +143,7 @@ namespace UnityEngine.SceneManagement
         {
             scenes.Clear();
             loadedScenes.Clear();
+            pendingLoads.Clear();
             beingLoaded = null;
             active = NewScene("");
             dontDestroyOnLoad = new SceneInfo { handle = ++nextHandle, name = "DontDestroyOnLoad", loaded = true };
