@@ -13,7 +13,7 @@ public class DebugConsoleTests : EngineTest
 {
     static DebugConsole MakeConsole()
     {
-        Scenes.Make<EventSystem>("EventSystem");
+        Scenes.Make<EventSystem>("EventSystem").gameObject.AddComponent<Rewired.RewiredStandaloneInputModule>();
         GameObject container = new GameObject("ConsoleContainer");
         container.SetActive(false);
         return Scenes.Make<DebugConsole>("DebugConsole", c =>
@@ -21,6 +21,7 @@ public class DebugConsoleTests : EngineTest
             c.consoleContainer = container;
             c.tbx_console = Child<Text>(container, "log");
             c.tbx_command = Child<InputField>(container, "command");
+            c.tbx_command.onEndEdit.AddListener(c.CheckCommand);
         });
     }
 
@@ -48,6 +49,14 @@ public class DebugConsoleTests : EngineTest
         Engine.Step();
     }
 
+    // Typed in the selected command field and submitted with the pad's UISubmit.
+    static void Submit(DebugConsole console, string command)
+    {
+        console.tbx_command.text = command;
+        Pad.Tap("UISubmit");
+        Engine.Run(3);
+    }
+
     static void Type(DebugConsole console, string command)
     {
         console.tbx_command.text = command;
@@ -68,11 +77,13 @@ public class DebugConsoleTests : EngineTest
         Assert.Same(console.tbx_command.gameObject, EventSystem.current.currentSelectedGameObject);
         Assert.Equal(0f, Time.timeScale);
 
-        Type(console, "game.addscrap 50");
+        Submit(console, "game.addscrap 50");
         Assert.Equal("game.addscrap 50 : 50 scrap added.\n", console.tbx_console.text);
         Assert.Equal("150", hudScrap.text);
         Assert.Equal("", console.tbx_command.text);
         Assert.Same(console.tbx_command.gameObject, EventSystem.current.currentSelectedGameObject);
+        Submit(console, "teleport");
+        Assert.EndsWith("\nteleport : Invalid command...\n", console.tbx_console.text);
 
         PressF1();
         Assert.False(console.consoleContainer.activeSelf);
