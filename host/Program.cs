@@ -13,7 +13,7 @@ public static class Program
     {
         TitleScene.Build();
         if (!Console.IsInputRedirected)
-            Console.Error.WriteLine("One frame per line: Rewired action names (UISubmit, UICancel, Cancel, ...) and NAME=value for an axis (UIVertical=-1, Horizontal=1); an empty line is an idle frame.");
+            Console.Error.WriteLine("One frame per line: Rewired action names (UISubmit, UICancel, Cancel, ...) and NAME=value for an axis (UIVertical=-1, Horizontal=1), from the pad, or from the keyboard with the prefix key: (key:UISubmit); an empty line is an idle frame.");
 
         GameObject shown = null;
         string line;

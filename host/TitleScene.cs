@@ -31,23 +31,27 @@ public static class TitleScene
 
     /// <summary>
     /// Runs one frame. The line names the Rewired actions of player 0 pressed in that frame,
-    /// separated by spaces; NAME=value moves an axis for that frame (e.g. UIVertical=-1). An empty
-    /// line is an idle frame. An action named on consecutive lines is held, not pressed again.
+    /// separated by spaces; NAME=value moves an axis for that frame (e.g. UIVertical=-1). They come
+    /// from the pad; with the prefix key: from the keyboard (key:UISubmit, key:UIVertical=-1). An
+    /// empty line is an idle frame. An action named on consecutive lines is held, not pressed again.
     /// </summary>
     public static void RunLine(string line)
     {
         Rewired.Player player = ReInput.players.GetPlayer(0);
         List<string> axes = new List<string>();
-        foreach (string word in line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries))
+        foreach (string given in line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries))
         {
+            bool key = given.StartsWith("key:", StringComparison.Ordinal);
+            string word = key ? given.Substring(4) : given;
+            ControllerType controller = key ? ControllerType.Keyboard : ControllerType.Joystick;
             int eq = word.IndexOf('=');
             if (eq < 0)
             {
-                player.Tap(word);
+                player.Tap(word, controller);
             }
             else if (float.TryParse(word.Substring(eq + 1), NumberStyles.Float, CultureInfo.InvariantCulture, out float value))
             {
-                player.SetAxis(word.Substring(0, eq), value);
+                player.SetAxis(word.Substring(0, eq), value, controller);
                 axes.Add(word.Substring(0, eq));
             }
             else

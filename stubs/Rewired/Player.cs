@@ -63,9 +63,13 @@ namespace Rewired
             return AxisState(actionName).axis;
         }
 
-        /// <summary>Host/test input: holds the action down from the next frame until Release.</summary>
-        public void Press(string actionName)
+        /// <summary>
+        /// Host/test input: holds the action down from the next frame until Release, given from
+        /// the pad or, with ControllerType.Keyboard, from the keyboard.
+        /// </summary>
+        public void Press(string actionName, ControllerType controller = ControllerType.Joystick)
         {
+            ReInput.controllers.lastActiveControllerType = controller;
             ActionState state = State(actionName);
             state.held = true;
             state.pressedSinceLatch = true;
@@ -81,18 +85,22 @@ namespace Rewired
         }
 
         /// <summary>Host/test input: the action is down for the next frame only.</summary>
-        public void Tap(string actionName)
+        public void Tap(string actionName, ControllerType controller = ControllerType.Joystick)
         {
-            Press(actionName);
+            Press(actionName, controller);
             Release(actionName);
         }
 
         /// <summary>
         /// Host/test input: moves the axis action to value (clamped to -1..1) from the next frame;
-        /// it stays there until set again.
+        /// it stays there until set again. A move off 0 is input from the controller given.
         /// </summary>
-        public void SetAxis(string actionName, float value)
+        public void SetAxis(string actionName, float value, ControllerType controller = ControllerType.Joystick)
         {
+            if (value != 0f)
+            {
+                ReInput.controllers.lastActiveControllerType = controller;
+            }
             AxisState(actionName).axisSet = Math.Clamp(value, -1f, 1f);
         }
 

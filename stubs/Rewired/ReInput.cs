@@ -64,6 +64,7 @@ namespace Rewired
                 player.Clear();
             }
             mappingHelper.Clear();
+            controllerHelper.lastActiveControllerType = ControllerType.Joystick;
             ActionElementMap.ResetIds();
             ControllerConnectedEvent = null;
             ControllerDisconnectedEvent = null;
@@ -150,13 +151,15 @@ namespace Rewired
             {
             }
 
+            internal ControllerType lastActiveControllerType = ControllerType.Joystick;
+
             /// <summary>
-            /// Actions are pressed here without a device; they count as coming from a joystick,
-            /// the game's own default for its button prompts.
+            /// The kind of controller the last input came from (see Player.Press and SetAxis);
+            /// a joystick before any, the game's own default for its button prompts.
             /// </summary>
             public ControllerType GetLastActiveControllerType()
             {
-                return ControllerType.Joystick;
+                return lastActiveControllerType;
             }
         }
     }

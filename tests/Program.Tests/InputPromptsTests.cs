@@ -57,6 +57,34 @@ public class InputPromptsTests : EngineTest
         Assert.Equal(2, clicks);
     }
 
+    // A key pressed on the keyboard turns the prompts to the keys; a pad press turns them back.
+    [Fact]
+    public void AKeyboardPressShowsTheKeysPromptAndAPadPressThePadsAgain()
+    {
+        Scenes.Make<InputBuffer>("InputBuffer");
+        Sprite padA = new Sprite { name = "pad A" };
+        Scenes.Make<ButtonGraphicDatabase>("ButtonGraphicDatabase", db =>
+        {
+            db.button_confirm = padA;
+            db.clearSprite = new Sprite { name = "clear" };
+        });
+        ButtonGraphicDatabase.instance.SetKeyboardImage(ControllerButtons.button_confirm, Scenes.Make<RectTransform>("Key Enter"));
+        Image prompt = Scenes.Make<Image>("Confirm prompt", i => i.gameObject.AddComponent<ButtonGraphicAssignment>().button = ControllerButtons.button_confirm);
+        Engine.Step();
+        Assert.Same(padA, prompt.sprite);
+
+        Pad.Tap("Confirm", Rewired.ControllerType.Keyboard);
+        Engine.Run(2);
+        Assert.Equal("clear", prompt.sprite.name);
+        Assert.Equal(1, prompt.transform.childCount);
+        Assert.Equal("Key Enter(Clone)", prompt.transform.GetChild(0).name);
+
+        Pad.Tap("Confirm");
+        Engine.Run(2);
+        Assert.Same(padA, prompt.sprite);
+        Assert.Equal(0, prompt.transform.childCount);
+    }
+
     [Fact]
     public void GlobalEventsAndButtonObjectsAnswerEachPressOnce()
     {
