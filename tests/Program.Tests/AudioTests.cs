@@ -92,7 +92,6 @@ public class AudioTests : EngineTest
         SceneManager.LoadScene("Overworld");
         BGMChange music = Scenes.Make<AudioSource>("BGM", a => { a.clip = overworld; a.loop = true; a.gameObject.AddComponent<BGMChange>(); })
             .GetComponent<BGMChange>();
-        music.audioSource.Play();
 
         // The camp has the same tune: its own player goes away and the music is not restarted.
         SceneManager.LoadScene("Camp");
@@ -116,5 +115,6 @@ public class AudioTests : EngineTest
         Engine.Step();
         Assert.Same(battle, BGMChange.instance);
         Assert.True(music == null);
+        Assert.True(battle.audioSource.isPlaying);
     }
 }

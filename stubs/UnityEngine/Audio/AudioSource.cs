@@ -11,6 +11,9 @@ namespace UnityEngine
 
         public bool loop;
 
+        // As in Unity: the clip starts playing when the source is enabled (see Enabled).
+        public bool playOnAwake = true;
+
         private bool started;
         private bool paused;
         // Seconds of the clip already played before the last (re)start.
@@ -54,6 +57,12 @@ namespace UnityEngine
             started = false;
             paused = false;
             playedBefore = 0f;
+        }
+
+        // Called by the engine when the source becomes active and enabled.
+        internal void Enabled()
+        {
+            if (playOnAwake) Play();
         }
 
         private float Played() => playedBefore + (Time.unscaledTime - startedAt);

@@ -1,7 +1,8 @@
 // Stand-in for UnityEngine.Behaviour (the Unity engine is not available here).
 namespace UnityEngine
 {
-    /// <summary>A component that can be switched on and off; a MonoBehaviour gets OnEnable/OnDisable.</summary>
+    /// <summary>A component that can be switched on and off; a MonoBehaviour gets OnEnable/OnDisable,
+    /// an AudioSource plays on awake.</summary>
     public class Behaviour : Component
     {
         bool enabledField = true;
@@ -14,6 +15,7 @@ namespace UnityEngine
                 if (enabledField == value) return;
                 enabledField = value;
                 if (this is MonoBehaviour mb && gameObjectField != null && !destroyed) Engine.UpdateState(mb);
+                if (this is AudioSource source && source.isActiveAndEnabled) source.Enabled();
             }
         }
 

@@ -188,6 +188,7 @@ namespace UnityEngine
             {
                 foreach (Component c in go.components.ToArray())
                 {
+                    if (c is AudioSource source && source.isActiveAndEnabled) source.Enabled();
                     if (!(c is MonoBehaviour b) || b.destroyed || b.gameObjectField != go) continue;
                     UpdateState(b);
                     if (!go.activeInHierarchy) Coroutines.StopAll(b);
