@@ -64,6 +64,20 @@ namespace Rewired
         }
 
         /// <summary>
+        /// Test/host input: the player presses this element while a mapper the game keeps to
+        /// itself listens; every mapper listening takes the press. True when one bound it.
+        /// </summary>
+        public static bool PressElementWhileListening(string elementIdentifierName, KeyCode keyCode = KeyCode.None)
+        {
+            bool bound = false;
+            foreach (InputMapper mapper in listening.ToArray())
+            {
+                bound |= mapper.PressElement(elementIdentifierName, keyCode);
+            }
+            return bound;
+        }
+
+        /// <summary>
         /// Test/host input: the player presses this element (a button name, or a key with its
         /// KeyCode on a keyboard map) while the mapper listens. True when it was bound now.
         /// </summary>
