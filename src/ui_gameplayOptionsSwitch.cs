@@ -244,18 +244,15 @@ public class ui_gameplayOptionsSwitch : MonoBehaviour
         }
     }
 
-    /// <summary>
-    /// This writes the skip-tutorials setting, the same one SetSkipTutorialsOption writes.
-    /// </summary>
     private void SetSkipSeenCutscenesOption()
     {
         if (active == true)
         {
-            OptionsController.instance.SetSkipTutorials(true);
+            OptionsController.instance.SetSkipSeenCutscenes(true);
         }
         else
         {
-            OptionsController.instance.SetSkipTutorials(false);
+            OptionsController.instance.SetSkipSeenCutscenes(false);
         }
     }
 

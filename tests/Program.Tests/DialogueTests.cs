@@ -170,13 +170,13 @@ public class DialogueTests : EngineTest
         return a;
     }
 
-    [Fact]
-    public void ACutsceneShowsItsLetterboxTheFirstTimeAndIsSkippedOnceSeen()
+    // The level (world 1, level 1) with the persistent options and the cutscene letterbox.
+    static UIInGameCutscene CutsceneLevel(out WorldDatabase worlds)
     {
         Scenes.Make<GeneralGameController>("GeneralGameController");
         Scenes.Make<OptionsController>("OptionsController");
         Scenes.Make<InputBuffer>("InputBuffer");
-        WorldDatabase worlds = Scenes.Make<WorldDatabase>("WorldDatabase", w => w.worlds = new List<WorldRecord>
+        worlds = Scenes.Make<WorldDatabase>("WorldDatabase", w => w.worlds = new List<WorldRecord>
         {
             new WorldRecord
             {
@@ -187,7 +187,13 @@ public class DialogueTests : EngineTest
             },
         });
         worlds.SetCurrentLevel(GameWorlds.world1, GameLevels.level1, false);
-        UIInGameCutscene cutscene = MakeCutsceneUI();
+        return MakeCutsceneUI();
+    }
+
+    [Fact]
+    public void ACutsceneShowsItsLetterboxTheFirstTimeAndIsSkippedOnceSeen()
+    {
+        UIInGameCutscene cutscene = CutsceneLevel(out WorldDatabase worlds);
         Engine.Step();
         Assert.True(OptionsController.instance.skipSeenCutscenes);
 
@@ -218,6 +224,36 @@ public class DialogueTests : EngineTest
         OptionsController.instance.SetSkipSeenCutscenes(false);
         start.gameObject.SetActive(false);
         start.gameObject.SetActive(true);
+        Assert.True(cutscene.canvas.activeSelf);
+    }
+
+    // The options' "skip seen cutscenes" switch, turned off: the option is off, skip-tutorials
+    // stays as it was, and the level's cutscene, seen before, plays again.
+    [Fact]
+    public void TheSkipSeenCutscenesSwitchTurnedOffLetsASeenCutscenePlayAgain()
+    {
+        UIInGameCutscene cutscene = CutsceneLevel(out WorldDatabase worlds);
+        Scenes.Make<SoundEffectsHandler>("SoundEffectsHandler");
+        ui_options options = MakeOptions();
+        ui_gameplayOptionsSwitch skip = Child<ui_gameplayOptionsSwitch>(options.container_menu, "Skip seen cutscenes");
+        skip.option = gameplayOptions.option_skipSeenCutscenes;
+        skip.optionOn = Obj(skip.gameObject, "on");
+        skip.optionOff = Obj(skip.gameObject, "off");
+        skip.img_Border = Obj(skip.gameObject, "border");
+        worlds.SetCutsceneSkipIndex(0);
+        Engine.Step();
+        OptionsController.instance.SetSkipTutorials(true);
+
+        options.ShowOptionsMenu();
+        Assert.True(skip.optionOn.activeSelf);
+        skip.OnSelect();
+        Pad.Tap("UISubmit");
+        Engine.Step();
+        Assert.True(skip.optionOff.activeSelf);
+        Assert.False(OptionsController.instance.GetSkipSeenCutscenes());
+        Assert.True(OptionsController.instance.GetSkipTutorials());
+
+        Activation(0, true).gameObject.SetActive(true);
         Assert.True(cutscene.canvas.activeSelf);
     }
 

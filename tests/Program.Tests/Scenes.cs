@@ -79,6 +79,18 @@ public static class Scenes
         });
     }
 
+    // The in-game options screen, closed: its rows go under container_menu and wake when it opens.
+    public static ui_options MakeOptions()
+    {
+        GameObject container = Inactive("optionsContainer");
+        return Make<ui_options>("Options", o =>
+        {
+            o.optionsContainer = container;
+            o.img_bg = Child<Image>(container, "bg");
+            o.container_menu = Obj(container, "menu");
+        });
+    }
+
     // A button pressed by holding it: its fill grows while held.
     public static UIIngameButtons HoldButton(GameObject parent, string name)
     {
