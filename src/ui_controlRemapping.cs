@@ -118,7 +118,7 @@ public class ui_controlRemapping : MonoBehaviour
     /// </summary>
     IEnumerator StartListeningDelayed(int index, int actionElementMapToReplaceId)
     {
-        yield return new WaitForSeconds(0.1f);
+        yield return new WaitForSecondsRealtime(0.1f);
 
         inputMapper.Start(new InputMapper.Context()
         {
@@ -149,7 +149,7 @@ public class ui_controlRemapping : MonoBehaviour
 
     IEnumerator FinishInputMapped()
     {
-        yield return new WaitForSeconds(0.1f);
+        yield return new WaitForSecondsRealtime(0.1f);
 
         whileListening.SetActive(false);
 

@@ -127,4 +127,36 @@ public class PauseMenuTests : EngineTest
         Assert.Equal("World1Map", SceneManager.GetActiveScene().name);
         Assert.Equal(1f, Time.timeScale);
     }
+
+    // The options opened from the pause menu, where time stands still: a remap row set to listen
+    // takes the next button pressed on the pad and shows it.
+    [Fact]
+    public void ARemapRowOpenedFromThePauseMenuListensAndBindsThePressedButton()
+    {
+        UIPauseMenu pause = Level(out _);
+        GameObject menu = MakeOptions().container_menu;
+        ui_controlButtonRemapping row = Child<ui_controlButtonRemapping>(menu, "Jump");
+        row.img_bg = row.gameObject.AddComponent<Image>();
+        row.buttonName = Child<Text>(row.gameObject, "button");
+        ui_controlRemapping remapping = Child<ui_controlRemapping>(menu, "Controls");
+        remapping.whileListening = Inactive("Listening", menu.transform);
+        remapping.mapping = new List<ui_controlButtonRemapping> { row };
+        Engine.Run(70);
+        Pad.Tap("Start");
+        Engine.Run(3);
+        Assert.Equal(0f, Time.timeScale);
+
+        pause.Options(0);
+        row.OnSelect();
+        Pad.Tap("UISubmit");
+        Engine.Run(10);
+        Assert.True(remapping.listening);
+        Assert.True(remapping.whileListening.activeSelf);
+
+        Assert.True(InputMapper.PressElementWhileListening("Button 3"));
+        Engine.Run(10);
+        Assert.Equal("Button 3", row.buttonName.text);
+        Assert.False(remapping.listening);
+        Assert.False(remapping.whileListening.activeSelf);
+    }
 }
