@@ -197,7 +197,7 @@ public class UI_VanUpgradeHandler : MonoBehaviour
                     for (int i = 0; i < unlock2.Length; i++)
                     {
                         unlock2[i].SetLockState(true);
-                        unlock2[i].setStarRequirement(VanUpgradeController.instance.level2UnlockRequirement);
+                        unlock2[i].setStarRequirement(VanUpgradeController.instance.level3UnlockRequirement);
                     }
                 }
                 else

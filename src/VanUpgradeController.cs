@@ -25,7 +25,7 @@ public class VanUpgradeController : MonoBehaviour
     /// Requirements for the second and third level tiers.
     /// </summary>
     public int level2UnlockRequirement;
-    public float level3UnlockRequirement;
+    public int level3UnlockRequirement;
 
     [Header("Effects per level")]
     [Tooltip("Share of the initial scrap added at the start of a level")]

@@ -240,4 +240,27 @@ public class WorkshopTests : EngineTest
         Assert.False(handler.resetContainer.activeSelf);
         Assert.False(handler.upgrades[0].img_highlight1.gameObject.activeSelf);
     }
+
+    // Seven stars won in levels: tier 2 (5) opens, tier 3 (10) stays locked and its locks ask
+    // for its own requirement.
+    [Fact]
+    public void WithTier2OpenTheTier3LocksShowTheTier3Requirement()
+    {
+        UI_WorkshopUpgrades workshop = MakeWorkshop(25, 0);
+        GameSaveDataController.instance.ObtainLevelStars(GameWorlds.world1, GameLevels.level1, 7);
+        MakeTJuan();
+        Engine.Step();
+        workshop.ShowScreen();
+        Engine.Step();
+        UI_VanUpgradeHandler handler = UI_VanUpgradeHandler.instance;
+
+        Assert.True(handler.tier2Unlocked);
+        Assert.False(handler.tier3Unlocked);
+        foreach (UI_vanUpgradeLock tier3 in handler.unlock2)
+        {
+            Assert.True(tier3.softLock.activeSelf);
+            Assert.True(tier3.requirementContainer.activeSelf);
+            Assert.Equal("10", tier3.txt_starRequired.text);
+        }
+    }
 }
