@@ -16,11 +16,6 @@ public class BossUI : MonoBehaviour
     private void Awake()
     {
         instance = this;
-    }
-
-    // Start is called before the first frame update
-    void Start()
-    {
         bosses = new Dictionary<string, BossUIContainer>();
     }
 
@@ -33,7 +28,7 @@ public class BossUI : MonoBehaviour
         b.SetMaxHP(boss.MaxHP);
         b.SetHP(boss.MaxHP);
         b.transform.localScale = Vector3.one;
-        // Two bosses with the same name throw here. Start must have run before this call.
+        // Two bosses with the same name throw here.
         bosses.Add(boss.gameObject.name, b);
     }
 

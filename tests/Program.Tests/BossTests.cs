@@ -39,7 +39,6 @@ public class BossTests : EngineTest
             b.bossUIContainer = BarPrefab();
             b.container = container;
         });
-        Engine.Run(2);
     }
 
     // The boss waits inactive in the level until its fight starts.
@@ -60,10 +59,15 @@ public class BossTests : EngineTest
         actor.TakeDamage(damage, 0, 0f, 0f, 0f, 0f, null, Global.DamageType.neutral, new AttackProperties());
     }
 
-    [Fact]
-    public void ABossComingInShowsItsBarWhichFollowsItsHpAndLeavesAfterItsDeath()
+    // The boss comes in during the fight, or is placed in the level active as it loads, when it
+    // wakes before BossUI has started.
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void ABossComingInShowsItsBarWhichFollowsItsHpAndLeavesAfterItsDeath(bool activeAsTheLevelWakes)
     {
         BuildLevel();
+        if (!activeAsTheLevelWakes) Engine.Run(2);
         Actor boss = Boss("T-Killa", 200f);
         Assert.Equal(0, container.transform.childCount);
 
@@ -92,4 +96,5 @@ public class BossTests : EngineTest
         Engine.Run(90);
         Assert.False(bar.gameObject.activeSelf);
     }
+
 }
