@@ -129,6 +129,7 @@ public class TKilla_Controller : MonoBehaviour
     void Start()
     {
         LoadTurrets();
+        LoadShields();
     }
 
     /// <summary>
@@ -279,6 +280,7 @@ public class TKilla_Controller : MonoBehaviour
             CheckTurretsCooldowns();
             CheckTurretStatus();
         }
+        if (summoningShields) SummonShields(); else CheckShieldsStatus();
 
         // While stunned the stun timer runs but tracks and rotation stop; cooldown processing
         // above is itself skipped by its own stunned check.
@@ -293,6 +295,8 @@ public class TKilla_Controller : MonoBehaviour
 
             return;
         }
+
+        CheckTracksStatus();
 
         //Movement
         ManageTracks();

@@ -5,7 +5,8 @@ using static Scenes;
 
 // A boss fight's HUD: BossUI with its bar prefab (BossUIContainer: name, life bar, trailing bar,
 // flash) under the HUD's container. An Actor marked boss registers its bar when it comes into
-// the level, each hit moves the bar, and the bar leaves a while after the boss dies.
+// the level, each hit moves the bar, and the bar leaves a while after the boss dies. And the
+// fight with T-Killa, the tank: its tracks and its shields.
 public class BossTests : EngineTest
 {
     GameObject container;
@@ -97,4 +98,82 @@ public class BossTests : EngineTest
         Assert.False(bar.gameObject.activeSelf);
     }
 
+    // T-Killa as its level holds it: the tank (actor, behaviour, hurtbox, TKilla_Controller with
+    // its tracks' material), two tracks (actors whose hits go on to the tank, kept when broken), two
+    // shield anchors and the shield prefab; no turret anchors, as no turret plays a part here.
+    static TKilla_Controller TKilla()
+    {
+        Scenes.Make<GeneralGameController>("GeneralGameController");
+        Scenes.Make<TrackerActor>("TrackerActor");
+        TKilla_Shield_Controller shield = Child<TKilla_Shield_Controller>(Inactive("Prefabs"), "Shield");
+        return Scenes.Make<TKilla_Controller>("T-Killa", t =>
+        {
+            GameObject go = t.gameObject;
+            go.AddComponent<Rigidbody>().useGravity = false;
+            t.actor = go.AddComponent<Actor>();
+            t.actor.MaxHP = 1000f;
+            t.characterBehaviour = go.AddComponent<ActorCharacterBehaviour>();
+            PlayerScene.AddHurtbox(go);
+            t.meshRenderer = go.AddComponent<MeshRenderer>();
+            t.meshRenderer.materials = new[] { new Material() };
+            t.tracks = Many<Actor>(go, "Track", 2);
+            foreach (Actor track in t.tracks)
+            {
+                track.MaxHP = 50f;
+                track.parentActor = t.actor;
+                track.biological = false;
+                track.mechanical = true;
+                track.doNotDisappearOnDeath = true;
+            }
+            t.tracksHitboxes = new Hitbox[0];
+            t.shieldPrefab = shield;
+            t.shieldPositions = new[] { Child<Transform>(go, "ShieldTop"), Child<Transform>(go, "ShieldBottom") };
+            t.summonTimeIntervals = 0.5f;
+            t.stunTime = 2f;
+        });
+    }
+
+    [Fact]
+    public void BreakingATrackStunsTKillaAndTheTrackComesBackStronger()
+    {
+        TKilla_Controller tank = TKilla();
+        Engine.Run(2);
+        Actor track = tank.tracks[0];
+
+        Hit(track, 50f);
+        Engine.Step();
+        Assert.True(tank.stunned);
+        Assert.Equal(70f, track.MaxHP);
+        Assert.Equal(70f, track.HP);
+
+        // The stun wears off; the old damage no longer breaks the track.
+        Engine.Run(130);
+        Assert.False(tank.stunned);
+        Hit(track, 50f);
+        Engine.Step();
+        Assert.Equal(20f, track.HP);
+        Assert.False(tank.stunned);
+        Assert.Equal(1, tank.stunCount);
+    }
+
+    // The shield move: an attack marker under the tank, switched on by its attack.
+    [Fact]
+    public void TKillasShieldMovePutsItsShieldsUpOneByOne()
+    {
+        TKilla_Controller tank = TKilla();
+        Engine.Run(2);
+        TKilla_Shield_Controller[] shields = tank.GetComponentsInChildren<TKilla_Shield_Controller>(true);
+        Assert.Equal(2, shields.Length);
+        Assert.False(shields[0].gameObject.activeSelf);
+
+        GameObject marker = Inactive("ShieldMove", tank.transform);
+        marker.AddComponent<TKilla_attackChoice>().choice = tKillaAttackChoices.shield;
+        marker.SetActive(true);
+        Engine.Step();
+        Assert.True(shields[0].gameObject.activeSelf);
+        Assert.False(shields[1].gameObject.activeSelf);
+
+        Engine.Run(31);
+        Assert.True(shields[1].gameObject.activeSelf);
+    }
 }
