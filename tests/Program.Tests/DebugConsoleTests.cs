@@ -77,8 +77,8 @@ public class DebugConsoleTests : EngineTest
         Assert.Same(console.tbx_command.gameObject, EventSystem.current.currentSelectedGameObject);
         Assert.Equal(0f, Time.timeScale);
 
-        Submit(console, "game.addscrap 50");
-        Assert.Equal("game.addscrap 50 : 50 scrap added.\n", console.tbx_console.text);
+        Submit(console, "game addscrap 50");
+        Assert.Equal("game addscrap 50 : 50 scrap added.\n", console.tbx_console.text);
         Assert.Equal("150", hudScrap.text);
         Assert.Equal("", console.tbx_command.text);
         Assert.Same(console.tbx_command.gameObject, EventSystem.current.currentSelectedGameObject);
