@@ -263,6 +263,7 @@ public class CampTests : EngineTest
     [Fact]
     public void TheEquippedDogsComeToTheirSpotsInTheCamp()
     {
+        Controllers();
         Transform prefabs = Inactive("Prefabs").transform;
         AssetReference Actor(string name)
         {
