@@ -22,7 +22,7 @@ public class ActivateAndAttachOnInteract : MonoBehaviour
     public float interactDelay = 0.5f;
     public bool interactingWith;
     /// <summary>
-    /// Overwritten each frame with the remaining cooldown count, so an inspector value is not kept.
+    /// Seconds after an interaction before another press is accepted.
     /// </summary>
     public float interactCooldown;
     public bool deactivateTriggerOnInteract;
@@ -76,6 +76,7 @@ public class ActivateAndAttachOnInteract : MonoBehaviour
                 if (interactCooldownCount <= 0 && interactDelayCount == -1)
                 {
                     interact = false;
+                    interactCooldownCount = interactCooldown;
 
                     for (int i = 0; i < stuffToDeactivate.Length; i++)
                     {
@@ -107,7 +108,6 @@ public class ActivateAndAttachOnInteract : MonoBehaviour
                 }
             }
 
-            interactCooldown = interactCooldownCount;
         }
     }
 
