@@ -1768,7 +1768,7 @@ public class Actor : MonoBehaviour
 
                     if(acb != null) {
                         if (acb.facingLeft) {
-                            transform.position = source.transform.position + new Vector3(attackProperties.snapToLocalPoint.x = -1, attackProperties.snapToLocalPoint.y, attackProperties.snapToLocalPoint.z);
+                            transform.position = source.transform.position + new Vector3(-attackProperties.snapToLocalPoint.x, attackProperties.snapToLocalPoint.y, attackProperties.snapToLocalPoint.z);
                         }
                         else {
                             transform.position = source.transform.position + attackProperties.snapToLocalPoint;
@@ -2486,13 +2486,15 @@ public class Actor : MonoBehaviour
     {
         if (!status_frozen && !status_stunned)
         {
+            // The real faction is saved and restored when confusion ends. An actor that is already
+            // confused keeps the faction saved earlier.
+            if (!status_confused) {
+                myFaction = faction;
+            }
+
             status_confused = true;
 
             confusedDuration = Global.status_confused_duration * (1 - (resistance_physical / 2));
-
-            // The real faction is saved and restored when confusion ends. Confusing an already
-            // confused actor would save Factionless.
-            myFaction = faction;
 
             faction = Global.Factions.Factionless; // Bye! Now you're enemy with both factions
         }
