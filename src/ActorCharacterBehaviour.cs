@@ -1804,8 +1804,7 @@ public class ActorCharacterBehaviour : MonoBehaviour
             return;
         }
         // The counter can cancel both startup and recovery, whether or not a hit landed. It is
-        // instantiated before the checks, and the early returns leave that instance alive and
-        // unparented from the attack flow.
+        // instantiated before the checks, and the early returns destroy that instance.
         if (this.actor.activable_frame || (this.CheckCharacterStartingAttack() || (this.CheckCharacterEndingAttack())))
         {
             if (this.special4 != null)
@@ -1816,6 +1815,7 @@ public class ActorCharacterBehaviour : MonoBehaviour
                 {
                     if (this.CheckCharacterStartingAttack() || this.CheckCharacterEndingAttack())
                     {
+                        Destroy(newAttk);
                         return;
                     }
                 }
@@ -1824,6 +1824,7 @@ public class ActorCharacterBehaviour : MonoBehaviour
                 {
                     if(this.currentAttack.GetComponent<Counter>() != null) // if there is already a counter state, do not allow another one
                     {
+                        Destroy(newAttk);
                         return;
                     }
                 }
