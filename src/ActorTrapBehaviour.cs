@@ -76,7 +76,9 @@ public class ActorTrapBehaviour : MonoBehaviour {
 
 		if(buildDelay > 0) {
 			buildCountdown = buildDelay;
-			towerAnimations.PlayBuild();
+			if(towerAnimations != null) {
+				towerAnimations.PlayBuild();
+			}
 		} else {
 			ready = true;
 		}
@@ -237,6 +239,7 @@ public class ActorTrapBehaviour : MonoBehaviour {
 			ready = true;
 			triggered = false;
 			activationCountdown = activationDelay;
+			activate = false;
 			trapTrigger.gameObject.SetActive(true);
 
 			if(towerAnimations != null) {
