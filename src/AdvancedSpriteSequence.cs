@@ -35,7 +35,7 @@ public class AdvancedSpriteSequence : MonoBehaviour
         frameCount = -1;
         overallFrameCount = -1;
         spriteCount = 0;
-        totalFrameCount = 0;
+        CheckCurrentTotalFrames();
         // With a delay the first sprite is only recorded, not drawn, until the delay ends.
         if(animation.delayFrames == 0)
             spriteRenderer.sprite = animation.spriteFrames[0].sprite;
@@ -72,6 +72,8 @@ public class AdvancedSpriteSequence : MonoBehaviour
         if (overallFrameCount <= animation.delayFrames)
         {
             frameCount = 0;
+            if (overallFrameCount == animation.delayFrames)
+                spriteRenderer.sprite = currentSprite;
             return;
         }
 
@@ -184,13 +186,15 @@ public class AdvancedSpriteSequence : MonoBehaviour
 
         if(clip.movementGameobject != null)
         {
+            if(movementGameobject != null)
+                Destroy(movementGameobject.gameObject);
             movementGameobject = Instantiate(clip.movementGameobject, transform);
         }
         else
         {
             if(movementGameobject != null)
             {
-                Destroy(movementGameobject);
+                Destroy(movementGameobject.gameObject);
                 movementGameobject = null;
             }
         }
