@@ -193,31 +193,22 @@ public class Animation3DHandler : MonoBehaviour
     }
 
     /// <summary>
-    /// Sets frameCount and picks the mesh whose span contains it; a frame past the second-to-last
-    /// span leaves spriteCount unchanged.
+    /// Sets frameCount and picks the mesh whose span contains it; a frame past the last span
+    /// leaves spriteCount unchanged.
     /// </summary>
     public void GoToFrame(int frame)
     {
         frameCount = frame;
         totalFrameCount = 0;
-        int finalFrame = 0;
         for (int i = 0; i < currentAnimation.meshFrames.Length; i++)
         {
             totalFrameCount += currentAnimation.meshFrames[i].frames;
-            if (i + 1 < currentAnimation.meshFrames.Length)
+            // Mesh i spans [sum before i, sum through i), so with frames {3,2,4} frame 4 yields
+            // index 1.
+            if (frameCount >= totalFrameCount - currentAnimation.meshFrames[i].frames && frameCount < totalFrameCount)
             {
-                // Bounds are computed as [sum through i, sum through i+1), so with frames {3,2,4}
-                // frame 4 yields index 0, not 1.
-                finalFrame = totalFrameCount + currentAnimation.meshFrames[i + 1].frames;
-                if (frameCount >= totalFrameCount && frameCount < finalFrame)
-                {
-                    spriteCount = i;
-                    return;
-                }
-            }
-            else
-            {
-                break;
+                spriteCount = i;
+                return;
             }
         }
     }
@@ -409,12 +400,13 @@ public class Animation3DHandler : MonoBehaviour
             }
             if (clip.movementGameobject != null)
             {
-                // Any previous movement object is replaced in the field without being destroyed.
+                if (movementGameobject != null)
+                    Destroy(movementGameobject.gameObject);
                 movementGameobject = Instantiate(clip.movementGameobject, transform);
             }
             else if (movementGameobject != null)
             {
-                Destroy(movementGameobject);
+                Destroy(movementGameobject.gameObject);
                 movementGameobject = null;
             }
         } 

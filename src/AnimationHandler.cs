@@ -165,9 +165,15 @@ public class AnimationHandler : MonoBehaviour
                         else if ((int)currentSpriteAnimation.returnToAnim != 0)
                         {
                             // Clearing forcePlay first lets the non-forced PlayAnimation inside
-                            // GoToAnimation replace this clip.
-                            currentSpriteAnimation.forcePlay = false;
-                            GoToAnimation(currentSpriteAnimation.returnToAnim);
+                            // GoToAnimation replace this clip; the flag is restored once it has.
+                            CharacterSpriteAnimation finishedClip = currentSpriteAnimation;
+                            bool finishedForcePlay = finishedClip.forcePlay;
+                            finishedClip.forcePlay = false;
+                            GoToAnimation(finishedClip.returnToAnim);
+                            if (currentSpriteAnimation != finishedClip)
+                            {
+                                finishedClip.forcePlay = finishedForcePlay;
+                            }
                             //we can also make animations leak here (make them playable while other animations/states are happening
                             //we may or may not use it, but for now it's here
                             oneCycle = true;
@@ -235,12 +241,11 @@ public class AnimationHandler : MonoBehaviour
             if (i + 1 > currentSpriteAnimation.spriteFrames.Length)
                 break;
 
-            // temp is the end of the next sprite, so the test matches frames from the end of
-            // sprite i to the end of sprite i+1 and then stores i.
-            if (i + 1 < currentSpriteAnimation.spriteFrames.Length)
-                temp = totalFrameCount + currentSpriteAnimation.spriteFrames[i + 1].frames;
+            // temp is the start of sprite i, so the test matches frames within sprite i and
+            // then stores i.
+            temp = totalFrameCount - currentSpriteAnimation.spriteFrames[i].frames;
 
-            if (frameCount >= totalFrameCount && frameCount < temp)
+            if (frameCount >= temp && frameCount < totalFrameCount)
             {
                 spriteCount = i;
                 break;
@@ -541,13 +546,14 @@ public class AnimationHandler : MonoBehaviour
 
         if (clip.movementGameobject != null)
         {
-            // A new movement object is created on each play; one created earlier stays in place
-            // when the next clip also has a movement object.
+            // A new movement object is created on each play; one created earlier is destroyed first.
+            if (movementGameobject != null)
+                Destroy(movementGameobject.gameObject);
             movementGameobject = Instantiate(clip.movementGameobject, transform);
         }
         else if (movementGameobject != null)
         {
-            Destroy(movementGameobject);
+            Destroy(movementGameobject.gameObject);
             movementGameobject = null;
         }
 
@@ -656,9 +662,9 @@ public class AnimationHandler : MonoBehaviour
 
     public void PlayKnockedback_Down()
     {
-        // Checks knockedback_up's sprites, not those of the direction being played; this is the
+        // Checks the sprites of the direction being played; this is the
         // same in the Front and Back variants.
-        if (knockedback_up.spriteFrames.Length > 0)
+        if (knockedback_down.spriteFrames.Length > 0)
         {
             PlayAnimation(knockedback_down);
             return;
@@ -668,7 +674,7 @@ public class AnimationHandler : MonoBehaviour
 
     public void PlayKnockedback_Front()
     {
-        if (knockedback_up.spriteFrames.Length > 0)
+        if (knockedback_front.spriteFrames.Length > 0)
         {
             PlayAnimation(knockedback_front);
             return;
@@ -678,7 +684,7 @@ public class AnimationHandler : MonoBehaviour
 
     public void PlayKnockedback_Back()
     {
-        if (knockedback_up.spriteFrames.Length > 0)
+        if (knockedback_back.spriteFrames.Length > 0)
         {
             PlayAnimation(knockedback_back);
             return;
