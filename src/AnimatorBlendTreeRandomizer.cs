@@ -41,7 +41,7 @@ public class AnimatorBlendTreeRandomizer : MonoBehaviour
 
     void GenerateRandom()
     {
-        if(!stepedRandom)
+        if(stepedRandom)
         {
             // Snaps to multiples of 1/(2(n-1)); e.g. 3 possibilities give 0, .25, .5, .75, 1. A
             // value of 1 divides by zero.
