@@ -97,6 +97,7 @@ public class Attack : MonoBehaviour
     float originalStaminaAborb;
     float originalStamiaPerHit;
     float originalStaminaCost;
+    float[] originalHitboxDamage;
     bool started;
 
     private void Awake()
@@ -108,6 +109,14 @@ public class Attack : MonoBehaviour
         originalStaminaAborb = staminaAbsorb;
         originalStamiaPerHit = staminaPerHit;
         originalStaminaCost = staminaCost;
+        originalHitboxDamage = new float[hitboxes != null ? hitboxes.Length : 0];
+        for (int i = 0; i < originalHitboxDamage.Length; i++)
+        {
+            if (hitboxes[i] != null)
+            {
+                originalHitboxDamage[i] = hitboxes[i].damage;
+            }
+        }
         effectOnFrameSettings = new List<EffectSettings>();
         attackMovement = GetComponent<AttackMovement>();
         // An empty combo window defaults to the whole recovery length, measured as offsets from
@@ -131,6 +140,7 @@ public class Attack : MonoBehaviour
     {
         GetComponents();
         frameCount = 0;
+        alreadyMissed = false;
         attacking = false;
         hitSuccess = false;
         inRecovery = false;
@@ -150,6 +160,13 @@ public class Attack : MonoBehaviour
         staminaAbsorb = originalStaminaAborb;
         staminaPerHit = originalStamiaPerHit;
         staminaCost = originalStaminaCost;
+        for (int i = 0; i < originalHitboxDamage.Length; i++)
+        {
+            if (hitboxes[i] != null)
+            {
+                hitboxes[i].damage = originalHitboxDamage[i];
+            }
+        }
 
         // StartAttack needs actor, which GetComponents has just set from the new parent, so it has
         // to run after GetComponents.
@@ -422,6 +439,10 @@ public class Attack : MonoBehaviour
                 {
                     actor.AddStamina(staminaPerHit);
                 }
+                if(staminaAbsorb > 0)
+                {
+                    actor.AddStamina(currentHitbox.damage * staminaAbsorb);
+                }
                 if (currentHitbox.hittedActor != null)
                 {
                     if (effectOnHit != null)
@@ -510,7 +531,7 @@ public class Attack : MonoBehaviour
             // Past the last recovery frame the actor is freed, unless extraDelayChance is set, in
             // which case the combo state is left for the behaviour to handle. Then the object is
             // pooled or destroyed.
-            if(frameCount >= recovery.y)
+            if(frameCount >= recovery.y + currentRecoveryVariance)
             {
                 if(characterBehaviour != null)
                 {
