@@ -189,10 +189,11 @@ public class AttackMovement : MonoBehaviour
                 {
                     // The start positions are captured on the exact start frame. If SetFrame jumps
                     // past it, the window is already marked done and never runs.
-                    if (frameCounter == frameMovement[i].frameStart)
+                    if (frameCounter == Mathf.Max(frameMovement[i].frameStart, 1))
                     {
                         originalX = actor.transform.position.x;
                         originalZ = actor.transform.position.z;
+                        prevZ = originalZ;
                         if (characterBehaviour.facingLeft)
                         {
                             // This mirrors the stored value itself, so it is restored in OnEnable
@@ -299,7 +300,7 @@ public class AttackMovement : MonoBehaviour
                             {
                                 frameMovement[i].zDone = true;
                             }
-                            prevX = actor.transform.position.x;
+                            prevZ = newPositionZ;
                         }
                     }
 
