@@ -66,7 +66,7 @@ public class AttackProperties
 
     /// <summary>
     /// Builds a field-by-field copy so runtime edits do not touch the source. ignoreDeathFrames,
-    /// cannotHitGrabbed and cannotHitTumble are not part of it and stay at their defaults.
+    /// cannotHitGrabbed and cannotHitTumble are copied along with the other fields.
     /// </summary>
     public void CopyProperties(out AttackProperties newProperties)
     {
@@ -81,6 +81,7 @@ public class AttackProperties
         newProperties.snapToHitbox = snapToHitbox;
         newProperties.snapToLocalPoint = snapToLocalPoint;
         newProperties.forceTerrain = forceTerrain;
+        newProperties.ignoreDeathFrames = ignoreDeathFrames;
         newProperties.flatDmg = flatDmg;
         newProperties.firePoints = firePoints;
         newProperties.maxFirePoints = maxFirePoints;
@@ -97,5 +98,7 @@ public class AttackProperties
         newProperties.confuseDuration = confuseDuration;
         newProperties.destroyTerrain = destroyTerrain;
         newProperties.cleanTerrain = cleanTerrain;
+        newProperties.cannotHitGrabbed = cannotHitGrabbed;
+        newProperties.cannotHitTumble = cannotHitTumble;
     }
 }
