@@ -19,8 +19,8 @@ public class AttackSignatureCheck : MonoBehaviour
     [Tooltip("Defines the sequence of attacks that must be done to damage this actor")]
     public bool hasSequence;
     /// <summary>
-    /// Set once the whole combo lands. From then on Update stops running timers until the actor's
-    /// HP reaches 0.
+    /// Set once the whole combo lands. From then on Update stops running timers until the sequence
+    /// restarts or the actor's HP reaches 0.
     /// </summary>
     bool sequenceComplete;
     public bool mustCompleteCombo;
@@ -169,6 +169,7 @@ public class AttackSignatureCheck : MonoBehaviour
         {
             // A hit after completion restarts the index and is not accepted.
             sequenceIndex = 0;
+            sequenceComplete = false;
         }
 
 
