@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -9,6 +10,9 @@ public class AttackSummon : MonoBehaviour
     public SummoningPowers[] spawns;
     public bool loop;
     int frameCounter;
+    // Each spawn point's own angle. SpawnPoint reads the angle at the end of the frame, so the
+    // mirrored angle stays set until the next spawn, which starts again from this one.
+    Dictionary<SpawnPoint, float> originalAngles = new Dictionary<SpawnPoint, float>();
 
     void Awake()
     {
@@ -78,11 +82,15 @@ public class AttackSummon : MonoBehaviour
         SpawnPoint sp = spawnPoint.GetComponent<SpawnPoint>();
         if (sp != null)
         {
+            if (!originalAngles.TryGetValue(sp, out float originalAngle))
+            {
+                originalAngles[sp] = originalAngle = sp.proyectionAngle;
+            }
+            sp.proyectionAngle = originalAngle;
             if (instancedEnemy != null)
             {
                 // When the summoner faces left, the spawn angle is mirrored: 0 and 180 swap, and
-                // other angles shift by 90. This changes the shared spawn point, so repeated
-                // spawns while facing left flip back and forth.
+                // other angles shift by 90. Each spawn mirrors from the spawn point's own angle.
                 if (character.facingLeft && sp.proyectionAngle == 0)
                 {
                     sp.proyectionAngle = 180;
