@@ -31,11 +31,11 @@ public class BasesHandler : MonoBehaviour
 	public Vector3 FindClosestEnemyBase(Vector3 pos, Global.Factions myFaction)
 	{
 		// The search starts from a point 1000 units along x, so a base is chosen only if it is
-		// closer than that point. myFaction is not used, so own bases count too.
+		// closer than that point. Bases of myFaction are skipped.
 		Vector3 vector = Vector3.right * 1000f;
 		for (int i = 0; i < this.bases.Count; i++)
 		{
-			if (!(this.bases[i] == null) && Vector3.Distance(pos, this.bases[i].transform.position) < Vector3.Distance(pos, vector))
+			if (!(this.bases[i] == null) && this.bases[i].faction != myFaction && Vector3.Distance(pos, this.bases[i].transform.position) < Vector3.Distance(pos, vector))
 			{
 				vector = this.bases[i].transform.position;
 			}
