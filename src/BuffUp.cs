@@ -110,7 +110,7 @@ public class BuffUp : MonoBehaviour
     /// </summary>
     void RemoveBuffs()
     {
-        if (buffsRemoved)
+        if (buffsRemoved || !buffed)
         {
             return;
         }
