@@ -30,7 +30,7 @@ public class ButtonGraphicAssignment : MonoBehaviour
 
 	public void SetImage()
 	{
-		this.image.sprite = ButtonGraphicDatabase.instance.GetButton(this.button);
+		this.ReassignImage(ButtonGraphicDatabase.instance.GetButton(this.button));
 		// A null sprite means keyboard or mouse mode, or no controller art for this button.
 		if (this.image.sprite == null)
 		{
