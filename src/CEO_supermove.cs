@@ -131,7 +131,7 @@ public class CEO_supermove : MonoBehaviour
         {
             // Without this guard, a zero delay would re-enter this branch every tick and hide the
             // projections again.
-            if (!attacking)
+            if (!attacking && clashIndex < clashOrder.Count)
             {
                 initialDelayCounter++;
                 if (initialDelayCounter >= initialDelay)
