@@ -6,6 +6,11 @@ public class CameraFollowTempOnEnable : MonoBehaviour
     public int framesToFollow;
     private int delayFramesCounter;
 
+    void OnEnable()
+    {
+        delayFramesCounter = delayFrames;
+    }
+
     /// <summary>
     /// The delay counts physics steps, and nothing happens until a CameraFollow instance exists.
     /// </summary>
