@@ -60,11 +60,11 @@ public class CameraRotateOnLimit : MonoBehaviour
         {
             float angle = -(Mathf.Atan2(transform.position.z - cameraFollow.ObjectToFollow.transform.position.z, transform.position.x - cameraFollow.ObjectToFollow.transform.position.x) * 57.29578f + 90);
 
-            // Both this branch and the x test below use the left settings, so the right side is
-            // gated by the left end angle and left x limit.
-            if (angle > leftRotationEnd.y)
+            // This branch and the x test below mirror the left side, using the right end angle
+            // and right x limit.
+            if (angle < rightRotationEnd.y)
             {
-                if (transform.position.x > cameraFollow.XLimits.x)
+                if (transform.position.x < cameraFollow.XLimits.y)
                 {
                     transform.localEulerAngles = new Vector3(rightRotationStart.x, 0, 0);
                     
