@@ -93,8 +93,7 @@ public class CameraShake : MonoBehaviour
     public void DeactivateEffects()
     {
         shakeCameraEffect = false;
-        // X and Y are cast to int, which truncates toward zero, and Z is rounded, so a rest point
-        // of (2.7, -1.5, -10.4) returns the camera to (2, -1, -10).
-        camera.transform.position = new Vector3((int)originalCamPos.x, (int)originalCamPos.y, Mathf.Round(originalCamPos.z));
+        // The camera returns exactly to its rest point.
+        camera.transform.position = originalCamPos;
     }
 }
