@@ -40,10 +40,10 @@ public class CameraZoom : MonoBehaviour
                 {
                     DeactivateEffects();
                     stopZoomCurrentTimer = 0f;
+                    return;
                 }
             }
-            // This runs after DeactivateEffects in the same frame, so on the last frame it sets
-            // the field of view back to a zoomed value that then stays.
+            // This runs only while the effect is still active, so the restored field of view is kept.
             ZoomCamera();
         }
     }
