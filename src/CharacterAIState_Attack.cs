@@ -116,8 +116,7 @@ public class CharacterAIState_Attack : MonoBehaviour, ICharacterAiState
 	public float maxrangedAttackRange;
 	public float chanceIncreaseRangedAttack;
 	/// <summary>
-	/// Never assigned in this class, so it stays 0: a successful advanced ranged shot drops
-	/// canRanged to 0 and disables any later ranged use.
+	/// Saved in Awake from canRanged; a successful advanced ranged shot resets canRanged to it.
 	/// </summary>
 	private float originalRangedAttackChance;
 
@@ -206,6 +205,7 @@ public class CharacterAIState_Attack : MonoBehaviour, ICharacterAiState
 		originalSpecial1Chance = canSpecial1;
 		originalSpecial2Chance = canSpecial2;
 		originalSpecial3Chance = canSpecial3;
+		originalRangedAttackChance = canRanged;
 		canReallySpecial1 = canSpecial1;
 		canReallySpecial2 = canSpecial2;
 		canReallySpecial3 = canSpecial3;
@@ -1099,6 +1099,7 @@ public class CharacterAIState_Attack : MonoBehaviour, ICharacterAiState
 			canReallySpecial1 + 
 			canReallySpecial2 + 
 			canReallySpecial3 +			
+			canSpecial4 +
 			canGrab
 			, 
 			canRanged);
@@ -1168,7 +1169,8 @@ public class CharacterAIState_Attack : MonoBehaviour, ICharacterAiState
 			canSiegeStrongttack +
 			canSiegeSpecial1 +
 			canSiegeSpecial2 +
-			canSiegeSpecial3,
+			canSiegeSpecial3 +
+			canSiegeSpecial4,
 			0);
 
 		// Attack
@@ -1203,8 +1205,8 @@ public class CharacterAIState_Attack : MonoBehaviour, ICharacterAiState
 				break;
 
 				case 6:
-					// Do Grab
-					manager.characterBehaviour.ExecuteGrab(false, false);
+					// Do Special 4
+					manager.characterBehaviour.ExecuteSpecial4(false, false);
 				break;
 
 			}
@@ -1357,9 +1359,9 @@ public class CharacterAIState_Attack : MonoBehaviour, ICharacterAiState
 	public int MeleeOptions()
 	{
 		int optionIndex = 1;
-		// Cumulative weights in the order basic, strong, Special 1, 2, 3, then grab. canTiltAttack
+		// Cumulative weights in the order basic, strong, Special 1, 2, 3, 4, then grab. canTiltAttack
 		// is not part of this total, so tilt is never chosen here.
-		float diceroll = Random.Range(0f, canMelee + canStrongttack + canReallySpecial1 + canReallySpecial2 + canReallySpecial3 + canGrab);
+		float diceroll = Random.Range(0f, canMelee + canStrongttack + canReallySpecial1 + canReallySpecial2 + canReallySpecial3 + canSpecial4 + canGrab);
 
 
 		// Basic
@@ -1404,9 +1406,9 @@ public class CharacterAIState_Attack : MonoBehaviour, ICharacterAiState
 	public int SiegeOptions()
 	{
 		int optionIndex = 1;
-		// canSiegeSpecial4 is left out of this total, so the roll cannot exceed the Special 3 band
-		// and options 6 and 7 are never returned.
-		float diceroll = Random.Range(0f, canSiegeMelee + canSiegeStrongttack + canSiegeSpecial1 + canSiegeSpecial2 + canSiegeSpecial3);
+		// The total ends with canSiegeSpecial4, so the roll cannot exceed the Special 4 band
+		// and option 7 is never returned.
+		float diceroll = Random.Range(0f, canSiegeMelee + canSiegeStrongttack + canSiegeSpecial1 + canSiegeSpecial2 + canSiegeSpecial3 + canSiegeSpecial4);
 
 
 		// Basic
