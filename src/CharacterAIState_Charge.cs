@@ -42,7 +42,7 @@ public class CharacterAIState_Charge : MonoBehaviour, ICharacterAiState
 
     public void ToPonderState()
     {
-        manager.currentState = manager.state_attack;
+        manager.currentState = manager.state_ponder;
     }
 
     public void ToRetreatState()
