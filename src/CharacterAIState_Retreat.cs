@@ -35,7 +35,7 @@ public class CharacterAIState_Retreat : MonoBehaviour, ICharacterAiState
 
     public void ToPonderState()
     {
-        manager.currentState = manager.state_attack;
+        manager.currentState = manager.state_ponder;
     }
 
     public void ToRetreatState()
