@@ -892,11 +892,11 @@ public class CharacterAiStateManager : MonoBehaviour
             if(MultiplayerController.instance != null)
             {
                 // The choice is redrawn until a living player is hit; if every player has HP 0
-                // this loop never ends.
+                // the first draw is kept.
                 int choice = Random.Range(0, MultiplayerController.instance.players.Count);
                 targetActor = MultiplayerController.instance.players[choice].actor;
                 targetCharacter = MultiplayerController.instance.players[choice].characterBehaviour;
-                while(targetActor.HP <= 0)
+                while(targetActor.HP <= 0 && MultiplayerController.instance.players.Any(p => p.actor.HP > 0))
                 {
                     choice = Random.Range(0, MultiplayerController.instance.players.Count);
                     targetActor = MultiplayerController.instance.players[choice].actor;

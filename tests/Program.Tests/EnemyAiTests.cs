@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 using static Scenes;
@@ -133,5 +135,26 @@ public class EnemyAiTests : EngineTest
         for (int i = 0; i < 300 && player.HP == 100f; i++) Engine.Step();
         Assert.Equal(90f, player.HP);
         Assert.InRange(grunt.transform.position.x, 1f, 2.5f);
+    }
+
+    [Fact]
+    public async Task AHunterThatKnocksOutTheOnlyPlayerLeavesTheGameRunning()
+    {
+        BuildLevel();
+        Actor player = Player();
+        Scenes.Make<MultiplayerController>("MultiplayerController", m => m.players = new List<global::Player> { player.GetComponent<global::Player>() });
+        CharacterAiStateManager grunt = Grunt(3f);
+        grunt.AI_huntForPlayer = true;
+        player.HP = 10f;
+
+        // The grunt walks up and punches the player out, then keeps going about its frames.
+        Task frames = Task.Run(() =>
+        {
+            for (int i = 0; i < 300 && player.HP > 0f; i++) Engine.Step();
+            Engine.Run(60);
+        });
+        Assert.True(await Task.WhenAny(frames, Task.Delay(TimeSpan.FromSeconds(10))) == frames, "the game froze after the player went down");
+        Assert.Equal(0f, player.HP);
+        Assert.Same(player, grunt.targetActor);
     }
 }
