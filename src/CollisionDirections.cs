@@ -57,7 +57,7 @@ public class CollisionDirections : MonoBehaviour
         {
             // The overlap test is run again because OnTriggerExit does not fire when the other
             // object is disabled or destroyed.
-            if (collidingWith == null || !collidingWith.activeInHierarchy || !CheckCollisionWith(myBoxCollider, collidingWith.GetComponent<BoxCollider>()))
+            if (collidingWith == null || !collidingWith.activeInHierarchy || (collidingWith.GetComponent<BoxCollider>() != null && !CheckCollisionWith(myBoxCollider, collidingWith.GetComponent<BoxCollider>())))
             {
                 colliding = false;
                 collidingWith = null;
@@ -118,8 +118,7 @@ public class CollisionDirections : MonoBehaviour
     /// </summary>
     bool CheckCollisionWith(BoxCollider a, BoxCollider b)
     {
-        // A null on either side, such as an object with no BoxCollider, counts as no overlap and
-        // so releases the contact.
+        // A null on either side counts as no overlap.
         if(a == null || b == null)
         {
             return false;
