@@ -32,8 +32,7 @@ public class ContinuousRotation : MonoBehaviour
 
     void Update()
     {
-        // Y and Z turn 6 degrees per second for each RPM, so 10 RPM is 60 degrees per second; X
-        // instead turns by Repeat(time*xRPM, 1), less than one degree per frame.
-        transform.Rotate(Mathf.Repeat(Time.time * xRPM, 1f), 6 * yRPM * Time.deltaTime, 6 * zRPM * Time.deltaTime);
+        // X, Y and Z turn 6 degrees per second for each RPM, so 10 RPM is 60 degrees per second.
+        transform.Rotate(6 * xRPM * Time.deltaTime, 6 * yRPM * Time.deltaTime, 6 * zRPM * Time.deltaTime);
     }
 }
