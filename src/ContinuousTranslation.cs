@@ -55,9 +55,9 @@ public class ContinuousTranslation : MonoBehaviour
             if (move)
             {
                 timeCounter += Time.deltaTime;
-                perc = timeCounter / timeTakenToMove;
-                // perc is not clamped before easing, so on the final frame it can go past 1 and
-                // overshoot slightly.
+                perc = Mathf.Clamp01(timeCounter / timeTakenToMove);
+                // perc is clamped before easing, so on the final frame it stops at 1 and lands
+                // on the target.
                 perc = Easing.Ease(perc, easeTransition);
                 transform.position = originPerStop + (translation * (perc));
                 // Moving to the delay phase is checked after the position write, so this frame's
