@@ -24,6 +24,7 @@ public class CropsController : MonoBehaviour
     /// </summary>
     public Dictionary<Vector2Int, GameObject> cropsOnField;
     private int cropCount;
+    private bool reseeding;
 
     private void Awake()
     {
@@ -56,10 +57,10 @@ public class CropsController : MonoBehaviour
         }
         
         //all crops are gone
-        if(cropCount == 0)
+        if(cropCount == 0 && !reseeding)
         {
             //spawn new crops
-            SpawnCrops();
+            StartCoroutine(SpawnCrops());
         }
     }
 
@@ -84,6 +85,7 @@ public class CropsController : MonoBehaviour
 
     public IEnumerator SpawnCrops()
     {
+        reseeding = false;
         // Upper bound is exclusive; if x equals y the amount is x, and it is zero when both are 0.
         int amount = Random.Range(spawnGoodYield.x, spawnGoodYield.y);
         for (int i = 0; i < amount; i++)
@@ -141,6 +143,8 @@ public class CropsController : MonoBehaviour
     /// </summary>
     public void DespawnCrops()
     {
+        // CropRotation reseeds a second after this, so Update must not respawn meanwhile.
+        reseeding = true;
         //remove not recycled crops from cropsOnField
         List<Vector2Int> toRemove = new List<Vector2Int>();
         foreach (KeyValuePair<Vector2Int, GameObject> pair in cropsOnField)
