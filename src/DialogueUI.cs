@@ -494,6 +494,7 @@ public class DialogueUI : MonoBehaviour
         if (audioSource != null && currentDialogue.voiceOver != null)
         {
             audioSource.clip = currentDialogue.voiceOver;
+            audioSource.Play();
         }
 
         //Play Sfx(Bark)
@@ -641,6 +642,12 @@ public class DialogueUI : MonoBehaviour
             return;
         }
 
+        if (disableCoroutine != null)
+        {
+            StopCoroutine(disableCoroutine);
+            disableCoroutine = null;
+        }
+
         if (queueIndex < dialogueQueue.Count)
         {
             if (currentDialogue.characterName == dialogueQueue[queueIndex].characterName)
@@ -666,6 +673,12 @@ public class DialogueUI : MonoBehaviour
         ResetDialogue();
         SetupDialogue();
         EnableStuff();
+
+        if (current_dialogueAnimator == null)
+        {
+            current_dialogueContainer.transform.localScale = Vector3.one;
+            current_dialogueMugshot.transform.localScale = Vector3.one;
+        }
 
         if (currentDialogue.delay <= 0)
         {
