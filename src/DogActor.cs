@@ -62,9 +62,6 @@ public class DogActor : MonoBehaviour
             {
                 frameCounter = 0;
                 randomFrame = Random.Range(frameRange.x, frameRange.y);
-                // Reseeds Unity's shared random generator with the new wait value, which affects
-                // every later Random call in the game.
-                Random.InitState(randomFrame);
                 // Integer Random.Range excludes 6, so the pick is always one of cases 0 to 5.
                 switch (Random.Range(0, 6))
                 {
