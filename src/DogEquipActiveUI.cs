@@ -98,11 +98,12 @@ public class DogEquipActiveUI : MonoBehaviour
     {
         EventTrigger trigger = null;
         bool isUnlocked = false;
-        // The inner count comes from the skill 1 dog list for every slot. Each slot's dog list and
-        // button list must therefore be at least that long.
+        // The inner count comes from each slot's own dog list. Each slot's button list must
+        // therefore be at least that long.
         for (int i = 0; i < equipped.Count; i++)
         {
-            for (int j = 0; j < DogListActive.instance.activeDogs_skill1.Count; j++)
+            List<DogRecord> slotDogs = i == 1 ? DogListActive.instance.activeDogs_skill2 : i == 2 ? DogListActive.instance.activeDogs_skill3 : i == 3 ? DogListActive.instance.activeDogs_skill4 : DogListActive.instance.activeDogs_skill1;
+            for (int j = 0; j < slotDogs.Count; j++)
             {
                 // Copy of j so each lambda captures its own value instead of the shared loop
                 // variable.
@@ -311,6 +312,7 @@ public class DogEquipActiveUI : MonoBehaviour
 
     public void ChooseSkill(int index)
     {
+        selectedAssignButton = index;
         StartCoroutine(ContinueChooseSkill(index));
     }
     /// <summary>
