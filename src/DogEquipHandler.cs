@@ -79,9 +79,12 @@ public class DogEquipHandler : MonoBehaviour
     /// </summary>
     public void SetPassive(DogRace passive, int index)
     {
-        if (passive == DogRace.none && passives[index] != DogRace.none)
+        // A swap writes both slots in turn, so a dog still held in, or coming from, another
+        // slot keeps its tower.
+        DogRace old = passives[index];
+        if (old != DogRace.none && old != passive && passives.IndexOf(old) == passives.LastIndexOf(old) && (passive == DogRace.none || !passives.Contains(passive)))
         {
-            DogRecord rec = DogListPassive.instance.GetDog(passives[index]);
+            DogRecord rec = DogListPassive.instance.GetDog(old);
             if (rec.towerUnlock != TowerDefTowerDatabase.Towers.none)
             {
                 TowerDefRadialOrder.instance.RemoveTower(rec.towerUnlock);
@@ -169,7 +172,7 @@ public class DogEquipHandler : MonoBehaviour
 
         for (int i = 0; i < savedPassives.Count; i++)
         {
-            if (passives[i] != savedPassives[i])
+            if (i >= passives.Count || passives[i] != savedPassives[i])
             {
                 isEqual = false;
                 break;
