@@ -218,8 +218,11 @@ public class DogEquipPassiveUI : MonoBehaviour
         // held, then the opened slot takes the dog.
         if (preEquip != -1)
         {
-           
-            // Relies on selectedAssignButton being set; at -1 this indexing throws.
+            // With no slot opened the dog stays in its own slot.
+            bool noSlotOpened = selectedAssignButton == -1;
+            if (noSlotOpened)
+                selectedAssignButton = preEquip;
+
             DogRace tmp = assignedRaces[selectedAssignButton];
 
             assignedRaces[preEquip] = tmp;
@@ -234,13 +237,16 @@ public class DogEquipPassiveUI : MonoBehaviour
             SetupEquipButton(equipped[selectedAssignButton], selectedAssignButton);
 
             DogEquipHandler.instance.SetPassive(assignedRaces[selectedAssignButton], selectedAssignButton);
+
+            if (noSlotOpened)
+                selectedAssignButton = -1;
         }
         else
         {
             int assignedCount = 0;
 
-            // No slot opened: fill the first empty one. Empties are counted, not located, so this
-            // assumes they are at the end; with 4 slots and 2 empty, slot 4-1-(2-1)=2.
+            // No slot opened: fill the first empty one. Empties are counted, and the first one
+            // found is the slot used.
             if (selectedAssignButton == -1)
             {
                 for (int i = 0; i < assignedRaces.Length; i++)
@@ -252,7 +258,7 @@ public class DogEquipPassiveUI : MonoBehaviour
 
                 if (assignedCount > 0)
                 {
-                    selectedAssignButton = equipped.Count - 1 - (assignedCount - 1);
+                    selectedAssignButton = System.Array.IndexOf(assignedRaces, DogRace.none);
                 }
                 else
                 {
