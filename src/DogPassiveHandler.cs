@@ -68,9 +68,13 @@ public class DogPassiveHandler : MonoBehaviour
             yield break;
         }
 
-        // When race is missing from DogListPassive, dr may be null, and reading perk would then
-        // throw.
+        // When race is missing from DogListPassive, dr may be null, and the race is then
+        // skipped.
         DogRecord dr = DogListPassive.instance.GetDog(race);
+        if (dr == null)
+        {
+            yield break;
+        }
 
         AssetReference ar = SkillDatabase.instance.GetSkillModifier(dr.perk);
         if (ar != null)
@@ -195,8 +199,8 @@ public class DogPassiveHandler : MonoBehaviour
         }
         else
         {
-            // Revived only when HP rises above zero or state_dead is cleared.
-            if (actor.HP <= 0 && actor.state_dead)
+            // Revived only when HP rises above zero and state_dead is cleared.
+            if (actor.HP <= 0 || actor.state_dead)
             {
                 //not get out from this if applied
             }
