@@ -210,6 +210,7 @@ public class DoggoPediaSection_Enemies : DoggopediaSectionController
         }
         UtilUi.ScrollSnapTo(selectables[index], listContainer, scrollRect, scrollRectTransform);
         selectedIndex = index;
+        img_image.gameObject.SetActive(false);
         ClearEntry();
         img_worldIcon.gameObject.SetActive(false);
         if (unlocked == false)
