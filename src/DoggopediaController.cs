@@ -27,6 +27,7 @@ public class DoggopediaController : MonoBehaviour
     {
         canvas.SetActive(true);
         img_bg.color = img_bg_color;
+        container_menu.transform.localScale = Vector3.one;
         exitTimeCounter = 0;
     }
     public void Exit()

@@ -47,6 +47,7 @@ public class UIPauseMenu : MonoBehaviour
         sfxSelectedCount = -1;
         PauseCanvas.SetActive(true);
         img_bg.color = img_bg_color;
+        container_menu.transform.localScale = Vector3.one;
         exitTImeCounter = 0;
 
         if (OverworldInteraction.instance != null)
