@@ -20,6 +20,7 @@ public class DramaticSlowdown : MonoBehaviour {
     void OnEnable()
     {
         inDramaticSlowdown = true;
+        timeCounter = 0f;
     }
 
 	void Update ()
