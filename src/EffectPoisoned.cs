@@ -46,16 +46,15 @@ public class EffectPoisoned : MonoBehaviour
 	{
 		amountParticles += 1;
 
-		// The rate uses the baseline, not the counter, so it stays fixed at
-		// originalAmountParticles + 1 however the counter moves.
-		emission.rateOverTime = new ParticleSystem.MinMaxCurve(originalAmountParticles + 1);
+		// The rate is always one above the counter, so it follows the counter as it moves.
+		emission.rateOverTime = new ParticleSystem.MinMaxCurve(amountParticles + 1);
 	}
 
 	public void PoisonDown()
 	{
 		amountParticles -= 1;
 
-		emission.rateOverTime = new ParticleSystem.MinMaxCurve(originalAmountParticles + 1);
+		emission.rateOverTime = new ParticleSystem.MinMaxCurve(amountParticles + 1);
 	}
 
 	IEnumerator BurnCheck()
