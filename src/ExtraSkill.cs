@@ -168,7 +168,9 @@ public class ChannelingSkill : MonoBehaviour
 
         if (futurePercent > lastPaidPercent)
         {
-            if (scrapPerPercent.x > 0 && futurePercent - lastPaidPercent > scrapPerPercent.y)
+            float unpaidPercent = futurePercent - lastPaidPercent;
+
+            if (scrapPerPercent.x > 0 && unpaidPercent > scrapPerPercent.y)
             {
                 lastPaidPercent = futurePercent;
 
@@ -184,7 +186,7 @@ public class ChannelingSkill : MonoBehaviour
                 }
             }
 
-            if (staminaPerPercent.x > 0 && futurePercent - lastPaidPercent > staminaPerPercent.y)
+            if (staminaPerPercent.x > 0 && unpaidPercent > staminaPerPercent.y)
             {
                 lastPaidPercent = futurePercent;
 
