@@ -56,13 +56,13 @@ public class FloorCheck : MonoBehaviour
                 // after that switches the state.
                 if((actor.hitStun > 0 || actor.HP <= 0) && actor.tumbleFrames <= 0)
                 {
-                    if(booked)
-                    {
-                        checkin = true;
-                    }
-                    else if(checkedin)
+                    if(checkedin)
                     {
                         actor.SetState(Global.ActorStates.state_grounded);
+                    }
+                    else if(booked)
+                    {
+                        checkin = true;
                     }
                 }
             }
@@ -70,7 +70,7 @@ public class FloorCheck : MonoBehaviour
             {
                 // hitStun of 4 or less lets the stand-up animation start a few frames before the
                 // stun ends.
-                if(actor.HP >= 0 && actor.currentState == Global.ActorStates.state_grounded && actor.hitStun <= 4)
+                if(actor.HP > 0 && actor.currentState == Global.ActorStates.state_grounded && actor.hitStun <= 4)
                 {
                     if(actor.animationHandler != null)
                     {
@@ -81,7 +81,7 @@ public class FloorCheck : MonoBehaviour
                         actor.animation3DHandler.PlayStandup();
                     }
                 }
-                else if (actor.HP >= 0 && actor.hitStun <= 0)
+                else if (actor.HP > 0 && actor.hitStun <= 0)
                 {
                     if(actor.currentState != Global.ActorStates.state_normal)
                     {
