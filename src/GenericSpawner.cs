@@ -20,9 +20,9 @@ public class GenericSpawner : MonoBehaviour
             spawners[i].frameCounter++;
             if (spawners[i].index < spawners[i].spawningFrames.Length)
             {
-                // The post-increment means frameCounter goes up twice per step once the schedule
-                // is active, so spawningFrames values are reached in about half as many steps.
-                if (spawners[i].spawningFrames[spawners[i].index] <= spawners[i].frameCounter++)
+                // frameCounter goes up once per step, so spawningFrames values are counted in
+                // physics steps.
+                if (spawners[i].spawningFrames[spawners[i].index] <= spawners[i].frameCounter)
                 {
                     SpawnEnemy(spawners[i], spawners[i].spawnPoint);
                     spawners[i].index++;
