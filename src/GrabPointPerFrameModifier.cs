@@ -91,5 +91,6 @@ public class GrabPointPerFrameModifier : MonoBehaviour
     {
         if (characterBehaviour != null)
             characterBehaviour.grabPoint.transform.localPosition = originalPointPos;
+        frameCounter = 0;
     }
 }
