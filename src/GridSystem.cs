@@ -354,6 +354,11 @@ public class GridSystem : MonoBehaviour
                     }
                     else
                     {
+                        if (!gridSquareMatrixShowAdj[i][j])
+                        {
+                            ShowAdjacentSquare(new Vector2Int(i, j));
+                        }
+
                         gridSquaresMatrix[i][j].transform.position = new Vector3(gridSquaresMatrix[i][j].transform.position.x, transform.position.y + 0.02f, gridSquaresMatrix[i][j].transform.position.z);
                     }
                 }
