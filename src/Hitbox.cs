@@ -224,7 +224,7 @@ public class Hitbox : MonoBehaviour
                     {
                         piercing--;
 
-                        if (hitCount > piercing || piercing == 0)
+                        if (piercing <= 0)
                         {
                             gameObject.SetActive(false);
                             return;
@@ -317,7 +317,7 @@ public class Hitbox : MonoBehaviour
                 {
                     piercing--;
 
-                    if (hitCount > piercing || piercing == 0)
+                    if (piercing <= 0)
                     {
                         gameObject.SetActive(false);
                         return;
@@ -609,7 +609,7 @@ public class Hitbox : MonoBehaviour
                 {
                     piercing--;
 
-                    if (hitCount > piercing || hurtbox.shield || piercing == 0)
+                    if (piercing <= 0 || hurtbox.shield)
                     {
                         gameObject.SetActive(false);
                         return;
