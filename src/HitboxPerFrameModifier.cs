@@ -38,12 +38,17 @@ public class HitboxPerFrameModifier : MonoBehaviour
     }
 
     /// <summary>
-    /// Resets to the Awake transform; the frame counter and each change's done flag are not reset.
+    /// Resets to the Awake transform, the frame counter and each change's done flag.
     /// </summary>
     private void OnEnable()
     {
         hitbox.transform.localScale = originalHitboxScale;
         hitbox.transform.localPosition = originalHitboxPos;
+        frameCounter = 0;
+        for (int i = 0; i < hitboxChanges.Length; i++)
+        {
+            hitboxChanges[i].done = false;
+        }
     }
 
     /// <summary>
@@ -89,8 +94,9 @@ public class HitboxPerFrameModifier : MonoBehaviour
                 
                 if (!hitboxChanges[i].done)
                 {
-                    // Progress 0 to 1 over the window; equal start and end frames divide by zero.
-                    var t = (float)(frameCounter - hitboxChanges[i].frameStart) / (hitboxChanges[i].frameEnd -
+                    // Progress 0 to 1 over the window; equal start and end frames go straight to 1.
+                    var t = hitboxChanges[i].frameEnd == hitboxChanges[i].frameStart ? 1f :
+                              (float)(frameCounter - hitboxChanges[i].frameStart) / (hitboxChanges[i].frameEnd -
                               hitboxChanges[i].frameStart);
                     
                     t = Easing.Ease(t, hitboxChanges[i].ease);
