@@ -57,6 +57,7 @@ public class HordeRandomWaveSpawner : MonoBehaviour {
 	List<int> availableWaves;
 
 	bool intervalCheck = false;
+	float skippedWaveDelta = 0f;
 
 	void Start () {
 		instance = this;
@@ -91,10 +92,12 @@ public class HordeRandomWaveSpawner : MonoBehaviour {
 		if (hordeStart) {
 			hordeGlobalTimeCounter += Time.deltaTime;
 			trueGlobalTimeCounter += Time.deltaTime;
-			// CheckWaves runs only every other frame, while it adds just one Time.deltaTime each
-			// time, so wave clocks advance at roughly half of real time.
+			// CheckWaves runs only every other frame; the delta of the skipped frame is carried
+			// over so wave clocks still follow real time.
 			if (intervalCheck) {
 				CheckWaves();
+			} else {
+				skippedWaveDelta += Time.deltaTime;
 			}
 			intervalCheck = !intervalCheck;
 			CheckNextWave();
@@ -191,11 +194,13 @@ public class HordeRandomWaveSpawner : MonoBehaviour {
 	}
 
 	public void CheckWaves() {
+		float waveStep = Time.deltaTime + skippedWaveDelta;
+		skippedWaveDelta = 0f;
 		for (int i = 0; i < waves.Length; i++) {
 			// Every started wave keeps spawning on its own clock, so an early-called wave can
 			// overlap one still spawning.
 			if (!waves[i].done && waves[i].started) {
-				waves[i].waveTimeCounter += Time.deltaTime;
+				waves[i].waveTimeCounter += waveStep;
 				bool waveOver = true;
 				for (int j = 0; j < waves[i].enemiesSpawns.Length; j++) {
 					for (int k = 0; k < waves[i].enemiesSpawns[j].spawnTime.Length; k++) {
