@@ -190,7 +190,9 @@ public class HordeSpawner : MonoBehaviour {
 
 				if (waveOver) {
 					//Activate OnWaveEnd
-					this.waveOver = true;
+					if (i == currentWave) {
+						this.waveOver = true;
+					}
 					waves[i].done = true;
 					ActivateList(waves[i].objectsToActivateAtWaveEnd);
 				}

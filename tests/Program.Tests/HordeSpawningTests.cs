@@ -53,7 +53,7 @@ public class HordeSpawningTests : EngineTest
         Character(new Vector3(0f, 0.5f, 0f), hurtbox: false);
     }
 
-    void BuildLevel(bool nextWaveAvailable)
+    void BuildLevel(bool nextWaveAvailable, float lastOfFirstWave = 1f, float secondWaveGrunt = 0f)
     {
         Controllers(generalUI: false);
 
@@ -83,8 +83,8 @@ public class HordeSpawningTests : EngineTest
             h.nextWaveAvailable = nextWaveAvailable;
             h.waves = new[]
             {
-                Wave(3f, 3f, point, grunt, 0f, 1f),
-                Wave(10f, 4f, point, grunt, 0f),
+                Wave(3f, 3f, point, grunt, 0f, lastOfFirstWave),
+                Wave(10f, 4f, point, grunt, secondWaveGrunt),
             };
             h.activateOnAllEnemiesKilled = new List<GameObject> { exit };
         });
@@ -152,6 +152,30 @@ public class HordeSpawningTests : EngineTest
         Assert.Single(Grunts());
 
         // The last wave killed opens the level's exit.
+        KillAll();
+        Engine.Run(10);
+        Assert.True(exit.activeSelf);
+    }
+
+    [Fact]
+    public void AWaveCalledWhileTheFirstIsStillSpawningKeepsTheExitClosedUntilItsOwnEnemyIsKilled()
+    {
+        BuildLevel(nextWaveAvailable: true, lastOfFirstWave: 8f, secondWaveGrunt: 3f);
+        Pad.Tap("Start Wave");
+        Engine.Run(60 * 7);
+        Assert.True(nextWaveButton.activeSelf);
+
+        Pad.Tap("Start Wave");
+        Engine.Run(60 + 30);
+        Assert.Equal("2 / 2", txtWave.text);
+        Assert.Equal(2, Grunts().Count);
+        KillAll();
+        Engine.Run(10);
+        Assert.Empty(Grunts());
+        Assert.False(exit.activeSelf);
+
+        Engine.Run(60 * 2);
+        Assert.Single(Grunts());
         KillAll();
         Engine.Run(10);
         Assert.True(exit.activeSelf);
