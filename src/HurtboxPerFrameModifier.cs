@@ -23,6 +23,11 @@ public class HurtboxPerFrameModifier : MonoBehaviour
         characterBehaviour = GetComponentInParent<ActorCharacterBehaviour>();
         originalHurtboxScale = actor.hurtbox.transform.localScale;
         currentHurtboxScale = originalHurtboxScale;
+        frameCounter = 0;
+        for (int i = 0; i < hurtboxChanges.Length; i++)
+        {
+            hurtboxChanges[i].done = false;
+        }
 
         // Offsets are negated in place for left facing; enabling again while facing left flips
         // them back.
@@ -96,8 +101,8 @@ public class HurtboxPerFrameModifier : MonoBehaviour
 
                 if (!hurtboxChanges[i].done)
                 {
-                    var t = (float)(frameCounter - hurtboxChanges[i].frameStart) / (hurtboxChanges[i].frameEnd -
-                                                                             hurtboxChanges[i].frameStart);
+                    var span = hurtboxChanges[i].frameEnd - hurtboxChanges[i].frameStart;
+                    var t = span != 0 ? (float)(frameCounter - hurtboxChanges[i].frameStart) / span : 1f;
 
 
                     t = Easing.Ease(t, hurtboxChanges[i].ease);
