@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Adds the path's height to the current position every frame instead of setting it, so the offsets
-/// accumulate over a cycle.
+/// Sets the height every frame to the starting position plus the path's height, so the object
+/// bobs around its origin over a cycle.
 /// </summary>
 public class Jumper : MonoBehaviour
 {
@@ -20,6 +20,7 @@ public class Jumper : MonoBehaviour
     // Use this for initialization
     void Start () {
 		
+        oriPos = transform.position;
         upDownEffect();
 	}
 	
@@ -41,7 +42,7 @@ public class Jumper : MonoBehaviour
         // e.g. frequency 0.5 with 0.25 s elapsed gives t = 0.5.
         float currentT = internalTimer / frequency;
             Vector3 originMov = upDownBezier.GetPointAtTime(currentT);
-            transform.position = new Vector3(transform.position.x, transform.position.y + originMov.y, transform.position.z); 
+            transform.position = new Vector3(transform.position.x, oriPos.y + originMov.y, transform.position.z); 
         
     }
 
