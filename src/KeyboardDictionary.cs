@@ -47,14 +47,15 @@ public class KeyboardGraphics : MonoBehaviour {
     private List<RectTransform> list;
 
     void Start() {
-        // Only the first instance persists. A duplicate destroys itself, but Destroy is deferred,
-        // so it still runs the lines below.
+        // Only the first instance persists. A duplicate destroys itself and returns before the
+        // lines below.
         if (instance == null) {
             instance = this;
             DontDestroyOnLoad(gameObject);
         }
         else {
             Destroy(gameObject);
+            return;
         }
         BuildDictionary();
         PopulateButtonGraphicDatabase();

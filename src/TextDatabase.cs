@@ -99,8 +99,7 @@ public class TextDatabase : MonoBehaviour {
 
 
     /// <summary>
-    /// A duplicate returns before building, unlike KeyboardGraphics, which still builds in that
-    /// case.
+    /// A duplicate returns before building, as KeyboardGraphics does.
     /// </summary>
     private void Awake() {
         if (instance == null) {
