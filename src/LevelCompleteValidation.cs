@@ -32,7 +32,7 @@ public class LevelCompleteValidation : MonoBehaviour
                 LevelNotCleared();
             }
         }
-        else if (GeneralGameController.instance.completedDebug)
+        else if (GeneralGameController.instance != null && GeneralGameController.instance.completedDebug)
         {
             LevelCleared();
         }
