@@ -33,7 +33,7 @@ public class LevelFirstVisitValidation : MonoBehaviour
                 LevelCleared();
             }
         }
-        else if (GeneralGameController.instance.completedDebug)
+        else if (GeneralGameController.instance != null && GeneralGameController.instance.completedDebug)
         {
             LevelCleared();
         }
