@@ -25,8 +25,8 @@ public class LoadFromFile : MonoBehaviour
 
         sprites = bundle.LoadAllAssets<Sprite>();
 
-         // Unload(true) also unloads the loaded assets, so the sprites just stored can no longer
+         // Unload(false) keeps the loaded assets, so the sprites just stored can still
          // be used.
-         bundle.Unload(true);
+         bundle.Unload(false);
     }
 }
