@@ -27,9 +27,9 @@ public class LootDropHpThreshold : MonoBehaviour
     {
         /*
         if we have reached next HP drop
-        AND we don't have less than zero HP yet
+        AND that drop is not below zero HP
         */
-        if (actor.HP <= nextHpThreshold && actor.HP >= 0)
+        if (actor.HP <= nextHpThreshold && nextHpThreshold >= 0)
         {
             //set threshold again and drop loot
             nextHpThreshold = nextHpThreshold - HpDifferencePerDrop;
