@@ -67,9 +67,9 @@ public class ModalWindow : MonoBehaviour
         {
             if (ButtonGraphicDatabase.instance.currentControllerUsed == ControllerType.Joystick)
             {
-                // The image is shown only if it has a sprite, so a prefab-only modal keeps an
-                // empty image hidden.
-                if(img_modal.sprite != null)
+                // The image is shown only if it has a sprite or a spawned prefab under it, so an
+                // empty image stays hidden.
+                if(img_modal.sprite != null || img_modal.transform.childCount > 0)
                 {
                     img_modal.gameObject.SetActive(true);
                 }
@@ -144,6 +144,7 @@ public class ModalWindow : MonoBehaviour
         go.transform.SetParent(img_modal.transform);
         go.transform.localScale = Vector3.one;
         go.GetComponent<RectTransform>().anchoredPosition = Vector3.zero;
+        img_modal.gameObject.SetActive(true);
         if (string.IsNullOrWhiteSpace(modalMsg.text))
         {
             modalMsg.gameObject.SetActive(false);
