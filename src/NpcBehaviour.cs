@@ -185,8 +185,8 @@ public class NpcBehaviour : MonoBehaviour
                     this.GetComponent<BoxCollider>().enabled = false;
                     this.enabled = false;
                 }
+                interactCooldownCount = interactCooldown;
             }
-            interactCooldown = interactCooldownCount;
         }
     }
 

@@ -137,11 +137,9 @@ public class ReviveInteraction : MonoBehaviour
                         this.GetComponent<BoxCollider>().enabled = false;
                         this.enabled = false;
                     }
+                    interactCooldownCount = interactCooldown;
                 }
             }
-            // This is a mirror of the internal counter for display or inspection only. Writing to
-            // it has no effect.
-            interactCooldown = interactCooldownCount;
         }
     }
     public void Interact()
