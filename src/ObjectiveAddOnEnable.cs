@@ -22,8 +22,8 @@ public class ObjectiveAddOnEnable : MonoBehaviour
     public bool destroyThisOnAdd;
     private void OnEnable()
     {
-        // Adding the same objective again, for example by re-enabling this object, throws in
-        // ObjectiveUI because its id is already queued.
+        // Adding the same objective again, for example by re-enabling this object, is ignored by
+        // ObjectiveUI while its id is still queued or listed.
         ObjectiveSystem.instance.AddObjective(objective);
         if (destroyThisOnAdd)
         {

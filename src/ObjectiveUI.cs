@@ -93,6 +93,10 @@ public class ObjectiveUI : MonoBehaviour
 
     public void AddObjective(Objective objective)
     {
+        if (queue.ContainsKey(objective.id) || objectives.ContainsKey(objective.id))
+        {
+            return;
+        }
         ObjectiveModal m = Instantiate(objectiveModal);
 
 

@@ -83,6 +83,38 @@ public class ObjectivesTests : EngineTest
     }
 
     [Fact]
+    public void ReEnablingAnObjectivesTriggerKeepsOneObjectiveAndCompletingItStillOpensTheWay()
+    {
+        Scenes.Make<ObjectiveSystem>("ObjectiveSystem", o => o.signatureAttacks = new List<string>());
+        ObjectiveUI ui = MakeObjectiveUI();
+        GameObject gate = new GameObject("OpenGate");
+        gate.SetActive(false);
+        ObjectiveAddOnEnable trigger = Scenes.Make<ObjectiveAddOnEnable>("AddObjective", a => a.objective = new Objective
+        {
+            id = "gate",
+            description = "Break the barrier",
+            objectsToActivateOnFinish = new[] { gate },
+            objectsToDeactivateOnFinish = new GameObject[0],
+        });
+        Engine.Step();
+
+        // Once while it pops up and once when it is in the list.
+        trigger.gameObject.SetActive(false);
+        trigger.gameObject.SetActive(true);
+        Engine.Run(220);
+        trigger.gameObject.SetActive(false);
+        trigger.gameObject.SetActive(true);
+        Engine.Run(220);
+        Assert.Equal(1, ui.container.transform.childCount);
+
+        ObjectiveSystem.instance.CompleteObjective("gate");
+        Assert.True(gate.activeSelf);
+        Engine.Run(140);
+        Assert.Equal(0, ui.container.transform.childCount);
+        Assert.Single(ui.modalContainer.GetComponentsInChildren<ObjectiveModal>());
+    }
+
+    [Fact]
     public void AnObjectiveCompletedBeforeItReachesTheListIsTickedWhenItArrives()
     {
         Scenes.Make<ObjectiveSystem>("ObjectiveSystem", o => o.signatureAttacks = new List<string>());
