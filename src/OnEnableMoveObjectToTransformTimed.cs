@@ -20,6 +20,8 @@ public class OnEnableMoveObjectToTransformTimed : MonoBehaviour
         // The start point is captured on each enable. The lerp reads the target's position every
         // frame, so it follows a moving target.
         originalPos = gameObjectToMove.transform.position;
+        timeCounter = 0f;
+        delayTimeCounter = 0f;
     }
 
     private void Update()
@@ -27,6 +29,7 @@ public class OnEnableMoveObjectToTransformTimed : MonoBehaviour
         if (delay > 0 && delayTimeCounter < delay)
         {
             delayTimeCounter += Time.deltaTime;
+            return;
         }
 
         timeCounter += Time.deltaTime;
