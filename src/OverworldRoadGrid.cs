@@ -94,9 +94,8 @@ public class OverworldRoadGrid : MonoBehaviour {
 
     public OverworldRoadSegment GetRoadSegment(int index)
     {
-        // Index 0 is treated as invalid here, so the first segment can never be looked up by
-        // index.
-        if (index > 0 && index < allSegments.Count)
+        // Indices outside allSegments return null.
+        if (index >= 0 && index < allSegments.Count)
         {
             return allSegments[index];
         }
