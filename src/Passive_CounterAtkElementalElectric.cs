@@ -210,7 +210,7 @@ public class Passive_CounterAtkElementalElectric : MonoBehaviour, IDogPassive
             originalOrientation = false;
         }
 
-        if (electricKick != null)
+        if (electricKick != null && !HasElectricKick(attack))
         {
             AnimationOverwrite attackAnimationOverwrite = attack.GetComponent<AnimationOverwrite>();
             EffectFrames electricKickFramesPair = new EffectFrames();
@@ -224,10 +224,22 @@ public class Passive_CounterAtkElementalElectric : MonoBehaviour, IDogPassive
                 newEffectFramesPairs[i] = attackAnimationOverwrite.animation.effects[i];
             }
             newEffectFramesPairs[newEffectFramesPairs.Length-1] = electricKickFramesPair;
-            // Written onto the animation itself, so each counter adds another kick effect on top
-            // of the ones already added.
+            // Written onto the animation itself, so later counters find the kick effect already
+            // present and add no other.
             attackAnimationOverwrite.animation.effects = newEffectFramesPairs;
         }
+    }
+
+    private bool HasElectricKick(Attack attack)
+    {
+        foreach (EffectFrames pair in attack.GetComponent<AnimationOverwrite>().animation.effects)
+        {
+            if (pair.effect == electricKick)
+            {
+                return true;
+            }
+        }
+        return false;
     }
 
     public void ModifySkill_4Stance(Counter counter)
