@@ -150,8 +150,8 @@ public class Passive_InukenElementalIce : MonoBehaviour, IDogPassive
 
             if (iceWallTracker != null)
             {
-                // A timeToLive of -1 means walls never expire here; finish then stays true and the
-                // lists are cleared while the walls live on.
+                // A timeToLive of -1 means walls never expire here; the lists are then kept while
+                // any wall lives, so a new cast can still kill them.
                 if (timeToLive != -1)
                 {
                     for (int i = 0; i < iceWallTracker.Count; i++)
@@ -172,6 +172,16 @@ public class Passive_InukenElementalIce : MonoBehaviour, IDogPassive
                             {
                                 finish = false;
                             }
+                        }
+                    }
+                }
+                else
+                {
+                    for (int i = 0; i < iceWallTracker.Count; i++)
+                    {
+                        if (iceWallTracker[i] != null)
+                        {
+                            finish = false;
                         }
                     }
                 }
