@@ -113,7 +113,7 @@ public class Passive_SpSpecialUseAll : MonoBehaviour, IDogPassive
         if (actor.bloodMagic)
         {
             barsConsumed = (int)(actor.HP / 10);
-            actor.HP = actor.HP % 11;
+            actor.HP = actor.HP % 10;
         }
         else
         {
@@ -133,7 +133,7 @@ public class Passive_SpSpecialUseAll : MonoBehaviour, IDogPassive
         if (actor.bloodMagic)
         {
             barsConsumed = (int)(actor.HP / 10);
-            actor.HP = actor.HP % 11;
+            actor.HP = actor.HP % 10;
         }
         else
         {
@@ -150,7 +150,7 @@ public class Passive_SpSpecialUseAll : MonoBehaviour, IDogPassive
         if (actor.bloodMagic)
         {
             barsConsumed = (int)(actor.HP / 10);
-            actor.HP = actor.HP % 11;
+            actor.HP = actor.HP % 10;
         }
         else
         {
@@ -179,7 +179,7 @@ public class Passive_SpSpecialUseAll : MonoBehaviour, IDogPassive
         if (actor.bloodMagic)
         {
             barsConsumed = (int)(actor.HP / 10);
-            actor.HP = actor.HP % 11;
+            actor.HP = actor.HP % 10;
         }
         else
         {
