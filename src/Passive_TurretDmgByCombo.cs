@@ -48,7 +48,7 @@ public class Passive_TurretDmgByCombo : MonoBehaviour, IDogPassive {
             // restarts from zero.
             if(comboHandler.comboCounter == 0) {
                 ConstructionGrid.instance.UpdateModifierInAll(-additinalDamageByComboOnRow * prevComboCheck);
-                ConstructionGrid.instance.UpdateModifierInAll(prevComboCheck);
+                ConstructionGrid.instance.UpdateModifierInAll(-prevComboCheck);
                 prevComboCheck = 0;
                 active = false;
             }
