@@ -152,6 +152,14 @@ public class Passive_TurretHealConstantBeam : MonoBehaviour, IDogPassive
                         linkedHealing[linkedTowers[i]].SetActive(false);
                         repairEffects.Add(linkedHealing[linkedTowers[i]]);
 
+                        LineRendererLightningOnPoints outBeam;
+                        if (linkedBeams.TryGetValue(linkedTowers[i], out outBeam))
+                        {
+                            outBeam.gameObject.SetActive(false);
+                            healBeams.Add(outBeam);
+                            linkedBeams.Remove(linkedTowers[i]);
+                        }
+
                         linkedHealing.Remove(linkedTowers[i]);
 
                         linkedTowers.RemoveAt(i);
@@ -162,6 +170,14 @@ public class Passive_TurretHealConstantBeam : MonoBehaviour, IDogPassive
                 {
                     linkedHealing[linkedTowers[i]].SetActive(false);
                     repairEffects.Add(linkedHealing[linkedTowers[i]]);
+
+                    LineRendererLightningOnPoints deadBeam;
+                    if (linkedBeams.TryGetValue(linkedTowers[i], out deadBeam))
+                    {
+                        deadBeam.gameObject.SetActive(false);
+                        healBeams.Add(deadBeam);
+                        linkedBeams.Remove(linkedTowers[i]);
+                    }
 
                     linkedHealing.Remove(linkedTowers[i]);
 
@@ -293,6 +309,8 @@ public class Passive_TurretHealConstantBeam : MonoBehaviour, IDogPassive
                         beam.endTransform = tower.transform;
 
                         beam.CalculatePoints();
+                        beam.gameObject.SetActive(true);
+                        beam.lineRenderer.gameObject.SetActive(true);
 
                         linkedBeams.Add(tower, beam);
                     }
@@ -504,6 +522,14 @@ public class Passive_TurretHealConstantBeam : MonoBehaviour, IDogPassive
                 {
                     linkedHealing[linkedTowers[i]].SetActive(false);
                     repairEffects.Add(linkedHealing[linkedTowers[i]]);
+
+                    LineRendererLightningOnPoints clearBeam;
+                    if (linkedBeams.TryGetValue(linkedTowers[i], out clearBeam))
+                    {
+                        clearBeam.gameObject.SetActive(false);
+                        healBeams.Add(clearBeam);
+                        linkedBeams.Remove(linkedTowers[i]);
+                    }
 
                     linkedHealing.Remove(linkedTowers[i]);
 

@@ -82,6 +82,55 @@ public class DogSkillsTests : EngineTest
     }
 
     [Fact]
+    public void WalkingAwayFromALinkedTowerAndBackDrawsItsHealBeamAgain()
+    {
+        prefabs = Inactive("Prefabs").transform;
+        Passive_TurretHealConstantBeam heal = Prefab<Passive_TurretHealConstantBeam>("TurretHeal");
+        heal.healMultiplier = 1f;
+        heal.healTurretEffect = Prefab<Transform>("Repair").gameObject;
+        heal.healBeam = Prefab<LineRendererLightningOnPoints>("Beam");
+        heal.healBeam.lineRenderer = Child<LineRenderer>(heal.healBeam.gameObject, "Line");
+        GridSquare square = Prefab<GridSquare>("GridSquare");
+        square.squareFill = Child<SpriteRenderer>(square.gameObject, "Fill");
+        square.squareRim = Child<SpriteRenderer>(square.gameObject, "Rim");
+        GridSystem grid = Scenes.Make<GridSystem>("GridSystem", g =>
+        {
+            g.gridSize = new Vector2(6f, 3f);
+            g.squareSize = new Vector2(2f, 2f);
+            g.gridSquarePrefab = square;
+            g.gridVerticalLinesPrefab = Prefab<Transform>("GridLine").gameObject;
+            g.laneLinesContainer = new GameObject("LaneLines");
+            g.gridLinesContainer = new GameObject("GridLines");
+        });
+        Scenes.Make<ConstructionGrid>("ConstructionGrid");
+        Scenes.Make<TrackerTowerBehaviour>("TrackerTowerBehaviour");
+        GameObject tower = Inactive("Tower");
+        tower.transform.position = grid.TrueCoords(new Vector2(1f, 1f));
+        tower.AddComponent<Actor>().faction = Global.Factions.Alpha;
+        tower.AddComponent<ActorTowerBehaviour>().prePlaced = true;
+        tower.SetActive(true);
+
+        Actor actor = BuildLevel(DogRace.GoldenRetriever, DogRace.none,
+            new List<SkillRecord> { Skill(Perk.TurretHealAtHp5, heal.gameObject, heal.gameObject) },
+            new List<DogRecord> { Dog(DogRace.GoldenRetriever, Perk.TurretHealAtHp5) },
+            new List<DogRecord>());
+        Engine.Run(10);
+        LineRendererLightningOnPoints beam = Assert.Single(Object.FindObjectsOfType<LineRendererLightningOnPoints>());
+        Assert.Same(tower.transform, beam.endTransform);
+
+        // The character walks four squares away, out of the dog's reach, and comes back.
+        actor.transform.position = new Vector3(9f, 0.5f, 1f);
+        Engine.Run(10);
+        actor.transform.position = new Vector3(1f, 0.5f, 1f);
+        Engine.Run(10);
+
+        Assert.False(output.ToString().Contains("Exception"), output.ToString());
+        beam = Assert.Single(Object.FindObjectsOfType<LineRendererLightningOnPoints>());
+        Assert.Same(tower.transform, beam.endTransform);
+        Assert.True(beam.lineRenderer.gameObject.activeInHierarchy);
+    }
+
+    [Fact]
     public void BothStickClicksWithAFullMeterFireTheSuperDogsSkillUntilItsTimeIsOver()
     {
         prefabs = Inactive("Prefabs").transform;
