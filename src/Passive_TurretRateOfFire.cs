@@ -66,6 +66,7 @@ public class Passive_TurretRateOfFire : MonoBehaviour, IDogPassive
 
     public void EnterRow()
     {
+        active = true;
         int row = (int)actor.gridCoords.y;
 
         // Row 0 has no lower neighbour, and the upper check keeps row + 1 below gridSize.y.
@@ -90,6 +91,7 @@ public class Passive_TurretRateOfFire : MonoBehaviour, IDogPassive
     /// </summary>
     public void ExitRow()
     {
+        active = false;
         int row = (int)actor.gridCoords.y;
 
         if (row > 0)
@@ -168,11 +170,15 @@ public class Passive_TurretRateOfFire : MonoBehaviour, IDogPassive
 
 
     /// <summary>
-    /// Has no active guard. It always subtracts the buffs, so calling it after ExitRow removes them
-    /// a second time.
+    /// Subtracts the buffs only while active, so calling it after ExitRow does nothing.
     /// </summary>
     public void ClearPassive()
     {
+        if (!active)
+        {
+            return;
+        }
+        active = false;
         int row = (int)actor.gridCoords.y;
 
         if (row > 0)
