@@ -143,6 +143,7 @@ public class RangedAttack : MonoBehaviour {
 		int frameAmount = (int)startUp.y - (int)startUp.x;
 		actor.startupLag = frameAmount;
 		attacking = true;
+		inRecovery = false;
 	}
 	
 	private void Activate(Vector2 active) {
