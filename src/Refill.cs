@@ -6,8 +6,8 @@ public class Refill : MonoBehaviour {
 	public bool refillSp;
 
     private void OnEnable() {
-		// The large amounts restore the actor every time this object is enabled.
-		actorToRefill.AddHP(1e6f);
-		actorToRefill.AddStamina(1e6f);
+		// The large amounts restore the chosen stats of the actor every time this object is enabled.
+		if (refillHp) actorToRefill.AddHP(1e6f);
+		if (refillSp) actorToRefill.AddStamina(1e6f);
 	}
 }
