@@ -83,7 +83,7 @@ public class ReviveInteraction : MonoBehaviour
                     {
                         // This check is strict, so holding exactly initialScrapCost is not enough.
                         // With a cost of 10, 11 scrap is needed.
-                        if(GameController.instance.GetScrap() > initialScrapCost)
+                        if(GameController.instance.GetScrap() > initialScrapCost && (initialStaminaCost <= 0 || interactingPlayer.actor.STA > initialStaminaCost))
                         {
                             GameController.instance.UseScrap(initialScrapCost);
                         }
@@ -111,8 +111,8 @@ public class ReviveInteraction : MonoBehaviour
                     }
 
 
-                    // Reached only after every cost has been paid. Scrap is spent before stamina
-                    // is checked, so a failed stamina check has already used up scrap.
+                    // Reached only after every cost has been paid. Stamina is checked before scrap
+                    // is spent, so a failed stamina check leaves scrap untouched.
                     interact = false;
                     for (int i = 0; i < stuffToDeactivate.Length; i++)
                     {

@@ -144,4 +144,38 @@ public class MultiplayerTests : EngineTest
         Assert.Equal(150f, alpha.actor.HP);
         Assert.Equal(300f, enemy.MaxHP);
     }
+
+    [Fact]
+    public void ReviverWithTooLittleStaminaKeepsTheirScrapAndWithEnoughPaysItOnce()
+    {
+        Scenes.Make<MultiplayerHandler>("MultiplayerHandler").SetCoopPlayerMode();
+        var (alpha, tjuan, _) = BuildLevel();
+        tjuan.actor.TakeDamage(tjuan.actor.MaxHP, 0, 0f, 0f, 0f, 0f, null, Global.DamageType.neutral, new AttackProperties());
+        GameController.instance.AddScrap(30);
+        alpha.actor.STA = 10f;
+        Scenes.Make<ReviveInteraction>("ReviveZone", r =>
+        {
+            r.transform.position = tjuan.transform.position;
+            BoxCollider zone = r.gameObject.AddComponent<BoxCollider>();
+            zone.isTrigger = true;
+            zone.size = new Vector3(7f, 2f, 2f);
+            r.initialScrapCost = 10;
+            r.initialStaminaCost = 40;
+            r.reviveSkill = Inactive("Skill_Revive").AddComponent<Skill_Revive>();
+            r.stuffToActivate = r.stuffToDeactivate = new GameObject[0];
+            r.stuffToActivateWhileInteracting = r.stuffToDeactivateWhileInteracting = new GameObject[0];
+        }, tjuan.transform);
+        Engine.Run(40);
+
+        Pad.Tap("UISubmit");
+        Engine.Run(5);
+        Assert.Equal(30, GameController.instance.GetScrap());
+        Assert.Null(alpha.GetComponentInChildren<Skill_Revive>(true));
+
+        alpha.actor.STA = 100f;
+        Pad.Tap("UISubmit");
+        Engine.Run(5);
+        Assert.Equal(20, GameController.instance.GetScrap());
+        Assert.NotNull(alpha.GetComponentInChildren<Skill_Revive>(true));
+    }
 }
