@@ -63,7 +63,7 @@ public class SceneFadeInOut : MonoBehaviour
 
         if (fadeInSequence != null)
         {
-            fadeOutSequence.gameObject.SetActive(true);
+            fadeInSequence.gameObject.SetActive(true);
             fadeInSequence.enabled = true;
         }
         // Unity's implicit bool check, which is false for both null and destroyed objects.
