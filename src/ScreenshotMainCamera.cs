@@ -69,6 +69,8 @@ public class ScreenshotMainCamera : MonoBehaviour
         // Cleared to null rather than to any previous target, so the camera renders to the screen
         // afterwards.
         camera.targetTexture = null;
+        targetRT.Release();
+        Destroy(targetRT);
         return image;
     }
 }

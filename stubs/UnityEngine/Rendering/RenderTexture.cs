@@ -10,5 +10,7 @@ namespace UnityEngine
             textureWidth = width;
             textureHeight = height;
         }
+
+        public void Release() { }
     }
 }
