@@ -75,9 +75,9 @@ public class Skill_Drone : MonoBehaviour
             if (facingLeft)
             {
                 // Lerp goes from the left end at t 0 to the right end at t 1. As the counter falls
-                // from timeToTurn toward 0, the turret ends on the left. The distance covered is
-                // only proportional when timeToTurn is 1.
-                turret.gameObject.transform.localPosition = Vector3.Lerp(finalLeftFacingPos, finalRightFacingPos, facingTransitionTime);
+                // from timeToTurn toward 0, the turret ends on the left. The counter is divided by
+                // timeToTurn so the factor stays between 0 and 1.
+                turret.gameObject.transform.localPosition = Vector3.Lerp(finalLeftFacingPos, finalRightFacingPos, facingTransitionTime / timeToTurn);
 
                 if (facingTransitionTime <= 0)
                 {
@@ -86,7 +86,7 @@ public class Skill_Drone : MonoBehaviour
             }
             if (facingRight)
             {
-                turret.gameObject.transform.localPosition = Vector3.Lerp(finalRightFacingPos, finalLeftFacingPos, facingTransitionTime);
+                turret.gameObject.transform.localPosition = Vector3.Lerp(finalRightFacingPos, finalLeftFacingPos, facingTransitionTime / timeToTurn);
 
                 if (facingTransitionTime <= 0)
                 {
