@@ -65,7 +65,8 @@ public class Super_AllRounded : MonoBehaviour, IDogSuper
         characterBehaviour.additionalBasicAttackSpeedMultiplier += extraBasicAttackSpeed;
         characterBehaviour.additinalMovementSpeedMultiplier += extraMovementSpeed;
 
-        effectDuringSuper.GetComponent<SpriteRenderer>().enabled = true;
+        if (effectDuringSuper != null)
+            effectDuringSuper.GetComponent<SpriteRenderer>().enabled = true;
 
         actor.resistance_electric += additionalResistances;
         actor.resistance_fire += additionalResistances;
@@ -134,8 +135,8 @@ public class Super_AllRounded : MonoBehaviour, IDogSuper
     }
 
     /// <summary>
-    /// Keeps calling Deactivate on every frame after duration has passed. Each call subtracts the
-    /// bonuses again.
+    /// Calls Deactivate once duration has passed. DogPassiveHandler calls this only while
+    /// IsActive() is true, so the bonuses are subtracted a single time.
     /// </summary>
     public void PostConstantPassive(float deltaTime)
     {
@@ -160,7 +161,8 @@ public class Super_AllRounded : MonoBehaviour, IDogSuper
             {
                 if (deactivateFrames == Global.deathFrameEffect[i])
                 {
-                    effectDuringSuper.GetComponent<SpriteRenderer>().enabled = !activeEffect;
+                    if (effectDuringSuper != null)
+                        effectDuringSuper.GetComponent<SpriteRenderer>().enabled = !activeEffect;
                     activeEffect = !activeEffect;
 
                     break;
