@@ -57,9 +57,9 @@ public class Super_Berserker : MonoBehaviour, IDogSuper
         deactivateFrames = 90;
 
         // Reenables the sprite in case the previous super ended on a hidden blink frame.
-        effectDuringSuper.GetComponent<SpriteRenderer>().enabled = true;
         if(effectDuringSuper != null)
         {
+            effectDuringSuper.GetComponent<SpriteRenderer>().enabled = true;
             effectDuringSuper.SetActive(true);
         }
     }
@@ -104,7 +104,7 @@ public class Super_Berserker : MonoBehaviour, IDogSuper
     }
 
     /// <summary>
-    /// Deactivate is called on every tick once timeCounter passes duration, not just once.
+    /// Deactivate is called once: DogPassiveHandler calls this only while IsActive() is true.
     /// </summary>
     public void PostConstantPassive(float deltaTime)
     {
@@ -128,7 +128,8 @@ public class Super_Berserker : MonoBehaviour, IDogSuper
             {
                 if (deactivateFrames == Global.deathFrameEffect[i])
                 {
-                    effectDuringSuper.GetComponent<SpriteRenderer>().enabled = !activeEffect;
+                    if (effectDuringSuper != null)
+                        effectDuringSuper.GetComponent<SpriteRenderer>().enabled = !activeEffect;
                     activeEffect = !activeEffect;
                     return;
                 }

@@ -63,9 +63,9 @@ public class Super_Healer : MonoBehaviour, IDogSuper
         hb.transform.position = transform.position;
         hb.gameObject.SetActive(true);
 
-        effectDuringSuper.GetComponent<SpriteRenderer>().enabled = true;
         if (effectDuringSuper != null)
         {
+            effectDuringSuper.GetComponent<SpriteRenderer>().enabled = true;
             effectDuringSuper.SetActive(true);
         }
 
@@ -151,7 +151,8 @@ public class Super_Healer : MonoBehaviour, IDogSuper
             {
                 if (deactivateFrames == Global.deathFrameEffect[i])
                 {
-                    effectDuringSuper.GetComponent<SpriteRenderer>().enabled = !activeEffect;
+                    if (effectDuringSuper != null)
+                        effectDuringSuper.GetComponent<SpriteRenderer>().enabled = !activeEffect;
                     activeEffect = !activeEffect;
                     return;
                 }
