@@ -64,7 +64,7 @@ public class SwipeScript : MonoBehaviour {
                         if (isSwipe && touchMovedDist > minSwipeDist)
                         {
                             checkSwipe(touch, touchMovedDist);
-                            isSwipe = false;
+                            isSwipe = !(swipeLeft || swipeRight || swipeUp || swipeDown);
                         }
                        
                         break;
