@@ -857,6 +857,7 @@ public class TKilla_Controller : MonoBehaviour
             if (shotsPerChangeCounter >= minShotsPerChange)
             {
                 TransformAllToIdle();
+                shotsPerChangeCounter = 0;
             }
         }
 
@@ -943,6 +944,7 @@ public class TKilla_Controller : MonoBehaviour
             if (shotsPerChangeCounter >= minShotsPerChange)
             {
                 TransformAllToIdle();
+                shotsPerChangeCounter = 0;
             }
         }
 
@@ -976,6 +978,7 @@ public class TKilla_Controller : MonoBehaviour
         // fires on a later call.
         if (!TransformAllToIdle())
         {
+            shotsPerChangeCounter = 0;
             return;
         }
 
