@@ -85,7 +85,7 @@ public class TerrainStateManager : MonoBehaviour
                 currentState = state_electric;
                 break;
             case TerrainStates.water:
-                currentState = state_normal;
+                currentState = state_water;
                 break;
             case TerrainStates.ice:
                 currentState = state_ice;
