@@ -47,9 +47,9 @@ public class TerrainState_Dark : ITerrainState
         TerrainSystem.instance.RemoveEffect(stateManager.gridCoords);
         TerrainSystem.instance.ApplyPostEffect(TerrainStates.dark, stateManager.gridCoords);
         stateManager.terrainHitbox.gameObject.SetActive(false);
-        // flatDmg is cleared on the hitbox properties so it does not carry into the next state
-        // that uses them.
-        stateManager.terrainHitbox.attackProperties.flatDmg = 0;
+        // The hitbox lets go of the attacker's properties so their flatDmg does not carry into
+        // the next state.
+        stateManager.terrainHitbox.attackProperties = null;
 
         stateManager.currentState = stateManager.state_normal;
         stateManager.currentState.ResetState();
