@@ -32,11 +32,13 @@ public class TerrainState_Ice : ITerrainState
     public void ToBurningState()
     {
         stateManager.currentState = stateManager.state_burning;
+        stateManager.currentState.ResetState();
     }
 
     public void ToElectricState()
     {
         stateManager.currentState = stateManager.state_electric;
+        stateManager.currentState.ResetState();
     }
 
     public void ToIceState()
@@ -47,11 +49,13 @@ public class TerrainState_Ice : ITerrainState
     public void ToPoisonState()
     {
         stateManager.currentState = stateManager.state_poison;
+        stateManager.currentState.ResetState();
     }
 
     public void ToWaterState()
     {
         stateManager.currentState = stateManager.state_water;
+        stateManager.currentState.ResetState();
     }
     /// <summary>
     /// The only ice exit that removes the placed effect before leaving.
