@@ -152,6 +152,7 @@ public class TerrainState_Burning : ITerrainState
             case Global.DamageType.dark:
                 stateManager.terrainHitbox.faction = factionSource;
                 SetHitbox(Global.DamageType.dark, attackProperties);
+                attackProperties.CopyProperties(out stateManager.terrainHitbox.attackProperties);
                 ToDarkState();
                 break;
             case Global.DamageType.siege:

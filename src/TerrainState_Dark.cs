@@ -107,6 +107,7 @@ public class TerrainState_Dark : ITerrainState
                 // timer.
                 stateManager.terrainHitbox.faction = factionSource;
                 SetHitbox(Global.DamageType.dark, attackProperties);
+                attackProperties.CopyProperties(out stateManager.terrainHitbox.attackProperties);
                 ToDarkState();
                 break;
             case Global.DamageType.siege:

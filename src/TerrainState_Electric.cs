@@ -118,6 +118,7 @@ public class TerrainState_Electric : ITerrainState
             case Global.DamageType.electric:
                 stateManager.terrainHitbox.faction = factionSource;
                 SetHitbox(damageType, attackProperties);
+                attackProperties.CopyProperties(out stateManager.terrainHitbox.attackProperties);
                 ToElectricState();
                 break;
             case Global.DamageType.water:
@@ -141,11 +142,13 @@ public class TerrainState_Electric : ITerrainState
                 // Poison does not take over an electric tile. It re-arms the shock with electric
                 // damage type and the poison attack's properties.
                 SetHitbox(Global.DamageType.electric, attackProperties);
+                attackProperties.CopyProperties(out stateManager.terrainHitbox.attackProperties);
                 ToElectricState();
                 break;
             case Global.DamageType.dark:
                 stateManager.terrainHitbox.faction = factionSource;
                 SetHitbox(damageType, attackProperties);
+                attackProperties.CopyProperties(out stateManager.terrainHitbox.attackProperties);
                 ToDarkState();
                 break;
         }

@@ -137,6 +137,7 @@ public class TerrainState_Poison : ITerrainState
             case Global.DamageType.dark:
                 stateManager.terrainHitbox.faction = factionSource;
                 SetHitbox(damageType, attackProperties);
+                attackProperties.CopyProperties(out stateManager.terrainHitbox.attackProperties);
                 ToDarkState();
                 break;
         }

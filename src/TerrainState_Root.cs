@@ -207,6 +207,7 @@ public class TerrainState_Root : ITerrainState
             case Global.DamageType.dark:
                 stateManager.terrainHitbox.faction = factionSource;
                 SetHitbox(damageType, attackProperties);
+                attackProperties.CopyProperties(out stateManager.terrainHitbox.attackProperties);
                 ToDarkState();
                 break;
         }

@@ -111,10 +111,10 @@ public class TerrainState_Water : ITerrainState
             case Global.DamageType.electric:
                 stateManager.terrainHitbox.faction = factionSource;
                 stateManager.terrainHitbox.damageType = damageType;
-                // SetHitbox, called right after, overwrites the copied properties with the shared
-                // instance, so the copy made here does not survive.
+                // SetHitbox, called right after, is given the copied properties, so the hitbox
+                // keeps its own copy rather than the shared instance.
                 attackProperties.CopyProperties(out stateManager.terrainHitbox.attackProperties);
-                SetHitbox(Global.DamageType.electric, attackProperties);
+                SetHitbox(Global.DamageType.electric, stateManager.terrainHitbox.attackProperties);
                 
                 // The old effect is removed here, and the same RemoveEffect call repeats inside
                 // ToElectricState. The conduct effect is placed in between.
@@ -129,13 +129,14 @@ public class TerrainState_Water : ITerrainState
             case Global.DamageType.water:
                 stateManager.terrainHitbox.faction = factionSource;
                 SetHitbox(damageType, attackProperties);
+                attackProperties.CopyProperties(out stateManager.terrainHitbox.attackProperties);
                 ToWaterState();
                 break;
             case Global.DamageType.ice:
                 stateManager.terrainHitbox.faction = factionSource;
                 stateManager.terrainHitbox.damageType = damageType;
                 attackProperties.CopyProperties(out stateManager.terrainHitbox.attackProperties);
-                SetHitbox(Global.DamageType.ice, attackProperties);
+                SetHitbox(Global.DamageType.ice, stateManager.terrainHitbox.attackProperties);
                 ToIceState();
                 break;
             case Global.DamageType.poison:
@@ -148,6 +149,7 @@ public class TerrainState_Water : ITerrainState
             case Global.DamageType.dark:
                 stateManager.terrainHitbox.faction = factionSource;
                 SetHitbox(Global.DamageType.dark, attackProperties);
+                attackProperties.CopyProperties(out stateManager.terrainHitbox.attackProperties);
                 ToDarkState();
                 break;
         }
