@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine.SceneManagement;
 
 /// <summary>
-/// Loads the listed scenes additively one after another, holds them until a minimum loading time
+/// Loads the listed scenes additively one after another, holds the last one until a minimum loading time
 /// passes, then activates the first marked scene.
 /// </summary>
 public class TimedLoadScene : MonoBehaviour {
@@ -38,7 +38,7 @@ public class TimedLoadScene : MonoBehaviour {
     IEnumerator LoadScene()
     {
         AsyncOperation asyncOp = SceneManager.LoadSceneAsync(scenes[loadIndex].sceneName, LoadSceneMode.Additive);
-        asyncOp.allowSceneActivation = false;
+        asyncOp.allowSceneActivation = loadIndex < scenes.Length - 1;
         ops.Add(asyncOp);
 
         while(!asyncOp.isDone)
