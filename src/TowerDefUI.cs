@@ -681,7 +681,7 @@ public class TowerDefUI : MonoBehaviour
 
     private void SendUpgrade(TowerDefTowerDatabase.Towers towerId)
     {
-        ConstructionGrid.instance.UpgradeTower(currentSelectedCoord, towerId, Global.Factions.Alpha);
+        ConstructionGrid.instance.UpgradeTower(currentSelectedCoord, towerId, currentFaction);
         RefreshOptions();     
         TowerBuilt(towerId);   
     }

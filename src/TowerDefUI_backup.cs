@@ -865,9 +865,8 @@ public class TowerDefUI_backup : MonoBehaviour
 
     private void SendUpgrade(TowerDefTowerDatabase.Towers towerId)
     {
-        // Unlike SendConstruction, this always passes Global.Factions.Alpha instead of
-        // currentFaction.
-        ConstructionGrid.instance.UpgradeTower(currentSelectedCoord, towerId, Global.Factions.Alpha);
+        // Like SendConstruction, this passes currentFaction.
+        ConstructionGrid.instance.UpgradeTower(currentSelectedCoord, towerId, currentFaction);
         RefreshOptions();
     }
 
