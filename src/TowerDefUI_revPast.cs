@@ -697,7 +697,7 @@ public class TowerDefUI_revPast : MonoBehaviour
 
             ClearOptionsPanel();
 
-            ShowInitialOptionsPanel(currentSelectedCoord, optionsPanel.transform.position);
+            StartCoroutine(ShowInitialOptionsPanel(currentSelectedCoord, optionsPanel.transform.position));
         }
     }
 
@@ -881,7 +881,7 @@ public class TowerDefUI_revPast : MonoBehaviour
 
     void SendUpgrade(TowerDefTowerDatabase.Towers towerId)
     {
-        ConstructionGrid.instance.UpgradeTower(currentSelectedCoord, towerId, Global.Factions.Alpha);
+        ConstructionGrid.instance.UpgradeTower(currentSelectedCoord, towerId, currentFaction);
         RefreshOptions();
     }
 
