@@ -165,9 +165,9 @@ public class Tyson_controller : MonoBehaviour
                 {
                     timeBetweenAttacksTimeCounter -= Time.deltaTime;
 
-                    // This reads attackOrder[0] without a count check. It depends on
-                    // ExecuteNextAttack refilling the order whenever it empties.
-                    if (currentImageIndex != attackOrder[0])
+                    // The icon only moves while the order holds an attack, since the order can
+                    // stay empty after a refill.
+                    if (attackOrder.Count > 0 && currentImageIndex != attackOrder[0])
                     {
                         if (timePerChangeCounter <= 0)
                         {
@@ -176,7 +176,7 @@ public class Tyson_controller : MonoBehaviour
                             timePerChangeCounter = timePerChange * 0.2f;
                         }
                     }
-                    else if (timePerChangeCounter <= 0)
+                    else if (attackOrder.Count > 0 && timePerChangeCounter <= 0)
                     {
                         EffectWhileSelecting.SetActive(false);
                         bigIcon.sprite = selectedAttackOrder[currentImageIndex - 1];
