@@ -167,8 +167,8 @@ public class AdvancedSpriteSequence : MonoBehaviour
 
     public void PlayAnimation(CharacterSpriteAnimation clip, bool forcePlay = false)
     {
-        // The non-short-circuit OR means forcePlay true always returns without playing.
-        if((clip == null || clip.spriteFrames.Length == 0) | forcePlay)
+        // A missing or empty clip is not played.
+        if(clip == null || clip.spriteFrames.Length == 0)
         {
             return;
         }

@@ -38,10 +38,11 @@ public class AdvancedMeshSequence : MonoBehaviour
         overallFrameCount = -1;
         meshCount = 0;
         totalFrameCount = 0;
-        // With a delay the first mesh is only recorded, not shown, until the delay ends.
+        CheckCurrentTotalFrames();
+        // With a delay the first mesh is not shown until the delay ends.
         if(animation.delayFrames == 0)
             meshFilter.mesh = animation.meshFrames[0].mesh;
-        currentMesh = animation.meshFrames[0].mesh;
+        currentMesh = animation.delayFrames == 0 ? animation.meshFrames[0].mesh : null;
     }
 
     void FixedUpdate()
@@ -58,7 +59,7 @@ public class AdvancedMeshSequence : MonoBehaviour
         CheckSFX();
 
         FindSpriteFrame();
-        if (currentMesh != animation.meshFrames[meshCount].mesh)
+        if (overallFrameCount >= animation.delayFrames && currentMesh != animation.meshFrames[meshCount].mesh)
         {
             currentMesh = animation.meshFrames[meshCount].mesh;
             meshFilter.mesh = currentMesh;
@@ -152,8 +153,8 @@ public class AdvancedMeshSequence : MonoBehaviour
 
     public void PlayAnimation(CharacterSpriteAnimation clip, bool forcePlay = false)
     {
-        // The non-short-circuit OR means forcePlay true always returns without playing.
-        if((clip == null || clip.spriteFrames.Length == 0) | forcePlay)
+        // A missing or empty clip is not played.
+        if(clip == null || clip.spriteFrames.Length == 0)
         {
             return;
         }
@@ -171,13 +172,15 @@ public class AdvancedMeshSequence : MonoBehaviour
 
         if(clip.movementGameobject != null)
         {
+            if(movementGameobject != null)
+                Destroy(movementGameobject.gameObject);
             movementGameobject = Instantiate(clip.movementGameobject, transform);
         }
         else
         {
             if(movementGameobject != null)
             {
-                Destroy(movementGameobject);
+                Destroy(movementGameobject.gameObject);
                 movementGameobject = null;
             }
         }

@@ -161,8 +161,8 @@ public class UIAdvancedImageSequence : MonoBehaviour
     /// </summary>
     public void PlayAnimation(CharacterSpriteAnimation clip, bool forcePlay = false)
     {
-        // Nothing is done when forcePlay is true.
-        if (clip == null || clip.spriteFrames.Length == 0 || forcePlay)
+        // A missing or empty clip is not played.
+        if (clip == null || clip.spriteFrames.Length == 0)
         {
             return;
         }

@@ -178,8 +178,8 @@ public class UISuperiorImageSequence : MonoBehaviour
     }
     public void PlayAnimation(CharacterSpriteAnimation clip, bool forcePlay = false)
     {
-        // Only runs when forcePlay is false; passing true makes this call do nothing.
-        if ((clip != null && clip.spriteFrames.Length > 0) && !forcePlay)
+        // A missing or empty clip is not played.
+        if (clip != null && clip.spriteFrames.Length > 0)
         {
             frameCount = -1;
             spriteCount = 0;
