@@ -34,7 +34,7 @@ public class UIAdvancedImageSequence : MonoBehaviour
         frameCount = -1;
         overallFrameCount = -1;
         spriteCount = 0;
-        totalFrameCount = 0;
+        CheckCurrentTotalFrames();
 
         // With no delay the first sprite is shown at once instead of waiting for the first tick.
         if (animation.delayFrames == 0)
@@ -178,13 +178,17 @@ public class UIAdvancedImageSequence : MonoBehaviour
         }
         if (clip.movementGameobject != null)
         {
+            if (movementGameobject != null)
+            {
+                Destroy(movementGameobject.gameObject);
+            }
             movementGameobject = Instantiate(clip.movementGameobject, transform);
         }
         else
         {
             if (movementGameobject != null)
             {
-                Destroy(movementGameobject);
+                Destroy(movementGameobject.gameObject);
                 movementGameobject = null;
             }
         }
