@@ -145,7 +145,7 @@ public class UIControlledTimedMovement : MonoBehaviour
                         {
                             timedMovements[i].startingPos = rectTransform.position;
                         }
-                        timedMovements[i].startingRot = transform.localEulerAngles;
+                        timedMovements[i].startingRot = rectTransform.localEulerAngles;
                     }
                     timedMovements[i].transitionTimeCounter += Time.unscaledDeltaTime;
                     // A transitionTime of zero makes this infinite or NaN, so a step should not
@@ -153,14 +153,14 @@ public class UIControlledTimedMovement : MonoBehaviour
                     float animTime = timedMovements[i].transitionTimeCounter / timedMovements[i].transitionTime;
                     if (parented)
                     {
-                        // The class-level ease field is used here, not the ease set on the step.
-                        rectTransform.anchoredPosition = Vector3.Lerp(timedMovements[i].startingPos, timedMovements[i].position, Easing.Ease(animTime, ease));
+                        // The ease set on the step is used here.
+                        rectTransform.anchoredPosition = Vector3.Lerp(timedMovements[i].startingPos, timedMovements[i].position, Easing.Ease(animTime, timedMovements[i].ease));
                     }
                     else
                     {
-                        rectTransform.position = Vector3.Lerp(timedMovements[i].startingPos, timedMovements[i].position, Easing.Ease(animTime, ease));
+                        rectTransform.position = Vector3.Lerp(timedMovements[i].startingPos, timedMovements[i].position, Easing.Ease(animTime, timedMovements[i].ease));
                     }
-                    rectTransform.localEulerAngles = Vector3.Lerp(timedMovements[i].startingRot, timedMovements[i].rotation, Easing.Ease(animTime, ease));
+                    rectTransform.localEulerAngles = Vector3.Lerp(timedMovements[i].startingRot, timedMovements[i].rotation, Easing.Ease(animTime, timedMovements[i].ease));
                     // Snaps to the exact target once the normalized time reaches 1, removing
                     // easing leftovers.
                     if (animTime >= 1f)
