@@ -103,6 +103,8 @@ public class CollectionsHandler : MonoBehaviour
         GeneralGameController.instance.inMenu = true;
         containerGeneral.SetActive(true);
         containerButtons.SetActive(true);
+        img_bg.color = img_bg_color;
+        collectionsContainer.transform.localScale = Vector3.one;
     }
 
     public void RevealNewSticker(DogRace race)

@@ -31,6 +31,12 @@ public class UIDogEquipOverworld : MonoBehaviour
         img_playerImage.color = Color.white;
         img_bg.color = bgColor;
 
+        messageContainer.transform.localScale = Vector3.one;
+        for(int i = 0; i < otherObjectsToHide.Length; i++)
+        {
+            otherObjectsToHide[i].transform.localScale = Vector3.one;
+        }
+
         screenExitCounter = 0;
     }
 

@@ -71,6 +71,11 @@ public class UIOverworldOverlay : MonoBehaviour
         screenExitCounter = 0;
         // ExitEffect fades the background toward clear, so the colour is restored on every open.
         img_bg.color = bgColor;
+        overlayContainer.transform.localScale = Vector3.one;
+        for (int i = 0; i < otherObjectsToHide.Length; i++)
+        {
+            otherObjectsToHide[i].transform.localScale = Vector3.one;
+        }
         LoadInfo();
         OverworldInteraction.instance.interacting = true;
         multiplayerJoinHandler.Setup();

@@ -130,6 +130,8 @@ public class UI_VanUpgradeHandler : MonoBehaviour
 
         //Reset canvas state
         img_bg.color = color_bg;
+        img_character.color = Color.white;
+        container_stuff.transform.localScale = Vector3.one;
         screenExitCounter = 0;
 
         // Unlock state is recomputed on every open from total stars, not spent stars, so spending

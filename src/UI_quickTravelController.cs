@@ -63,6 +63,9 @@ public class UI_quickTravelController : MonoBehaviour
         // Pause is turned off while the menu is open and turned back on only once the exit
         // animation finishes in Update.
         GeneralGameController.instance.EnablePause(false);
+        img_character.color = Color.white;
+        img_bg.color = color_bg;
+        container_stuff.transform.localScale = Vector3.one;
         // On the first enable Start has not built the buttons yet, so reselection is left to
         // SetUpButtons.
         if (btnList != null)

@@ -249,6 +249,26 @@ public class OverworldMovementTests : EngineTest
         Assert.True(van.move);
     }
 
+    [Fact]
+    public void TheEquipScreenOpenedAgainAfterCancelShowsItsMessageAtFullSize()
+    {
+        Map(out _, out _, out _);
+        GameObject canvas = OverworldInteraction.instance.equipCanvas;
+        GameObject message = canvas.GetComponent<UIDogEquipOverworld>().messageContainer;
+        Engine.Run(75);
+
+        Pad.Tap("UI_overworld_equip");
+        Engine.Step();
+        Pad.Tap("UICancel");
+        Engine.Run(30);
+        Assert.False(canvas.activeSelf);
+
+        Pad.Tap("UI_overworld_equip");
+        Engine.Step();
+        Assert.True(canvas.activeSelf);
+        Assert.Equal(Vector3.one, message.transform.localScale);
+    }
+
     static readonly TowerDefTowerDatabase.Towers Coil = (TowerDefTowerDatabase.Towers)10;
 
     // The map with the level preview and the tower and skill lists; the Farm's intro shows one new
