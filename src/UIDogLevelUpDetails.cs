@@ -188,7 +188,8 @@ public class UIDogLevelUpDetails : MonoBehaviour
 
         StartCoroutine(DelayLevelUp());
         
-        animation.PlaySelectedAnimation();
+        if (animation != null)
+            animation.PlaySelectedAnimation();
         btn_lvlUp.ResetFill();
         btn_lvlUp.SetEnabled(false);
         btn_back.SetEnabled(false);
@@ -269,12 +270,12 @@ public class UIDogLevelUpDetails : MonoBehaviour
         txt_treats.text = treats.ToString();
         if(animation != null)
             Destroy(animation.gameObject);
+        animation = null;
         
-        // A dog with no animation address stops here, and its texts and prices are not updated.
+        // A dog with no animation address shows no animation, but its texts and prices are still updated.
         if (dogRecord.UIAnimationsAddress == null)
         {
             Debug.Log(dogRecord.dogId + " has no animation");
-            yield break;
         } 
         
         for (int i = imageGoesHere.transform.childCount - 1; i >= 0; i--)//cleanup possible clones.

@@ -169,6 +169,22 @@ public class DogLevelUpTests : EngineTest
         Assert.DoesNotContain("Exception", output.ToString());
     }
 
+    [Fact]
+    public void ADogWithoutAnAnimationShowsAndPaysItsOwnPrices()
+    {
+        GameObject menu = MakeLevelUpMenu(50);
+        DogListPassive.instance.passiveDogs[0].UIAnimationsAddress = null;
+        UIDogLevelUpDetails details = OpenAtTheCorgi(menu);
+        Assert.Equal(new[] { "0", "30", "60" }, System.Array.ConvertAll(details.prices, p => p.text));
+
+        EventSystem.current.PointerClick(details.btn_lvlUp.gameObject);
+        Engine.Step();
+        EventSystem.current.Submit();
+        Engine.Run(100);
+        Assert.Equal(2, DogDataSave.instance.GetDogLevel(DogRace.Corgi));
+        Assert.Equal(20, GameSaveDataController.instance.GetTreats());
+    }
+
     // Not enough treats: the button shows the "can't" chat and no window; "No" in the window
     // changes nothing.
     [Fact]

@@ -266,7 +266,7 @@ public class MendedCallsTests : EngineTest
         Scenes.Make<DogDataSave>("DogDataSave").UnlockDog(DogRace.Corgi, "Biscuit");
         Scenes.Make<DogListPassive>("DogListPassive", l => l.passiveDogs = new List<DogRecord> { new DogRecord { dogRace = DogRace.Corgi, perk = Perk.HpIncrease } });
         Scenes.Make<DogListSuper>("DogListSuper", l => l.superDogs = new List<DogRecord>());
-        Scenes.Make<SkillDatabase>("SkillDatabase", d => d.skills = new List<SkillRecord>());
+        Scenes.Make<SkillDatabase>("SkillDatabase", d => d.skills = new List<SkillRecord> { new SkillRecord { perk = Perk.HpIncrease, skillLevelDetailDescription = new string[0], skillUpgradeCost = new[] { 10, 20, 30 } } });
         Scenes.Make<UIDogListHandler>("UIDogListHandler", h =>
         {
             h.record = RecordPrefab();
@@ -278,7 +278,12 @@ public class MendedCallsTests : EngineTest
         UIDogLevelUpDetails details = Scenes.Make<UIDogLevelUpDetails>("UIDogLevelUpDetails", d =>
         {
             d.DetailsContainer = new GameObject("details");
+            d.imageGoesHere = new GameObject("image");
             d.txt_treats = Child<Text>(d.gameObject, "treats");
+            d.txt_type = Child<Text>(d.gameObject, "type");
+            d.txt_name = Child<Text>(d.gameObject, "name");
+            d.txt_skillName = Child<Text>(d.gameObject, "skillName");
+            d.txt_skillDesc = Child<Text>(d.gameObject, "skillDesc");
             d.btn_lvlUp = HoldButton("btn_lvlUp");
             d.btn_back = HoldButton("btn_back");
             d.texts = new[] { "Train this dog?" };
