@@ -33,6 +33,7 @@ public class UIDogLevelUp : MonoBehaviour
 
         img_dogImage.color = Color.white;
         img_bg.color = bgColor;
+        messageContainer.transform.localScale = Vector3.one;
     }
 
     private void Update()

@@ -36,12 +36,14 @@ public class UIDogLevelUpHandler : MonoBehaviour
         dogLevelUpUI.gameObject.SetActive(true);
         img_bg.color = color_bg;
         img_lupe.color = Color.white;
+        infoContainer.transform.localScale = Vector3.one;
         // Restarts the exit timer so a later Deactivate plays the full fade again.
         screenExitCounter = 0;
 
         for (int i = 0; i < scaleOnExit.Length; i++)
         {
             scaleOnExit[i].SetActive(true);
+            scaleOnExit[i].transform.localScale = Vector3.one;
         }
 
         exit = false;
