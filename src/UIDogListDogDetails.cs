@@ -106,11 +106,10 @@ public class UIDogListDogDetails : MonoBehaviour {
 		if(animation != null) {
 			Destroy(animation.gameObject);
 		}
-		// Without an animation address the method returns here, so the text, video and buttons
-		// keep the previous dog's values.
+		// Without an animation address no animation is loaded, but the text, video and buttons
+		// are still updated below.
 		if(dog.UIAnimationsAddress == null) {
 			Debug.Log(dog.dogId + " has no animation");
-			return;
 		}
 		else {
 			// Reverse order because children are removed while iterating by index.
@@ -155,10 +154,10 @@ public class UIDogListDogDetails : MonoBehaviour {
 			videoPlayer.Stop();
             // Picks the highest video whose clip exists and whose level is reached, e.g. level 2
             // with no level 2 clip falls back to the base video.
-            if(skill.skillVideo3 != null && dogData.dogLevel >= 3) {
+            if(skill.skillVideo3 != null && dogData != null && dogData.dogLevel >= 3) {
 				videoPlayer.clip = skill.skillVideo3;
 			}
-			else if(skill.skillVideo2 != null && dogData.dogLevel >= 2) {
+			else if(skill.skillVideo2 != null && dogData != null && dogData.dogLevel >= 2) {
 				videoPlayer.clip = skill.skillVideo2;
 			}
 			else {
@@ -234,11 +233,13 @@ public class UIDogListDogDetails : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Relies on the animation having finished loading; until then this field is null or still the
-	/// previous dog's.
+	/// Plays only once the animation has finished loading; until then this field is null or the
+	/// previous dog's destroyed one.
 	/// </summary>
 	private void ConfirmDog() {
-		animation.PlaySelectedAnimation();
+		if(animation != null) {
+			animation.PlaySelectedAnimation();
+		}
 	}
 
 	public void SetAsEquip() {
