@@ -58,9 +58,9 @@ public class UIHUDDogSkills : MonoBehaviour
             super = DogEquipHandler.instance.super;
         }
 
-        // Needs DogEquipHandler; it adds slots up to availableSlots plus one for the fixed first
+        // With a DogEquipHandler, it adds slots up to availableSlots plus one for the fixed first
         // dog.
-        if (DogEquipHandler.instance.availableSlots + 1 > skillSlots.Count)
+        if (DogEquipHandler.instance != null && DogEquipHandler.instance.availableSlots + 1 > skillSlots.Count)
         {
             for (int i = skillSlots.Count; i < (DogEquipHandler.instance.availableSlots + 1); i++)
             {
