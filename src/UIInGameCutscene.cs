@@ -104,14 +104,14 @@ public class UIInGameCutscene : MonoBehaviour {
 			// Hold progress stops while a skip is already running.
 			if (!skipIn && !skipOut && skipShown) {
 				if (InputBuffer.instance.numPlayers == 1) {
-					// Adds time only on the frame a cancel press starts, so the fill grows per
-					// press rather than while the button is held.
-					if (InputBuffer.instance.rewiredInput.GetButtonDown("UICancel")) {
+					// Adds time on every frame the cancel button is held, so the fill grows
+					// while the button is held.
+					if (InputBuffer.instance.rewiredInput.GetButton("UICancel")) {
 						skipFillTimeCounter += Time.deltaTime;
 					}
 				} else {
 					for (int i = 0; i < InputBuffer.instance.playerInput.Count; i++) {
-						if (InputBuffer.instance.playerInput[i].GetButtonDown("UICancel")) {
+						if (InputBuffer.instance.playerInput[i].GetButton("UICancel")) {
 							skipFillTimeCounter += Time.deltaTime;
 						}
 					}
@@ -246,10 +246,10 @@ public class UIInGameCutscene : MonoBehaviour {
 		
 		perc = skipTimeCounter / skipTime;
 		
-		// skipTimeCounter is not reset here, so SkipOutro starts already at full progress and ends
-		// at once.
+		// skipTimeCounter is reset here, so SkipOutro starts its fade-out from the beginning.
 		if (perc >= 1) {
 			skipFillTimeCounter = 0;
+			skipTimeCounter = 0;
 			
 			skipIn = false;
 			
