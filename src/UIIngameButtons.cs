@@ -35,6 +35,7 @@ public class UIIngameButtons : MonoBehaviour
     public string sfx_filling = "";
     float fillTimeCounter = 0;
     FMOD.Studio.EventInstance fmodInstance;
+    GCHandle fillingHandle;
     // Update is called once per frame
     void Update()
     {
@@ -68,7 +69,9 @@ public class UIIngameButtons : MonoBehaviour
                 // Stop is called every frame the button is not held; clearHandle leaves the
                 // instance invalid, so the next fill can create a new one.
                 fmodInstance.stop(FMOD.Studio.STOP_MODE.IMMEDIATE);
+                fmodInstance.release();
                 fmodInstance.clearHandle();
+                if (fillingHandle.IsAllocated) fillingHandle.Free();
                 return;
             }
         }
@@ -96,6 +99,7 @@ public class UIIngameButtons : MonoBehaviour
             {
                 fmodInstance = RuntimeManager.CreateInstance(sfx_filling);
                 GCHandle obj = GCHandle.Alloc(sfx_filling, GCHandleType.Pinned);
+                fillingHandle = obj;
                 fmodInstance.setUserData((System.IntPtr)obj);
                 fmodInstance.start();
             }
@@ -127,7 +131,9 @@ public class UIIngameButtons : MonoBehaviour
             fill_bg.fillAmount = 0;
         }
         fmodInstance.stop(FMOD.Studio.STOP_MODE.IMMEDIATE);
+        fmodInstance.release();
         fmodInstance.clearHandle();
+        if (fillingHandle.IsAllocated) fillingHandle.Free();
     }
 
     public void SetEnabled(bool enabled = true)
@@ -205,6 +211,10 @@ public class UIIngameButtons : MonoBehaviour
             if (button == ControllerButtons.none)
             {
                 img_btn.gameObject.SetActive(false);
+            }
+            else
+            {
+                img_btn.gameObject.SetActive(true);
             }
         }
         txt_interact.text = interactText;
