@@ -63,6 +63,7 @@ public class UIListText : MonoBehaviour
     public void ClearMessages()
     {
         messages.Clear();
+        messageIndex = 0;
     }
 
     public void AddMessage(string msg)
