@@ -61,6 +61,7 @@ public class UIListTextRandomizer : MonoBehaviour
     public void ClearMessages()
     {
         messages.Clear();
+        messageIndex = 0;
     }
 
     public void AddMessage(string msg)
