@@ -43,12 +43,15 @@ public class UINewDog : MonoBehaviour
 
     bool dogCheck = false;
 
+    string newFriendDefault;
+
     [Space(10)]
     public Image skillPreview;
 
     private void Awake()
     {
         instance = this;
+        newFriendDefault = txt_newFriend.text;
     }
 
     public void SetDog(DogRace race)
@@ -79,6 +82,11 @@ public class UINewDog : MonoBehaviour
             // Only this dog lets CheckDog close the screen directly.
             dogCheck = true;
         }
+        else
+        {
+            txt_newFriend.text = TextDatabase.GetText(newFriendDefault);
+            dogCheck = false;
+        }
 
         SkillRecord skRc = SkillDatabase.instance.getSkillRecord(dr.perk);
         if (skRc != null)
@@ -90,6 +98,7 @@ public class UINewDog : MonoBehaviour
             if (skRc.skillPreview != null)
             {
                 skillPreview.sprite = skRc.skillPreview;
+                skillPreview.gameObject.SetActive(true);
             }
             else
             {
@@ -120,6 +129,7 @@ public class UINewDog : MonoBehaviour
         exitTImeCounter = 0;
         img_bg.color = img_bg_color;
         img_dogImage.color = Color.white;
+        container.transform.localScale = Vector3.one;
 
         // Paused here and unpaused in Update once the exit effect has finished.
         GeneralGameController.instance.RealTimePause(true);
