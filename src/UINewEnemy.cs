@@ -166,6 +166,8 @@ public class UINewEnemy : MonoBehaviour
         exitTImeCounter = 0;
         img_bg.color = img_bg_color;
         img_enemyImage.color = Color.white;
+        container_info.transform.localScale = Vector3.one;
+        container_mainDesc.transform.localScale = Vector3.one;
 
     }
 
