@@ -28,6 +28,7 @@ public class UIPlayerLevelUp : MonoBehaviour
         screenExitCounter = 0;
         img_playerImage.color = Color.white;
         img_bg.color = bgColor;
+        messageContainer.transform.localScale = Vector3.one;
     }
 
     private void Update()
