@@ -193,15 +193,15 @@ public class UISuperiorImageSequence : MonoBehaviour
             }
             if(clip.movementGameobject != null)
             {
-                // Any previous instance is not destroyed here, only when a clip without a movement
-                // object is played.
+                if(movementGameobject != null)
+                    Destroy(movementGameobject.gameObject);
                 movementGameobject = Instantiate(clip.movementGameobject, transform);
             }
             else
             {
                 if(movementGameobject != null)
                 {
-                    Destroy(movementGameobject);
+                    Destroy(movementGameobject.gameObject);
                     movementGameobject = null;
                 }
             }
