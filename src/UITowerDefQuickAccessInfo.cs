@@ -206,6 +206,7 @@ public class UITowerDefQuickAccessInfo : MonoBehaviour
         upgradeDisplay = TowerDefTowerDatabase.Towers.none;
         basicsDisplay = true;
         onDisplay.Clear();
+        onDisplay.AddRange(TowerDefRestrictions.instance.availableTowers);
         StartCoroutine(ShowAvailable());
     }
 
