@@ -371,9 +371,9 @@ public class UIVictoryScreen : MonoBehaviour
 
             for (int i = 0; i < DogEquipHandler.instance.passives.Count; i++)
             {
-                // Compares the passive index, not imageIndex, with dogsPose.Length; with a super
-                // dog set, imageIndex runs one ahead.
-                if (dogsPose.Length <= i)
+                // Compares imageIndex with dogsPose.Length, so filling stops once every pose slot
+                // is used, whether or not a super dog took slot 0.
+                if (dogsPose.Length <= imageIndex)
                 {
                     break;
                 }

@@ -137,6 +137,29 @@ public class LevelEndScreensTests : EngineTest
     }
 
     [Fact]
+    public void WinningWithASuperDogAndAFullTeamShowsTheSuperDogInThePhotoAndContinue()
+    {
+        MakeLevel(treats: 0);
+        Sprite husky = new Sprite();
+        Scenes.Make<DogListSuper>("DogListSuper", l => l.superDogs = new List<DogRecord> { new DogRecord { dogRace = DogRace.Husky, img_winDog = husky } });
+        Scenes.Make<DogListPassive>("DogListPassive", l => l.passiveDogs = new List<DogRecord> { new DogRecord { dogRace = DogRace.Corgi, img_winDog = new Sprite() } });
+        DogEquipHandler.instance.super = DogRace.Husky;
+        DogEquipHandler.instance.SetPassive(DogRace.Corgi, 0);
+        UIVictoryScreen screen = MakeVictoryScreen();
+        Engine.Run(70);
+
+        Scenes.Make<WinLevelOnEnable>("WinTrigger");
+        Engine.Step();
+        Assert.True(screen.fadeBlack.activeSelf);
+        Engine.Run(60 * 7);
+
+        Assert.True(screen.winPanel.activeSelf);
+        Assert.Same(husky, screen.dogsPose[0].sprite);
+        Assert.True(screen.dogsPose[0].transform.parent.gameObject.activeSelf);
+        Assert.True(screen.buttons[0].activeSelf);
+    }
+
+    [Fact]
     public void TheWinTriggerWaitsForThePauseAndANamedNextSceneIsLoadedOnce()
     {
         MakeLevel(treats: 0);
