@@ -87,7 +87,7 @@ public class UI_OverworldLevelPreview_dogInfoPreview : MonoBehaviour
         txt_skillName.text = TextDatabase.GetText(skill.skillName);
         txt_skillDesc.text = TextDatabase.GetText(skill.skillGeneralDescription);
 
-        barsInfo.SetInfo(dog, skill, dogData.dogLevel - 1, true);
+        barsInfo.SetInfo(dog, skill, dogData != null ? dogData.dogLevel - 1 : 0, true);
         img_preview.sprite = dog.img_skill_preview[0];
 
         for(int i = 0; i < img_levelsPreviews.Length; i++)
@@ -97,14 +97,14 @@ public class UI_OverworldLevelPreview_dogInfoPreview : MonoBehaviour
             
             // Level icons above the dog's current level are drawn as silhouettes; with level 2,
             // index 2 onward is darkened.
-            if(i >= dogData.dogLevel)
+            if(dogData == null || i >= dogData.dogLevel)
             {
                 img_levelsPreviews[i].material = UI_OverworldLevelPreview.instance.mat_ui_silhouette;
             }
         }
 
         // The bar spans levels 1 to 3: level 1 gives 0, level 2 gives 0.5 and level 3 gives 1.
-        img_lvlBarFill.fillAmount = (dogData.dogLevel-1) / 2f;
+        img_lvlBarFill.fillAmount = dogData != null ? (dogData.dogLevel-1) / 2f : 0f;
         
         if(skill.skillVideo != null)
         {
@@ -112,11 +112,11 @@ public class UI_OverworldLevelPreview_dogInfoPreview : MonoBehaviour
 
             // Picks the video for the highest level that has a clip, falling back to the base
             // video.
-            if(skill.skillVideo3 != null && dogData.dogLevel >= 3)
+            if(skill.skillVideo3 != null && dogData != null && dogData.dogLevel >= 3)
             {
                 videoPlayer.clip = skill.skillVideo3;
             }
-            else if(skill.skillVideo2 != null && dogData.dogLevel >= 2)
+            else if(skill.skillVideo2 != null && dogData != null && dogData.dogLevel >= 2)
             {
                 videoPlayer.clip = skill.skillVideo2;
             }
