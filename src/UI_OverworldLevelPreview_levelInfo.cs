@@ -46,6 +46,7 @@ public class UI_OverworldLevelPreview_levelInfo : MonoBehaviour
 
     GameWorlds selectedWorld;
     GameLevels selectedLevel;
+    int previewRequest;
 
     public void SetLevel(GameWorlds world, GameLevels level)
     {
@@ -64,20 +65,21 @@ public class UI_OverworldLevelPreview_levelInfo : MonoBehaviour
 
         loading_preview.SetActive(true);
         loading_fade.gameObject.SetActive(false);
+        int request = ++previewRequest;
         if (!record.visited)
         {
             if(record.newEnemiesPreviewAdress.RuntimeKeyIsValid())
             {
-                Addressables.LoadAssetAsync<Sprite>(record.newEnemiesPreviewAdress).Completed += OnSplashImage;
+                Addressables.LoadAssetAsync<Sprite>(record.newEnemiesPreviewAdress).Completed += h => { if (request == previewRequest) OnSplashImage(h); };
             }
             else if(record.enemiesPreviewAdress.RuntimeKeyIsValid())
             {
-                Addressables.LoadAssetAsync<Sprite>(record.enemiesPreviewAdress).Completed += OnSplashImage;
+                Addressables.LoadAssetAsync<Sprite>(record.enemiesPreviewAdress).Completed += h => { if (request == previewRequest) OnSplashImage(h); };
             }
         }
         else if(record.enemiesPreviewAdress.RuntimeKeyIsValid())
         {
-            Addressables.LoadAssetAsync<Sprite>(record.enemiesPreviewAdress).Completed += OnSplashImage;
+            Addressables.LoadAssetAsync<Sprite>(record.enemiesPreviewAdress).Completed += h => { if (request == previewRequest) OnSplashImage(h); };
         }
 
         txt_levelName.text = TextDatabase.GetText(record.levelName);
