@@ -64,32 +64,32 @@ public class UI_OverworldReminders : MonoBehaviour
     public void CheckQuest()
     {
         // The reminder index is completed quests minus one. With 3 quests done, entry 2 is shown.
-        // When the index runs past the array, the previous text is kept.
+        // When the index falls outside the array, the previous text is kept.
         int totalCompleted = GameSaveDataController.instance.GetCompletedQuestsInWorld(GeneralGameController.instance.currentWorld);
         switch (GeneralGameController.instance.currentWorld)
         {
             case GameWorlds.world2:
                 img_characterImage.sprite = dictionary[npcs.terrie].image;
-                if (totalCompleted - 1 < dictionary[npcs.terrie].reminderGreetings.Length)
+                if (totalCompleted > 0 && totalCompleted - 1 < dictionary[npcs.terrie].reminderGreetings.Length)
                     txt_greeting.text = TextDatabase.GetText(dictionary[npcs.terrie].reminderGreetings[totalCompleted - 1]);
-                if (totalCompleted - 1 < dictionary[npcs.terrie].reminderMessages.Length)
+                if (totalCompleted > 0 && totalCompleted - 1 < dictionary[npcs.terrie].reminderMessages.Length)
                     txt_message.text = TextDatabase.GetText(dictionary[npcs.terrie].reminderMessages[totalCompleted - 1]);
 
                 break;
 
             case GameWorlds.world3:
                 img_characterImage.sprite = dictionary[npcs.goldie].image;
-                if (totalCompleted - 1 < dictionary[npcs.goldie].reminderGreetings.Length)
+                if (totalCompleted > 0 && totalCompleted - 1 < dictionary[npcs.goldie].reminderGreetings.Length)
                     txt_greeting.text = TextDatabase.GetText(dictionary[npcs.goldie].reminderGreetings[totalCompleted - 1]);
-                if (totalCompleted - 1 < dictionary[npcs.goldie].reminderMessages.Length)
+                if (totalCompleted > 0 && totalCompleted - 1 < dictionary[npcs.goldie].reminderMessages.Length)
                     txt_message.text = TextDatabase.GetText(dictionary[npcs.goldie].reminderMessages[totalCompleted - 1]);
                 break;
 
             case GameWorlds.world4:
                 img_characterImage.sprite = dictionary[npcs.agentDog].image;
-                if (totalCompleted - 1 < dictionary[npcs.agentDog].reminderGreetings.Length)
+                if (totalCompleted > 0 && totalCompleted - 1 < dictionary[npcs.agentDog].reminderGreetings.Length)
                     txt_greeting.text = TextDatabase.GetText(dictionary[npcs.agentDog].reminderGreetings[totalCompleted - 1]);
-                if (totalCompleted - 1 < dictionary[npcs.agentDog].reminderMessages.Length)
+                if (totalCompleted > 0 && totalCompleted - 1 < dictionary[npcs.agentDog].reminderMessages.Length)
                     txt_message.text = TextDatabase.GetText(dictionary[npcs.agentDog].reminderMessages[totalCompleted - 1]);
 
                 break;
