@@ -34,6 +34,7 @@ public class UI_vanLevelUp : MonoBehaviour
 
         img_upgradeImage.color = Color.white;
         img_bg.color = bgColor;
+        messageContainer.transform.localScale = Vector3.one;
     }
 
     void Update()
