@@ -290,7 +290,7 @@ public class WorldDatabase : MonoBehaviour {
                 }
             }
 
-            if(worldName != "") {
+            if(overworldIndex != -1) {
                 break;
             }
         }
