@@ -96,7 +96,7 @@ public class ui_controlRemapping : MonoBehaviour
             elementMap = "";
             // Only the first element bound to the action is shown; with none, the label is empty
             // and the id -1.
-            foreach (var actionElement in controllerMap.ElementMapsWithAction(mapping[i].actionId))
+            if (controllerMap != null) foreach (var actionElement in controllerMap.ElementMapsWithAction(mapping[i].actionId))
             {
                 elementMap = actionElement.elementIdentifierName;
                 acMap = actionElement.id;
@@ -119,6 +119,7 @@ public class ui_controlRemapping : MonoBehaviour
     IEnumerator StartListeningDelayed(int index, int actionElementMapToReplaceId)
     {
         yield return new WaitForSecondsRealtime(0.1f);
+        if (controllerMap == null) yield break;
 
         inputMapper.Start(new InputMapper.Context()
         {
@@ -178,6 +179,8 @@ public class ui_controlRemapping : MonoBehaviour
     private void OnStopped(Rewired.InputMapper.StoppedEventData data)
     {
         player.controllers.maps.SetMapsEnabled(true, uiCategory);        
+
+        StartCoroutine(FinishInputMapped());
     }
 }
 
