@@ -48,6 +48,7 @@ public class ui_options : MonoBehaviour
     {
         optionsContainer.SetActive(true);
         img_bg.color = img_bg_color;
+        container_menu.transform.localScale = Vector3.one;
         exitTimeCounter = 0;
         tempHidden = false;
         // Reset to -1 so the first PlaySelectedSound after opening, which comes from the initial
