@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using Xunit;
 using Towers = TowerDefTowerDatabase.Towers;
 
-// The game's databases as their first-commit callers read them: each test builds the caller as a
+// The game's databases as their callers read them: each test builds the caller as a
 // scene holds it, runs frames and checks what the player sees. A record is found by its key (the
 // wanted record is never the first), lists keep the order the callers index by, and a key no
 // record holds gives what the caller expects (null, -1 or an empty record).

@@ -4,9 +4,9 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
-// The first-commit calls that issue 4 mended (an argument added, defaults given to parameters, the
-// other names of the neutral faction), each seen through its caller doing what the player expects.
-public class MendedCallsTests : EngineTest
+// Calls that take an added argument, parameters with defaults, or the other names of the neutral
+// faction, each seen through its caller doing what the player expects.
+public class CallsThroughTheirCallersTests : EngineTest
 {
     static T Child<T>(GameObject parent, string name) where T : Component
     {
