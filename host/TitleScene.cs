@@ -176,9 +176,8 @@ public static class TitleScene
             built.music.txt_value = Child<Text>("value", built.music.transform);
             built.music.tabBoeder = Part("border", built.music.transform, false);
             built.music.slider = Child<Slider>("slider", built.music.transform);
-            ui_sliderOption music = built.music;
-            built.music.slider.onValueChanged.AddListener(v => music.SetValue());
-            audio.firstSelected = Row(built.music.gameObject, music.OnSelect, music.OnDeselect);
+            built.music.slider.onValueChanged.AddListener(v => built.music.SetValue());
+            audio.firstSelected = Row(built.music.gameObject, built.music.OnSelect, built.music.OnDeselect);
 
             ui_subOptionsPanel gameplay = Child<ui_subOptionsPanel>("Gameplay panel", menu);
             gameplay.gameObject.SetActive(false);
@@ -188,8 +187,7 @@ public static class TitleScene
             built.grid.optionOn = Part("on", built.grid.transform);
             built.grid.optionOff = Part("off", built.grid.transform);
             built.grid.img_Border = Part("border", built.grid.transform, false);
-            ui_gameplayOptionsSwitch grid = built.grid;
-            gameplay.firstSelected = Row(built.grid.gameObject, grid.OnSelect, grid.OnDeselect);
+            gameplay.firstSelected = Row(built.grid.gameObject, built.grid.OnSelect, built.grid.OnDeselect);
 
             ui_mainOptionsPanel tabs = Child<ui_mainOptionsPanel>("Tabs", menu);
             ui_mainOptionsTab audioTab = Tab("Audio", tabs.transform, audio, inOptionBack, finalBack);

@@ -41,7 +41,7 @@ namespace UnityEngine
             GameObject clone = CloneTree(source, map, pairs);
             clone.objectName = source.objectName + "(Clone)";
 
-            foreach ((Component from, Component to) in pairs) CopyFields(to, map);
+            foreach (var (_, to) in pairs) CopyFields(to, map);
 
             Transform ct = clone.transform, st = source.transform;
             if (parent != null)

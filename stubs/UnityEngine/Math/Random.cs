@@ -36,9 +36,9 @@ namespace UnityEngine
         public static int Range(int min, int max)
         {
             if (min == max) return min;
-            if (min < max) return (int)(min + (long)(Next() % (uint)((long)max - min)));
+            if (min < max) return (int)(min + Next() % (uint)((long)max - min));
             // reversed range: a value in (max, min]
-            return (int)(min - (long)(Next() % (uint)((long)min - max)));
+            return (int)(min - Next() % (uint)((long)min - max));
         }
 
         public static Vector3 insideUnitSphere

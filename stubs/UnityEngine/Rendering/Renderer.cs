@@ -39,8 +39,7 @@ namespace UnityEngine
             get
             {
                 if (sharedMaterialArray.Length == 0) sharedMaterialArray = new Material[1];
-                var mats = OwnInstances(sharedMaterialArray, 0, 1);
-                return mats[0];
+                return OwnInstances(sharedMaterialArray, 0, 1)[0];
             }
             set => sharedMaterial = value;
         }
@@ -49,8 +48,7 @@ namespace UnityEngine
         {
             get
             {
-                var mats = OwnInstances(sharedMaterialArray, 0, sharedMaterialArray.Length);
-                return (Material[])mats.Clone();
+                return (Material[])OwnInstances(sharedMaterialArray, 0, sharedMaterialArray.Length).Clone();
             }
             set => sharedMaterialArray = value == null ? new Material[0] : (Material[])value.Clone();
         }
