@@ -194,7 +194,7 @@ public class CallsThroughTheirCallersTests : EngineTest
     [Fact]
     public void ANeutralTowerShootsAndHurtsANeutralActor()
     {
-        ActorTowerBehaviour tower = TowerLevel(Global.Factions.Factionless, Global.DamageType.normal, shotHitsTerrain: false);
+        TowerLevel(Global.Factions.Factionless, Global.DamageType.normal, shotHitsTerrain: false);
         Actor crate = Body("Crate", SquareAt(2f), 20f);
         crate.faction = Global.Factions.Factionless;
         crate.gameObject.layer = TargetLayer;

@@ -47,19 +47,19 @@ public class DatabaseTests : EngineTest
     [Fact]
     public void TheHudShortcutsShowTheIconOfTheirTowersRecord()
     {
-        Towers cannon = (Towers)10, laser = (Towers)12, unlisted = (Towers)14;
+        Towers cannon = (Towers)10, laser = (Towers)12, unrecorded = (Towers)14;
         Sprite cannonIcon = Picture("cannon"), laserIcon = Picture("laser"), shown = Picture("left");
         Scenes.Make<TowerDefTowerDatabase>("TowerDefTowerDatabase", db => db.towers = new List<TowerData>
         {
             new TowerData { towerId = cannon, towerIcon = cannonIcon, upgrades = new List<Towers>() },
             new TowerData { towerId = laser, towerIcon = laserIcon, upgrades = new List<Towers>() },
         });
-        Scenes.Make<TowerDefRestrictions>("TowerDefRestrictions", r => r.availableTowers = new List<Towers> { cannon, laser, unlisted });
+        Scenes.Make<TowerDefRestrictions>("TowerDefRestrictions", r => r.availableTowers = new List<Towers> { cannon, laser, unrecorded });
         Scenes.Make<TowerDefShortcuts>("TowerDefShortcuts", s =>
         {
             s.shortcut1 = laser;
             s.shortcut2 = cannon;
-            s.shortcut3 = unlisted;
+            s.shortcut3 = unrecorded;
             s.shortcut4 = Towers.none;
         });
         UIHUDBuildShortcuts shortcuts = Scenes.Make<UIHUDBuildShortcuts>("BuildShortcuts", s =>

@@ -104,7 +104,7 @@ public class MultiplayerTests : EngineTest
     [Fact]
     public void LeavingCoopInTheCampPutsTheSecondCharacterAwayInTheLevel()
     {
-        MultiplayerJoinNew join = BuildCamp();
+        BuildCamp();
         MultiplayerHandler.instance.SetCoopPlayerMode();
         Engine.Step();
         // The camp opened in co-op shows the co-op figures and the exit button.

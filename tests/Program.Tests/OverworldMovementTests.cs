@@ -168,7 +168,7 @@ public class OverworldMovementTests : EngineTest
     [Fact]
     public void ARoadLeavingTheMapOpensTheNextMapAndKeepsTheVanThere()
     {
-        OverworldGridMovement van = Map(out _, out OverworldRoadSegment road, out _);
+        Map(out _, out OverworldRoadSegment road, out _);
         road.changeScene = new[] { new RoadSegment { SceneToChange = "World1Hills", level = GameLevels.level3 } };
         Engine.Run(75);
 

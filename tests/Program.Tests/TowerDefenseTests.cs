@@ -457,7 +457,7 @@ public class TowerDefenseTests : EngineTest
         Scenes.Make<EffectsPool>("EffectsPool");
         Scenes.Make<BoxCollider>("Floor", f =>
         {
-            f.gameObject.layer = 8;
+            f.gameObject.layer = FloorLayer;
             f.transform.position = new Vector3(6f, -0.5f, 3f);
             f.size = new Vector3(200f, 1f, 200f);
         });
