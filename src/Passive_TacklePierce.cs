@@ -119,7 +119,7 @@ public class Passive_TacklePierce : MonoBehaviour, IDogPassive {
         attack.piercing = -1;
         attack.GetComponent<AttackMovement>().stopOnHit = false;
 
-        if(effect != null) {
+        if(effect != null && !System.Array.Exists(attack.effectOnFrame, e => e.effect == effect)) {
             EffectFrames newEffect = new EffectFrames();
             newEffect.effect = effect;
             newEffect.frame = frameToShow;
