@@ -44,7 +44,7 @@ public class TerrainState_Burning : ITerrainState
     public void SetHitbox(Global.DamageType damageType,AttackProperties attackProperties)
     {
         stateManager.terrainHitbox.damageType = damageType;
-        stateManager.terrainHitbox.attackProperties = attackProperties;
+        attackProperties.CopyProperties(out stateManager.terrainHitbox.attackProperties);
         
     }
 
@@ -152,7 +152,6 @@ public class TerrainState_Burning : ITerrainState
             case Global.DamageType.dark:
                 stateManager.terrainHitbox.faction = factionSource;
                 SetHitbox(Global.DamageType.dark, attackProperties);
-                attackProperties.CopyProperties(out stateManager.terrainHitbox.attackProperties);
                 ToDarkState();
                 break;
             case Global.DamageType.siege:

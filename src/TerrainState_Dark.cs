@@ -36,7 +36,7 @@ public class TerrainState_Dark : ITerrainState
     public void SetHitbox(Global.DamageType damageType, AttackProperties attackProperties)
     {
         stateManager.terrainHitbox.damageType = damageType;
-        stateManager.terrainHitbox.attackProperties = attackProperties;
+        attackProperties.CopyProperties(out stateManager.terrainHitbox.attackProperties);
 
     }
 
@@ -107,7 +107,6 @@ public class TerrainState_Dark : ITerrainState
                 // timer.
                 stateManager.terrainHitbox.faction = factionSource;
                 SetHitbox(Global.DamageType.dark, attackProperties);
-                attackProperties.CopyProperties(out stateManager.terrainHitbox.attackProperties);
                 ToDarkState();
                 break;
             case Global.DamageType.siege:

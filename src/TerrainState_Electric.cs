@@ -42,7 +42,7 @@ public class TerrainState_Electric : ITerrainState
     public void SetHitbox(Global.DamageType damageType, AttackProperties attackProperties)
     {
         stateManager.terrainHitbox.damageType = damageType;
-        stateManager.terrainHitbox.attackProperties = attackProperties;
+        attackProperties.CopyProperties(out stateManager.terrainHitbox.attackProperties);
     }
 
     public void ToNormalState()
@@ -118,7 +118,6 @@ public class TerrainState_Electric : ITerrainState
             case Global.DamageType.electric:
                 stateManager.terrainHitbox.faction = factionSource;
                 SetHitbox(damageType, attackProperties);
-                attackProperties.CopyProperties(out stateManager.terrainHitbox.attackProperties);
                 ToElectricState();
                 break;
             case Global.DamageType.water:
@@ -142,13 +141,11 @@ public class TerrainState_Electric : ITerrainState
                 // Poison does not take over an electric tile. It re-arms the shock with electric
                 // damage type and the poison attack's properties.
                 SetHitbox(Global.DamageType.electric, attackProperties);
-                attackProperties.CopyProperties(out stateManager.terrainHitbox.attackProperties);
                 ToElectricState();
                 break;
             case Global.DamageType.dark:
                 stateManager.terrainHitbox.faction = factionSource;
                 SetHitbox(damageType, attackProperties);
-                attackProperties.CopyProperties(out stateManager.terrainHitbox.attackProperties);
                 ToDarkState();
                 break;
         }

@@ -32,7 +32,7 @@ public class TerrainState_Poison : ITerrainState
     public void SetHitbox(Global.DamageType damageType, AttackProperties attackProperties)
     {
         stateManager.terrainHitbox.damageType = damageType;
-        stateManager.terrainHitbox.attackProperties = attackProperties;
+        attackProperties.CopyProperties(out stateManager.terrainHitbox.attackProperties);
     }
 
     /// <summary>
@@ -128,8 +128,7 @@ public class TerrainState_Poison : ITerrainState
                 break;
             case Global.DamageType.poison:
                 stateManager.terrainHitbox.faction = factionSource;
-                // SetHitbox assigns the shared instance first, then CopyProperties replaces it
-                // with a copy, so the copy is what remains.
+                // SetHitbox stores a copy, and CopyProperties replaces it with another copy.
                 SetHitbox(damageType, attackProperties);                
                 attackProperties.CopyProperties(out stateManager.terrainHitbox.attackProperties);
                 ToPoisonState();
@@ -137,7 +136,6 @@ public class TerrainState_Poison : ITerrainState
             case Global.DamageType.dark:
                 stateManager.terrainHitbox.faction = factionSource;
                 SetHitbox(damageType, attackProperties);
-                attackProperties.CopyProperties(out stateManager.terrainHitbox.attackProperties);
                 ToDarkState();
                 break;
         }

@@ -83,7 +83,7 @@ public class TerrainState_Root : ITerrainState
     public void SetHitbox(Global.DamageType damageType, AttackProperties attackProperties)
     {
         stateManager.terrainHitbox.damageType = damageType;
-        stateManager.terrainHitbox.attackProperties = attackProperties;
+        attackProperties.CopyProperties(out stateManager.terrainHitbox.attackProperties);
     }
 
     /// <summary>
@@ -207,7 +207,6 @@ public class TerrainState_Root : ITerrainState
             case Global.DamageType.dark:
                 stateManager.terrainHitbox.faction = factionSource;
                 SetHitbox(damageType, attackProperties);
-                attackProperties.CopyProperties(out stateManager.terrainHitbox.attackProperties);
                 ToDarkState();
                 break;
         }

@@ -31,7 +31,7 @@ public class TerrainState_Water : ITerrainState
     public void SetHitbox(Global.DamageType damageType, AttackProperties attackProperties)
     {
         stateManager.terrainHitbox.damageType = damageType;
-        stateManager.terrainHitbox.attackProperties = attackProperties;
+        attackProperties.CopyProperties(out stateManager.terrainHitbox.attackProperties);
     }
 
     /// <summary>
@@ -129,7 +129,6 @@ public class TerrainState_Water : ITerrainState
             case Global.DamageType.water:
                 stateManager.terrainHitbox.faction = factionSource;
                 SetHitbox(damageType, attackProperties);
-                attackProperties.CopyProperties(out stateManager.terrainHitbox.attackProperties);
                 ToWaterState();
                 break;
             case Global.DamageType.ice:
@@ -149,7 +148,6 @@ public class TerrainState_Water : ITerrainState
             case Global.DamageType.dark:
                 stateManager.terrainHitbox.faction = factionSource;
                 SetHitbox(Global.DamageType.dark, attackProperties);
-                attackProperties.CopyProperties(out stateManager.terrainHitbox.attackProperties);
                 ToDarkState();
                 break;
         }
