@@ -89,6 +89,20 @@ public class Passive_TurretHealConstantBeam : MonoBehaviour, IDogPassive
         return beam;
     }
     /// <summary>
+    /// Turns off the tower's beam, if it has one, and puts it back in the pool.
+    /// </summary>
+    void ReturnBeam(Actor tower)
+    {
+        LineRendererLightningOnPoints beam;
+        if (linkedBeams.TryGetValue(tower, out beam))
+        {
+            beam.gameObject.SetActive(false);
+            healBeams.Add(beam);
+            linkedBeams.Remove(tower);
+        }
+    }
+
+    /// <summary>
     /// Same pooling as the beam: an inactive effect is taken out of the list, otherwise a new one
     /// is made under the effects pool.
     /// </summary>
@@ -152,13 +166,7 @@ public class Passive_TurretHealConstantBeam : MonoBehaviour, IDogPassive
                         linkedHealing[linkedTowers[i]].SetActive(false);
                         repairEffects.Add(linkedHealing[linkedTowers[i]]);
 
-                        LineRendererLightningOnPoints outBeam;
-                        if (linkedBeams.TryGetValue(linkedTowers[i], out outBeam))
-                        {
-                            outBeam.gameObject.SetActive(false);
-                            healBeams.Add(outBeam);
-                            linkedBeams.Remove(linkedTowers[i]);
-                        }
+                        ReturnBeam(linkedTowers[i]);
 
                         linkedHealing.Remove(linkedTowers[i]);
 
@@ -171,13 +179,7 @@ public class Passive_TurretHealConstantBeam : MonoBehaviour, IDogPassive
                     linkedHealing[linkedTowers[i]].SetActive(false);
                     repairEffects.Add(linkedHealing[linkedTowers[i]]);
 
-                    LineRendererLightningOnPoints deadBeam;
-                    if (linkedBeams.TryGetValue(linkedTowers[i], out deadBeam))
-                    {
-                        deadBeam.gameObject.SetActive(false);
-                        healBeams.Add(deadBeam);
-                        linkedBeams.Remove(linkedTowers[i]);
-                    }
+                    ReturnBeam(linkedTowers[i]);
 
                     linkedHealing.Remove(linkedTowers[i]);
 
@@ -523,13 +525,7 @@ public class Passive_TurretHealConstantBeam : MonoBehaviour, IDogPassive
                     linkedHealing[linkedTowers[i]].SetActive(false);
                     repairEffects.Add(linkedHealing[linkedTowers[i]]);
 
-                    LineRendererLightningOnPoints clearBeam;
-                    if (linkedBeams.TryGetValue(linkedTowers[i], out clearBeam))
-                    {
-                        clearBeam.gameObject.SetActive(false);
-                        healBeams.Add(clearBeam);
-                        linkedBeams.Remove(linkedTowers[i]);
-                    }
+                    ReturnBeam(linkedTowers[i]);
 
                     linkedHealing.Remove(linkedTowers[i]);
 
