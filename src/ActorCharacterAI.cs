@@ -627,8 +627,8 @@ public class ActorCharacterAI : MonoBehaviour
         }
         else
         {
-            // With an imposed target the distance is only computed while no target is held; after
-            // that this returns 9999 every call.
+            // An imposed target is taken once, while no target is held; its distance is measured
+            // on every call.
             if (targetActor == null)
             {
                 targetActor = imposedTarget;
@@ -642,9 +642,9 @@ public class ActorCharacterAI : MonoBehaviour
 
                 if (actTower != null)
                     targetTower = actTower;
-
-                dist = Vector3.Distance(transform.position, targetActor.transform.position);
             }
+
+            dist = Vector3.Distance(transform.position, targetActor.transform.position);
         }
 
         return dist;
@@ -712,9 +712,9 @@ public class ActorCharacterAI : MonoBehaviour
 
                 if (actTower != null)
                     targetTower = actTower;
-
-                dist = Vector3.Distance(transform.position, targetActor.transform.position);
             }
+
+            dist = Vector3.Distance(transform.position, targetActor.transform.position);
         }
 
 

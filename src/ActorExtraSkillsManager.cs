@@ -104,18 +104,13 @@ public class ActorExtraSkillsManager : MonoBehaviour
     private float actionExecutionCooldownCounter;
 
     /// <summary>
-    /// Scrap is charged before the stamina check, so a false return can still have cost scrap. A
+    /// Scrap is charged only once the stamina check has passed, so a false return costs nothing. A
     /// stamina cost of -1 drains all stamina, and returning true starts a 0.2 s action cooldown.
     /// </summary>
     public bool ActivateSkill(ExtraSkillId id)
     {
         int cost = ExtraSkillsDatabase.instance.GetSkillInitialScrap(id);
         float staminaCost = ExtraSkillsDatabase.instance.GetSkillInitialStamina(id);
-
-        if (cost > 0)
-        {
-            GameController.instance.UseScrap(cost);
-        }
 
         if (staminaCost > 0)
         {
@@ -127,6 +122,11 @@ public class ActorExtraSkillsManager : MonoBehaviour
             {
                 return false;
             }
+        }
+
+        if (cost > 0)
+        {
+            GameController.instance.UseScrap(cost);
         }
 
         if (staminaCost == -1)

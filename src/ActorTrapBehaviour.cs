@@ -209,9 +209,10 @@ public class ActorTrapBehaviour : MonoBehaviour {
 		//patch for model limitation with timing
 		reloadCountdown -= Time.deltaTime;
 		if(reloadCountdown <= 0) {
-			// When no uses remain at the end of a reload, the trap kills itself. The charge still
+			// Trigger reloads only for a use it has counted off, so a reload with the count at 0
+			// still readies the last use; only a count below 0 kills the trap here. The charge still
 			// starts after that.
-			if(reuseTimes <= 0) {
+			if(reuseTimes < 0) {
 				if(towerAnimations != null) {
 					towerAnimations.PlayDestroyed();
 				}

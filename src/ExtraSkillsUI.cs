@@ -51,8 +51,7 @@ public class ExtraSkillsUI : MonoBehaviour
     private int framesUpdate = 3;
     public float showInfoPanelTime;
     /// <summary>
-    /// Seconds the panel tracks the followed object once the menu opens. The counter is set but
-    /// never counted down in this file.
+    /// Seconds the panel tracks the followed object once the menu opens; Update counts them down.
     /// </summary>
     private float timeToFollow = 0.2f;
 
@@ -161,6 +160,8 @@ public class ExtraSkillsUI : MonoBehaviour
     {
         if (GeneralGameController.instance.IsPaused())
             return;
+
+        timeToFollowCounter -= Time.unscaledDeltaTime;
 
         // Walks backwards so RemoveAt does not skip the next entry. Timers are clamped at 0 so the
         // final fill shown is 0 before the entry is dropped.

@@ -86,9 +86,8 @@ public class TJuanCampInteraction : MonoBehaviour
 			}
 			else
 			{
-				// In multiplayer only the first player's buffer is read, not the buffer of the
-				// player inside the trigger.
-				if (InputBuffer.instance.buffers[0][0].tapButtons.Contains(CommandButtons.Confirm) && !petting && !talking)
+				// In multiplayer the buffer of the player inside the trigger is read.
+				if (InputBuffer.instance.buffers[player.playerInput.playerId][0].tapButtons.Contains(CommandButtons.Confirm) && !petting && !talking)
 				{
 					Pet();
 				}

@@ -128,6 +128,8 @@ public class TowerDefUI : MonoBehaviour
             return;
         }
 
+        timeToFollowCounter -= Time.unscaledDeltaTime;
+
         if (checkingMenu && stillCheckingMenu)
         {
             #region animation
@@ -335,8 +337,8 @@ public class TowerDefUI : MonoBehaviour
         //Position radial menu with object
         if (timeToFollowCounter > 0)
         {
-            // While following is active, the menu and its fill circles track the target's screen
-            // position.
+            // For timeToFollow seconds after opening, the menu and its fill circles track the
+            // target's screen position.
             optionsPanel.position = Camera.main.WorldToScreenPoint(objectToFollow.position);
 
             if (directionIndicator != null)
@@ -570,7 +572,7 @@ public class TowerDefUI : MonoBehaviour
         }
 
         // Options are recomputed on first use or when the allowed turrets have changed.
-        if (initialOptions == -1 || TowerDefRestrictions.instance.turretsChanged)
+        if (initialOptions == -1 || (TowerDefRestrictions.instance != null && TowerDefRestrictions.instance.turretsChanged))
         {
             DetermineInitialOptions();
         }

@@ -161,6 +161,8 @@ public class TowerDefUI_backup : MonoBehaviour
         if (GeneralGameController.instance.IsPaused())
             return;
 
+        timeToFollowCounter -= Time.unscaledDeltaTime;
+
         // Both flags must be set. ContinueShowOptions only sets stillCheckingMenu when the cell is
         // available or already built, so a cell that is neither leaves the menu inactive.
         if (checkingMenu && stillCheckingMenu)
@@ -331,8 +333,8 @@ public class TowerDefUI_backup : MonoBehaviour
 
     private void OnGUI()
     {
-        // timeToFollowCounter is set in ShowOptions and is never reduced here, so once set the
-        // panel follows objectToFollow in screen space every GUI pass.
+        // timeToFollowCounter is set in ShowOptions and counted down in Update; until it runs out
+        // the panel follows objectToFollow in screen space every GUI pass.
         if (timeToFollowCounter > 0)
         {
             optionsPanel.position = Camera.main.WorldToScreenPoint(objectToFollow.position);

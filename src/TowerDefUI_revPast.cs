@@ -162,6 +162,8 @@ public class TowerDefUI_revPast : MonoBehaviour
             return;
         }
 
+        timeToFollowCounter -= Time.unscaledDeltaTime;
+
         if (checkingMenu && stillCheckingMenu)
         {
             if (animUp)
@@ -355,7 +357,7 @@ public class TowerDefUI_revPast : MonoBehaviour
     void OnGUI()
     {
         // The panel follows its target on screen only while this counter is positive. It is set to
-        // timeToFollow in ShowOptions.
+        // timeToFollow in ShowOptions and counted down in Update.
         if (timeToFollowCounter > 0)
         {
             optionsPanel.position = Camera.main.WorldToScreenPoint(objectToFollow.transform.position);

@@ -120,10 +120,11 @@ public class UIOverworldOverlay : MonoBehaviour
             {
                 questArea.SetActive(true);
                 btn_quest.SetActive(true);
-                // Slots whose condition is DogRace.none keep whatever sprite they had before. The
-                // img_dogs array must be at least as long as qr.conditions.
+                // Slots whose condition is DogRace.none are hidden. The img_dogs array must be at
+                // least as long as qr.conditions.
                 for(int i = 0; i < qr.conditions.Length; i++)
                 {
+                    img_dogs[i].gameObject.SetActive(qr.conditions[i] != DogRace.none);
                     if(qr.conditions[i] != DogRace.none)
                     {
                         img_dogs[i].sprite = DogListPassive.instance.GetDog(qr.conditions[i]).img_dogIcon;

@@ -151,8 +151,7 @@ public class UI_OverworldLevelPreview_equipHandler : MonoBehaviour
 			}
 		}
 
-		// Reads DogEquipHandler.instance without the null check used above.
-		if (DogEquipHandler.instance.superAvailable)
+		if (DogEquipHandler.instance != null && DogEquipHandler.instance.superAvailable)
 		{
 			equippedSuper = DogEquipHandler.instance.super;
 			equippedSuperSlot.gameObject.SetActive(true);
@@ -584,6 +583,7 @@ public class UI_OverworldLevelPreview_equipHandler : MonoBehaviour
 	}
 	public void ChooseEquipSlot(DogRace race)
     {
+		tempSelectedDog = race;
 		StartCoroutine(SelectGameObject(equippedPassivesSlots[0].gameObject));
 
 		for (int i = 0; i < equippedPassivesSlots.Count; i++)

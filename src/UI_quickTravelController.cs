@@ -168,8 +168,8 @@ public class UI_quickTravelController : MonoBehaviour
                             }
 
                             GameObject newEmpty = Instantiate(btn_quickTravel_empty);
-                            newEmpty.transform.localScale = Vector3.one;
                             newEmpty.transform.SetParent(buttonsContainer);
+                            newEmpty.transform.localScale = Vector3.one;
 
                             if (quickTravelRecords[i + 1].world == quickTravelRecords[i].world)
                             {
