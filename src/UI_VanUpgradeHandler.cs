@@ -665,7 +665,7 @@ public class UI_VanUpgradeHandler : MonoBehaviour
             return;
 
         ModalHandler.instance.CreateModal();
-        ModalHandler.instance.SetMessage(TextDatabase.GetText(texts[Random.Range(0, texts.Length)]));
+        ModalHandler.instance.SetMessage(texts[Random.Range(0, texts.Length)]);
         ModalHandler.instance.SetOption1Text("Yes");
         ModalHandler.instance.SetOption2Text("No");
 
