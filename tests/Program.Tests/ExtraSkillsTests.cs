@@ -46,7 +46,8 @@ public class ExtraSkillsTests : EngineTest
         return panel;
     }
 
-    void BuildLevel(int scrap)
+    // stamina is the character's stamina bar (MaxSTA).
+    void BuildLevel(int scrap, float stamina = 100f)
     {
         Scenes.Make<GeneralGameController>("GeneralGameController");
         Scenes.Make<OptionsController>("OptionsController");
@@ -98,7 +99,11 @@ public class ExtraSkillsTests : EngineTest
 
         Floor();
 
-        actor = Character(new Vector3(0f, 0.5f, 0f), more: b => skills = b.AddComponent<ActorExtraSkillsManager>()).GetComponent<Actor>();
+        actor = Character(new Vector3(0f, 0.5f, 0f), more: b =>
+        {
+            b.GetComponent<Actor>().MaxSTA = stamina;
+            skills = b.AddComponent<ActorExtraSkillsManager>();
+        }).GetComponent<Actor>();
         Engine.Run(10);
     }
 
@@ -195,5 +200,26 @@ public class ExtraSkillsTests : EngineTest
         UseSkill(1f);
         Assert.Equal(0, Spawned(overchargePrefab));
         Assert.Equal(70, GameController.instance.GetScrap());
+    }
+
+    // With a stamina bar (30) shorter than Overcharge's cost (40), the player holds the stick up,
+    // pulls LT and presses Confirm two frames later, before the menu has greyed the option out:
+    // no Overcharge comes out and the HUD still shows all 100 scrap.
+    [Fact]
+    public void ConfirmingASkillBeforeTheMenuGreysItOutWithoutTheStaminaItCostsKeepsTheScrap()
+    {
+        BuildLevel(scrap: 100, stamina: 30f);
+        Pad.SetAxis("Vertical", 1f);
+        Pad.Press("Defense Mode");
+        Engine.Run(2);
+        Assert.Equal("Overcharge", ExtraSkillsUI.instance.infoPanel.skill_name.text);
+        Assert.True(ExtraSkillsUI.instance.radialList[0].button.interactable);
+
+        Pad.Tap("Confirm");
+        Engine.Run(2);
+        Assert.Equal(0, Spawned(overchargePrefab));
+        Assert.Equal(30f, actor.STA);
+        Assert.Equal(100, GameController.instance.GetScrap());
+        Assert.Equal("100", hudScrap.text);
     }
 }

@@ -37,7 +37,8 @@ public class LevelPreviewTests : EngineTest
         return s;
     }
 
-    // A button of the list: a Button whose click the scene sends to the equip button's OnClick.
+    // A button of the list: a Button whose click the scene sends to the equip button's OnClick,
+    // and whose submit (pad) an EventTrigger sends to its OnSubmit.
     static List<UI_preview_dogButtonEquip> ListButtons(GameObject parent, string name, int count)
     {
         List<UI_preview_dogButtonEquip> list = new List<UI_preview_dogButtonEquip>();
@@ -48,6 +49,9 @@ public class LevelPreviewTests : EngineTest
             e.dogButton = DogButton(go, "dog");
             e.dogButton.button = go.AddComponent<Button>();
             e.dogButton.button.onClick.AddListener(e.OnClick);
+            EventTrigger.Entry submit = new EventTrigger.Entry { eventID = EventTriggerType.Submit };
+            submit.callback.AddListener(_ => e.OnSubmit());
+            go.AddComponent<EventTrigger>().triggers.Add(submit);
             list.Add(e);
         }
         return list;
@@ -201,6 +205,32 @@ public class LevelPreviewTests : EngineTest
 
         Click(equip.dogSlots_skills[3]);
         Assert.Equal(new List<DogRace> { DogRace.Beagle, DogRace.Corgi }, DogEquipHandler.instance.passives);
+    }
+
+    // With both slots taken (Husky, Corgi), the player submits Beagle in the list with the pad,
+    // then picks the second slot: Beagle takes it, Corgi goes back to the list, and the team
+    // keeps Husky and Beagle.
+    [Fact]
+    public void SubmittingADogWithAFullTeamThenPickingASlotPutsThatDogInThePickedSlot()
+    {
+        UI_OverworldLevelPreview_equipHandler equip = Level(levelType.defense, out Button changeTeam, out _);
+        EventSystem.current.PointerClick(changeTeam.gameObject);
+        Engine.Step();
+        Click(equip.dogSlots_skills[1]);
+        Click(equip.dogSlots_skills[2]);
+
+        EventSystem.current.SetSelectedGameObject(equip.dogSlots_skills[3].gameObject);
+        EventSystem.current.Submit();
+        Engine.Step();
+        Assert.Same(equip.equippedPassivesSlots[0].gameObject, EventSystem.current.currentSelectedGameObject);
+
+        // The second slot's button.
+        equip.SelectEquipSlot(1);
+        Engine.Run(10);
+        Assert.Equal(DogRace.Beagle, equip.equippedPassivesSlots[1].dogButton.assignedDogRace);
+        Assert.True(equip.dogSlots_skills[3].dogButton.equipped);
+        Assert.False(equip.dogSlots_skills[2].dogButton.equipped);
+        Assert.Equal(new List<DogRace> { DogRace.Husky, DogRace.Beagle }, DogEquipHandler.instance.passives);
     }
 
     [Fact]

@@ -95,6 +95,7 @@ public class ModalAndOverworldTests : EngineTest
         levelName = "Farm",
         loadingScene = "FarmLoading",
         levelScene = "Farm",
+        loadingSplashAddress = new UnityEngine.AddressableAssets.AssetReference(),
         enemiesPreviewAdress = new UnityEngine.AddressableAssets.AssetReference(),
         newEnemiesPreviewAdress = new UnityEngine.AddressableAssets.AssetReference(),
         starsDescription = new string[0],
@@ -191,5 +192,85 @@ public class ModalAndOverworldTests : EngineTest
         {
             SceneManager.sceneLoaded -= loadingScene;
         }
+    }
+
+    // ---- the level overlay of the map, with its side quest ----
+
+    // The map's level overlay, closed, with its multiplayer join display, its two quest dog slots
+    // and the map pieces it tells when it opens.
+    static UIOverworldOverlay LevelOverlay()
+    {
+        Scenes.Make<MultiplayerHandler>("MultiplayerHandler");
+        Interaction();
+        OverworldUI();
+        GameObject root = Inactive("LevelOverlay");
+        UIOverworldOverlay overlay = root.AddComponent<UIOverworldOverlay>();
+        overlay.multiplayerJoinHandler = Child<MultiplayerJoin>(root, "MultiplayerJoin");
+        foreach (System.Reflection.FieldInfo f in typeof(MultiplayerJoin).GetFields())
+            f.SetValue(overlay.multiplayerJoinHandler, Obj(root, f.Name));
+        overlay.overlayContainer = Obj(root, "container");
+        foreach (string f in new[] { "img_levelEnemies", "img_blackLoading", "img_fade", "img_npc", "completedQuest", "imt_questItem", "img_bg" })
+            typeof(UIOverworldOverlay).GetField(f).SetValue(overlay, Child<Image>(root, f));
+        overlay.txt_levelName = Child<Text>(root, "levelName");
+        overlay.txt_levelDetails = Child<Text>(root, "levelDetails");
+        overlay.txt_questGiver = Child<Text>(root, "questGiver");
+        overlay.questArea = Obj(root, "questArea");
+        overlay.img_dogs = Many<Image>(overlay.questArea, "dog", 2);
+        overlay.btn_quest = Obj(root, "btn_quest");
+        overlay.button_legend = Obj(root, "legend");
+        return overlay;
+    }
+
+    // The Farm's quest asks for a Corgi and a Collie; the Mill's asks for a Husky only. The player
+    // looks at the Farm (the Collie shows in the second slot), backs out and looks at the Mill:
+    // its empty second slot shows no dog, not the Collie left from the Farm.
+    [Fact]
+    public void ASideQuestSlotWithNoDogShowsNoIconAfterAQuestThatNeededOne()
+    {
+        Scenes.Make<GameSaveDataController>("GameSaveDataController");
+        Sprite collie = new Sprite();
+        Scenes.Make<DogListPassive>("DogListPassive", d => d.passiveDogs = new List<DogRecord>
+        {
+            new DogRecord { dogRace = DogRace.Corgi, img_dogIcon = new Sprite() },
+            new DogRecord { dogRace = DogRace.Collie, img_dogIcon = collie },
+            new DogRecord { dogRace = DogRace.Husky, img_dogIcon = new Sprite() },
+        });
+        Scenes.Make<ItemDatabase>("ItemDatabase", i => i.items = new List<ItemRecord>());
+        LevelRecord farm = Farm(), mill = Farm();
+        farm.visited = true;
+        mill.levelID = GameLevels.level2;
+        mill.levelName = "Mill";
+        Scenes.Make<WorldDatabase>("WorldDatabase", w => w.worlds = new List<WorldRecord>
+        {
+            new WorldRecord
+            {
+                worldID = GameWorlds.world1,
+                overworld = new List<OverworldMaps> { new OverworldMaps { sceneName = "World1Map", levelsContained = new List<GameLevels> { GameLevels.level1, GameLevels.level2 } } },
+                levels = new List<LevelRecord> { farm, mill },
+                quests = new List<QuestRecord>
+                {
+                    new QuestRecord { questGiver = GameLevels.level1, questItemLocation = GameLevels.level1, conditions = new[] { DogRace.Corgi, DogRace.Collie } },
+                    new QuestRecord { questGiver = GameLevels.level1, questItemLocation = GameLevels.level2, conditions = new[] { DogRace.Husky, DogRace.none } },
+                },
+            },
+        });
+        SceneManager.LoadScene("World1Map");
+        UIOverworldOverlay overlay = LevelOverlay();
+        Engine.Step();
+
+        overlay.SetLevel(GameWorlds.world1, GameLevels.level1);
+        overlay.gameObject.SetActive(true);
+        Engine.Step();
+        Assert.True(overlay.img_dogs[1].gameObject.activeSelf);
+        Assert.Same(collie, overlay.img_dogs[1].sprite);
+
+        overlay.Cancel();
+        Engine.Run(20);
+        overlay.SetLevel(GameWorlds.world1, GameLevels.level2);
+        overlay.gameObject.SetActive(true);
+        Engine.Step();
+        Assert.Equal("Mill", overlay.txt_levelName.text);
+        Assert.True(overlay.img_dogs[0].gameObject.activeSelf);
+        Assert.False(overlay.img_dogs[1].gameObject.activeSelf);
     }
 }

@@ -44,8 +44,9 @@ public class QuickTravelTests : EngineTest
     static QuickTravelData Destination(string name, int map, GameLevels level) =>
         new QuickTravelData { name = name, world = GameWorlds.world1, overworldIndex = map, levelToGo = level };
 
-    // The camp with its fader, the confirm windows and the quick-travel menu, opened.
-    static UI_quickTravelController Camp()
+    // The camp with its fader, the confirm windows and the quick-travel menu, opened, on a canvas
+    // of the given scale.
+    static UI_quickTravelController Camp(float canvasScale = 1f)
     {
         SceneManager.LoadScene("Camp");
         Scenes.Make<EventSystem>("EventSystem").gameObject.AddComponent<RewiredStandaloneInputModule>();
@@ -63,7 +64,8 @@ public class QuickTravelTests : EngineTest
         btn.txt_location = Child<Text>(button, "location");
         btn.txt_starCount = Child<Text>(button, "stars");
 
-        GameObject menu = Inactive("QuickTravelMenu");
+        GameObject canvas = new GameObject("Canvas");
+        GameObject menu = Inactive("QuickTravelMenu", canvas.transform);
         UI_quickTravelController controller = menu.AddComponent<UI_quickTravelController>();
         controller.btn_quickTravel = btn;
         controller.btn_quickTravel_empty = Inactive("empty");
@@ -75,6 +77,8 @@ public class QuickTravelTests : EngineTest
         controller.img_bg = Child<Image>(menu, "bg");
         controller.img_character = Child<Image>(menu, "character");
         controller.container_stuff = new GameObject("stuff");
+        // The canvas scaler sizes the canvas once its contents stand at scale one.
+        canvas.transform.localScale = Vector3.one * canvasScale;
         menu.SetActive(true);
         Engine.Step();
         // Each button's click submits it, as the prefab's Button is wired.
@@ -126,5 +130,19 @@ public class QuickTravelTests : EngineTest
         Assert.Equal("Camp", SceneManager.GetActiveScene().name);
         Assert.Same(buttons[1].gameObject, EventSystem.current.currentSelectedGameObject);
         Assert.False(GeneralGameController.instance.IsPaused());
+    }
+
+    // On a canvas scaled to half, the player opens the menu: the Mill's blank slot (not visited,
+    // the Hills after it are) sits at the same size as the Farm's button, not twice as big.
+    [Fact]
+    public void TheBlankSlotOfAnUnvisitedDestinationHasTheButtonsSizeOnAScaledCanvas()
+    {
+        Persistent();
+        UI_quickTravelController menu = Camp(canvasScale: 0.5f);
+
+        Transform farm = menu.buttonsContainer.GetComponentsInChildren<UI_btn_quickTravel>()[0].transform;
+        Transform mill = menu.buttonsContainer.Find("empty(Clone)");
+        Assert.Equal(Vector3.one, farm.localScale);
+        Assert.Equal(Vector3.one, mill.localScale);
     }
 }

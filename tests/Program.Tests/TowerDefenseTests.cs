@@ -14,6 +14,7 @@ using static PlayerScene;
 // (TowerDefUI with its pooled radial buttons and info panel). The menu is opened on a square as
 // CharacterGameModeController does, and its options are clicked through the EventSystem.
 // The terrain tests hold a terrain tile, TrackerTerrain and TerrainSystem on the same grid.
+// The trap test places a trap in the level (prePlaced) on a square of that grid.
 public class TowerDefenseTests : EngineTest
 {
     // Tower ids are inspector data; these four stand for a level's towers.
@@ -120,7 +121,9 @@ public class TowerDefenseTests : EngineTest
         return radial;
     }
 
-    void BuildLevel(int scrap)
+    // restrictions: false is a level without a TowerDefRestrictions object, played before any level
+    // that has one (the game's static outlives a reset, so it is cleared here).
+    void BuildLevel(int scrap, bool restrictions = true)
     {
         Scenes.Make<GeneralGameController>("GeneralGameController");
         Scenes.Make<InputBuffer>("InputBuffer", b => b.numPlayers = 2);
@@ -151,7 +154,14 @@ public class TowerDefenseTests : EngineTest
             Record(Laser, laser, 1),
             Record(Battery, battery, 1),
         });
-        Scenes.Make<TowerDefRestrictions>("TowerDefRestrictions", r => r.availableTowers = new List<Towers> { Cannon, BigCannon, Laser, Battery });
+        if (restrictions)
+        {
+            Scenes.Make<TowerDefRestrictions>("TowerDefRestrictions", r => r.availableTowers = new List<Towers> { Cannon, BigCannon, Laser, Battery });
+        }
+        else
+        {
+            TowerDefRestrictions.instance = null;
+        }
         Scenes.Make<TowerDefRadialOrder>("TowerDefRadialOrder", o =>
         {
             o.towerOrder = new[] { Cannon, Laser, Battery, Towers.none };
@@ -270,6 +280,27 @@ public class TowerDefenseTests : EngineTest
         Click(Option(Cannon));
         Assert.Equal(Cannon, ConstructionGrid.instance.GetTowerInGrid(Square));
         Assert.Equal("60", hudScrap.text);
+        Assert.DoesNotContain("Exception", output.ToString());
+    }
+
+    // A level without restrictions: the player opens the build menu on a free square, closes it and
+    // opens it again; it opens the same way both times (its centre selected, no options), no error.
+    [Fact]
+    public void WithoutRestrictionsTheBuildMenuOpensAgainOnAFreeSquareAsTheFirstTime()
+    {
+        BuildLevel(scrap: 100, restrictions: false);
+
+        OpenMenu(Square);
+        GameObject centre = EventSystem.current.currentSelectedGameObject;
+        Assert.True(centre.activeInHierarchy);
+        Assert.Empty(TowerDefUI.instance.radialList);
+        CloseMenu();
+        Assert.False(centre.activeInHierarchy);
+
+        OpenMenu(Square);
+        Assert.Same(centre, EventSystem.current.currentSelectedGameObject);
+        Assert.True(centre.activeInHierarchy);
+        Assert.Empty(TowerDefUI.instance.radialList);
         Assert.DoesNotContain("Exception", output.ToString());
     }
 
@@ -444,6 +475,65 @@ public class TowerDefenseTests : EngineTest
         ConstructionGrid.instance.UpdateModifiersInRow(1, 0, -1, 0, 0);
         Assert.Equal(0, first.external_rangeModifier);
         Assert.Equal(0, second.external_rangeModifier);
+    }
+
+    // ---- traps ----------------------------------------------------------------------------------
+
+    // A trap placed in the level on `square` (Alpha's), with its trigger and its hitbox (off until
+    // it fires); it registers itself on the grid.
+    static ActorTrapBehaviour PlaceTrap(Vector2 square, int reuseTimes)
+    {
+        GameObject go = Inactive("Trap");
+        go.transform.position = GridSystem.instance.TrueCoords(square);
+        Actor actor = go.AddComponent<Actor>();
+        actor.faction = Global.Factions.Alpha;
+        actor.MaxHP = 10f;
+        TrapTrigger trigger = Scenes.Child<TrapTrigger>(go, "TrapTrigger");
+        trigger.gameObject.AddComponent<BoxCollider>().isTrigger = true;
+        Hitbox hitbox = Scenes.Child<Hitbox>(go, "TrapHitbox");
+        hitbox.gameObject.SetActive(false);
+        ActorTrapBehaviour trap = go.AddComponent<ActorTrapBehaviour>();
+        trap.id = (Towers)20;
+        trap.prePlaced = true;
+        trap.trapTrigger = trigger;
+        trap.trapHitbox = hitbox;
+        trap.reuseTimes = reuseTimes;
+        trap.reloadTime = 0.1f;
+        trap.chargeTime = 0.1f;
+        trap.disapearTime = 0.1f;
+        go.SetActive(true);
+        Engine.Run(2);
+        return trap;
+    }
+
+    // A trap with one reuse fires, reloads and charges, and is ready again; its second firing
+    // uses it up and frees its square.
+    [Fact]
+    public void ATrapWithOneReuseFiresTwiceThenFreesItsSquare()
+    {
+        BuildLevel(scrap: 100);
+        ActorTrapBehaviour trap = PlaceTrap(Square, reuseTimes: 1);
+        Assert.True(trap.ready);
+        Assert.Same(trap.actor, ConstructionGrid.instance.GetTowerActorInGrid(Square));
+
+        trap.ActivateTrap();
+        Engine.Run(3);
+        Assert.False(trap.ready);
+        Assert.False(trap.trapTrigger.gameObject.activeSelf);
+
+        // Reload and charge (0.1 s each).
+        Engine.Run(30);
+        Assert.True(trap != null);
+        Assert.True(trap.actor.HP > 0);
+        Assert.True(trap.ready);
+        Assert.True(trap.trapTrigger.gameObject.activeSelf);
+        Assert.Same(trap.actor, ConstructionGrid.instance.GetTowerActorInGrid(Square));
+
+        // It fires, disappears after 0.1 s and its body goes after the death frames.
+        trap.ActivateTrap();
+        Engine.Run(120);
+        Assert.True(trap == null);
+        Assert.True(ConstructionGrid.instance.CheckConstructionGridAvailability(Square));
     }
 
     // ---- build shortcuts ------------------------------------------------------------------------

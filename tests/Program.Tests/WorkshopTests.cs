@@ -5,6 +5,7 @@ using UnityEngine.UI;
 using Xunit;
 using static Scenes;
 using static ModalScene;
+using static PlayerScene;
 
 // The van workshop at the camp: T. Juan's "upgrades" option opens the workshop screen (the player
 // steps out of the scene), where an upgrade category is bought with stars after a confirm window,
@@ -128,8 +129,8 @@ public class WorkshopTests : EngineTest
 
     // T. Juan at the camp, where the player stands: his talk bubble, shown while the player is
     // beside him, has the "upgrades" option. His actor prefab is an active asset: the camp
-    // instantiates it without switching it on.
-    static Button MakeTJuan()
+    // instantiates it without switching it on. `petSpot`, if given, is where a petting player walks.
+    static Button MakeTJuan(Transform petSpot = null)
     {
         Scenes.Make<TrackerActor>("TrackerActor");
         Scenes.Make<TrackerCharacterBehaviour>("TrackerCharacterBehaviour");
@@ -146,6 +147,7 @@ public class WorkshopTests : EngineTest
             t.TJuanPrefab = prefab.GetComponent<DogActor>();
             t.interactionUI = bubble;
             t.dogSpawnPoint = new GameObject("TJuanSpot").transform;
+            t.rightInteractionPoint = petSpot;
             t.camera = Scenes.Make<Camera>("Main Camera");
             BoxCollider zone = t.gameObject.AddComponent<BoxCollider>();
             zone.isTrigger = true;
@@ -262,5 +264,41 @@ public class WorkshopTests : EngineTest
             Assert.True(tier3.requirementContainer.activeSelf);
             Assert.Equal("10", tier3.txt_starRequired.text);
         }
+    }
+
+    // Co-op at the camp: the second player walks up to T. Juan while the first stays far away. The
+    // first player's Confirm does nothing there; the second player's starts the petting: the bubble
+    // closes, the controls are held, and the second player walks to T. Juan's side.
+    [Fact]
+    public void InCoopTheSecondPlayerBesideTJuanPetsHimWithTheirOwnConfirm()
+    {
+        Scenes.Make<GeneralGameController>("GeneralGameController");
+        Scenes.Make<InputBuffer>("InputBuffer", b => b.numPlayers = 2);
+        Scenes.Make<GeneralUI>("GeneralUI");
+        Transform petSpot = new GameObject("PetSpot").transform;
+        petSpot.position = new Vector3(3f, 0.5f, 0f);
+        GameObject bubble = MakeTJuan(petSpot).transform.parent.gameObject;
+        Floor();
+        Character(new Vector3(-10f, 0.5f, 0f), "Alpha", 0, 6f);
+        global::Player second = Character(new Vector3(5f, 0.5f, 0f), "Beta", 1, 6f);
+        Rewired.Player secondPad = Rewired.ReInput.players.GetPlayer(1);
+        Engine.Step();
+        secondPad.SetAxis("Horizontal", -1f);
+        for (int i = 0; i < 120 && !bubble.activeSelf; i++) Engine.Step();
+        secondPad.SetAxis("Horizontal", 0f);
+        Engine.Run(10);
+        Assert.True(bubble.activeSelf);
+
+        Pad.Tap("Confirm");
+        Engine.Run(2);
+        Assert.True(bubble.activeSelf);
+        Assert.True(InputBuffer.instance.enabled);
+
+        secondPad.Tap("Confirm");
+        Engine.Run(2);
+        Assert.False(bubble.activeSelf);
+        Assert.False(InputBuffer.instance.enabled);
+        Assert.True(second.characterBehaviour.goingToPoint);
+        Assert.DoesNotContain("Exception", output.ToString());
     }
 }
