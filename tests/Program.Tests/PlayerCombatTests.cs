@@ -143,4 +143,37 @@ public class PlayerCombatTests : EngineTest
         Assert.Equal("1", hud.txt_comboCounter.text);
         Assert.Equal("100 / 100", hud.txt_hp.text);
     }
+    // The pool of floating numbers, with a prefab whose text is white, as the level's UI holds it.
+    static UINumbersShootingOutSystem NumbersPool()
+    {
+        GameObject prefab = Inactive("Number");
+        prefab.AddComponent<Rigidbody>();
+        UINumbersShootingOut number = prefab.AddComponent<UINumbersShootingOut>();
+        number.rigidBody = prefab.GetComponent<Rigidbody>();
+        number.txt_display = UI<Text>("Text", prefab.transform);
+        number.txt_display.color = Color.white;
+        return Scenes.Make<UINumbersShootingOutSystem>("NumbersSystem", s => s.numbersPrefab = number);
+    }
+
+    [Fact]
+    public void ADamageNumberReusingTheObjectOfARedTextIsShownInTheNumbersOwnColor()
+    {
+        BuildLevel(AttackPrefab("Jab", 12f));
+        OptionsController.instance.SetShowDamageNumbers(true);
+        UINumbersShootingOutSystem pool = NumbersPool();
+        Scenes.Make<UITextShootOut>("Warning", t => { t.textToShow = "Hurry"; t.fontSize = 1; t.fontColor = Color.red; });
+        UINumbersShootingOut shot = pool.GetComponentInChildren<UINumbersShootingOut>();
+        Assert.Equal(Color.red, shot.txt_display.color);
+        shot.gameObject.SetActive(false);
+
+        Actor enemy = MakeEnemy(new Vector3(1.5f, 0.5f, 0f), 50f);
+        Engine.Run(2);
+        Pad.Tap("Basic");
+        Engine.Run(20);
+
+        Assert.Equal(38f, enemy.HP);
+        Assert.True(shot.gameObject.activeSelf);
+        Assert.Equal("120", shot.txt_display.text);
+        Assert.Equal(Color.white, shot.txt_display.color);
+    }
 }
