@@ -128,10 +128,9 @@ public class PlayerCombatTests : EngineTest
         Assert.Same(manager.state_normal, manager.currentState);
     }
 
-    [Fact]
-    public void TheBasicAttackButtonHitsTheEnemyInReachAndTheHudCountsTheCombo()
+    // A 12-point jab, thrown with the "Basic" button at an enemy of 50 HP within reach.
+    static void JabAnEnemyInReach()
     {
-        BuildLevel(AttackPrefab("Jab", 12f));
         Actor enemy = MakeEnemy(new Vector3(1.5f, 0.5f, 0f), 50f);
         Engine.Run(2);
 
@@ -139,10 +138,19 @@ public class PlayerCombatTests : EngineTest
         Engine.Run(20);
 
         Assert.Equal(38f, enemy.HP);
+    }
+
+    [Fact]
+    public void TheBasicAttackButtonHitsTheEnemyInReachAndTheHudCountsTheCombo()
+    {
+        BuildLevel(AttackPrefab("Jab", 12f));
+        JabAnEnemyInReach();
+
         Assert.True(hud.comboArea.activeSelf);
         Assert.Equal("1", hud.txt_comboCounter.text);
         Assert.Equal("100 / 100", hud.txt_hp.text);
     }
+
     // The pool of floating numbers, with a prefab whose text is white, as the level's UI holds it.
     static UINumbersShootingOutSystem NumbersPool()
     {
@@ -166,12 +174,8 @@ public class PlayerCombatTests : EngineTest
         Assert.Equal(Color.red, shot.txt_display.color);
         shot.gameObject.SetActive(false);
 
-        Actor enemy = MakeEnemy(new Vector3(1.5f, 0.5f, 0f), 50f);
-        Engine.Run(2);
-        Pad.Tap("Basic");
-        Engine.Run(20);
+        JabAnEnemyInReach();
 
-        Assert.Equal(38f, enemy.HP);
         Assert.True(shot.gameObject.activeSelf);
         Assert.Equal("120", shot.txt_display.text);
         Assert.Equal(Color.white, shot.txt_display.color);
