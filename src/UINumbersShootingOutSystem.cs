@@ -44,9 +44,6 @@ public class UINumbersShootingOutSystem : MonoBehaviour
 
         numbers.SetText(num.ToString());
 
-        // A pooled object may still hold the color of a text shot before.
-        numbers.SetColor(numbersPrefab.txt_display.color);
-
         // The multiplier grows by one for every 200 points, e.g. 450 gives 3.
         int sizeMultiplier = 1 + (int)(num * 0.005f);
 
@@ -73,8 +70,6 @@ public class UINumbersShootingOutSystem : MonoBehaviour
         UINumbersShootingOut numbers = GetAvailableShooting();
 
         numbers.SetText(num.ToString());
-
-        numbers.SetColor(numbersPrefab.txt_display.color);
 
         int sizeMultiplier = 1 + (int)(num * 0.005f);
 
@@ -127,6 +122,9 @@ public class UINumbersShootingOutSystem : MonoBehaviour
             numbersList.Add(numbers);
             numbers.transform.parent = transform;
         }
+
+        // A reused object may still hold the color of a text shot before.
+        numbers.SetColor(numbersPrefab.txt_display.color);
 
         return numbers;
     }
